@@ -1,0 +1,8 @@
+namespace DataScience_DotNet.Models
+{
+    public enum FrequencyUnit
+    {
+        Wavenumber,
+        Wavelength,
+    }
+}

@@ -1,0 +1,9 @@
+namespace DataScience_DotNet.Models
+{
+    public enum SpectralUnit
+    {
+        Absorbance,
+        Reflectance,
+        AU,
+    }
+}

@@ -1,0 +1,13 @@
+namespace NIRS_brineLix_App.Models.Backend
+{
+    public enum BackendStage
+    {
+        /// <summary>
+        /// Production is 0, so an unset or default stage targets Production.
+        /// </summary>
+        Production = 0,
+        Quality = 1,
+        Quality2 = 2,
+        Development = 3
+    }
+}

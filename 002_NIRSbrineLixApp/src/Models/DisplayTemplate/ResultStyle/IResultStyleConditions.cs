@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace NIRS_brineLix_App.Models.DisplayTemplate.ResultStyle
+{
+    public interface IResultStyleConditions : IEnumerable<IResultStyleCondition>
+    {
+        int Count { get; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace NIRS_brineLix_App.Models.Metadata.Predefined
+{
+    public enum MetadataValidity
+    {
+        /// <summary>
+        /// Missing is kept apart from Invalid, so optional fields can accept an empty value.
+        /// </summary>
+        Missing,
+        Invalid,
+        Valid
+    }
+}

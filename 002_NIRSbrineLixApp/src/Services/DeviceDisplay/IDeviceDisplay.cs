@@ -1,0 +1,10 @@
+using System.Threading.Tasks;
+
+namespace NIRS_brineLix_App.Services.DeviceDisplay {
+
+    public interface IDeviceDisplay {
+        Task<bool> GetKeepScreenOn();
+        Task SetKeepScreenOn(bool keepScreenOn);
+    }
+
+}

@@ -1,0 +1,13 @@
+namespace NIRS_brineLix_App.UX.Models.Api
+{
+    /// <summary>
+    /// Ordered from least to most connected, so a larger value means more reachable.
+    /// </summary>
+    public enum ApiReachability : int
+    {
+        Isolated = 0,
+        NoInternet = 1,
+        Unreachable = 2,
+        Reachable = 3
+    }
+}

@@ -1,0 +1,46 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using NIRS_brineLix_App.Models.Metadata;
+using NIRS_brineLix_App.Repositories.Metadata;
+using NIRS_brineLix_App.UX.Services.Offline;
+
+namespace NIRS_brineLix_App.UX.Repositories.Metadata
+{
+    /// <summary>
+    /// Remote-first campaign list, with the local store as fallback when offline.
+    /// </summary>
+    public class CampaignRepository : ICampaignRepository
+    {
+        private readonly ILocalCampaignRepository _localCampaignRepository;
+        private readonly IOfflineProcessingChecker _offlineProcessingChecker;
+        private readonly IRemoteCampaignRepository _remoteCampaignRepository;
+
+        public CampaignRepository(ILocalCampaignRepository localCampaignRepository,
+            IOfflineProcessingChecker offlineProcessingChecker,
+            IRemoteCampaignRepository remoteCampaignRepository)
+        {
+            _localCampaignRepository = localCampaignRepository;
+            _offlineProcessingChecker = offlineProcessingChecker;
+            _remoteCampaignRepository = remoteCampaignRepository;
+        }
+
+        public async Task<List<Campaign>> GetCampaigns(bool isClosed)
+        {
+            try
+            {
+                var campaigns = await _remoteCampaignRepository.GetCampaigns(isClosed);
+                // Each successful fetch replaces the whole local list. Read in the fallback takes
+                // no isClosed argument.
+                _localCampaignRepository.ReplaceList(campaigns);
+                return campaigns;
+            }
+            catch (Exception e)
+            {
+                // Non-offline errors propagate.
+                _offlineProcessingChecker.ThrowIfNotHandleOffline(e);
+                return _localCampaignRepository.Read();
+            }
+        }
+    }
+}

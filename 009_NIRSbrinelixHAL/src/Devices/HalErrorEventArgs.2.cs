@@ -1,0 +1,46 @@
+using System;
+using NIRS_brinelix_HAL.Base.Models.Errors;
+using NIRS_brinelix_HAL.Devices;
+
+namespace NIRS_brinelix_HAL.Devices
+{
+    /// <summary>
+    /// HAL Error event arguments
+    /// </summary>
+    public class HalErrorEventArgs : EventArgs
+    {
+        /// <summary>
+        /// HAL Error Codes.
+        /// </summary>
+        public HalError ErrorCode;
+
+        /// <summary>
+        /// ctor
+        /// </summary>
+        /// <param name="errorCode"></param>
+        public HalErrorEventArgs(HalError errorCode)
+        {
+            // ErrorCode is a public field, so a handler can overwrite it and later handlers see
+            // the change; the derived argument classes only pass through here.
+            ErrorCode = errorCode;
+        }
+    }
+}
+
+namespace NIRS_brinelix_HAL.Base.Events
+{
+    /// <summary>
+    /// Contains information about some generic error.
+    /// </summary>
+    public class GenericErrorEventArgs : HalErrorEventArgs
+    {
+        /// <summary>
+        /// ctor
+        /// </summary>
+        /// <param name="errorCode"></param>
+        public GenericErrorEventArgs(HalError errorCode)
+            : base(errorCode)
+        {
+        }
+    }
+}

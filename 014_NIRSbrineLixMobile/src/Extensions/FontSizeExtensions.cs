@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+using NIRS_brineLix_App.Models.DisplayTemplate.ResultStyle;
+using Xamarin.Forms;
+
+namespace NIRS_brineLix_Mobile.Extensions
+{
+    public static class FontSizeExtensions
+    {
+        /// <summary>
+        /// Resources are read once, on first use. Each one must be a double or the cast fails.
+        /// </summary>
+        private static readonly Dictionary<FontSize, double> s_doubleByFontSize = new Dictionary<FontSize, double>
+        {
+            {FontSize.Nano, (double) Application.Current.Resources["FontSizeNano"]},
+            {FontSize.Micro, (double) Application.Current.Resources["FontSizeMicro"]},
+            {FontSize.Small, (double) Application.Current.Resources["FontSizeSmall"]},
+            {FontSize.Medium, (double) Application.Current.Resources["FontSizeMedium"]},
+            {FontSize.Large, (double) Application.Current.Resources["FontSizeLarge"]}
+        };
+
+        public static double ToDouble(this FontSize @this)
+        {
+            // Sizes not in the map fall back to Small.
+            return s_doubleByFontSize.TryGetValue(@this, out double value) ? value : s_doubleByFontSize[FontSize.Small];
+        }
+    }
+}
