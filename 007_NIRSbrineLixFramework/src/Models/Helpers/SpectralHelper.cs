@@ -39,7 +39,7 @@ namespace NIRS_brineLix_Framework.Models.Helpers
         {
             switch (type)
             {
-                case SpectralDataType.OpticalDensity:
+                case SpectralDataType.Reflectance:
                     // Optical density and transmittance both use negative log10 labels;
                     // ReflectedAmplitude and TransmittedAmplitude are the raw ratios.
                     return "-log(R)";

@@ -62,7 +62,7 @@ namespace NIRS_brineLix_Framework.Models.Measurements.MeasurementDataTypes
         /// <returns>Returns x-axis in the internal domain inverted nanometers</returns>
         public IEnumerable<float> GetSpectrumX(SpectralDomain origin)
         {
-            if (origin == SpectralDomain.Wavelengths)
+            if (origin == SpectralDomain.Wavelength)
             {
                 // Converts nm to cm⁻¹: 1e7 / 1000 nm = 10000 cm⁻¹. In any other domain X is
                 // returned unchanged.
