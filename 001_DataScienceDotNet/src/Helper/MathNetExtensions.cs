@@ -289,7 +289,7 @@ namespace DataScience_DotNet.Helper
         /// <summary>
         /// Reverses the vector in place. For [1,2,3] the result is [3,2,1].
         /// </summary>
-        public static void Flip(Vector<double> arr)
+        public static void Flip(this Vector<double> arr)
         {
             for (int i = 0, j = arr.Count - 1; i < j; i++, j--)
             {
@@ -304,7 +304,7 @@ namespace DataScience_DotNet.Helper
         /// (0, 1, 0.25) the result is [0, 0.25, 0.5, 0.75]. The count must be at least 1 because
         /// element 0 is always written.
         /// </summary>
-        public static Vector<double> Arange(double x_min, double x_max, double step)
+        public static Vector<double> Arange(double x_min, double x_max, double step = 1)
         {
             var count = (int) (Math.Ceiling((x_max - x_min) / step));
             var sequence = Vector<double>.Build.Dense(count);
@@ -351,7 +351,7 @@ namespace DataScience_DotNet.Helper
         /// <summary>
         /// element i of Cumsum vector is the cumulative sum all the elements from 0 to i of self vector.
         /// </summary>
-        public static Vector<double> Cumsum(Vector<double> self)
+        public static Vector<double> Cumsum(this Vector<double> self)
         {
             // self must not be empty, because element 0 is always read. For [1,2,3] the result is
             // [1,3,6].
@@ -376,7 +376,7 @@ namespace DataScience_DotNet.Helper
         /// Returns one element fewer than self. For [1,4,9] the result is [3,5]. The input must
         /// have at least one element.
         /// </summary>
-        public static Vector<double> Diff(Vector<double> self)
+        public static Vector<double> Diff(this Vector<double> self)
         {
             var ret = Vector<double>.Build.Dense(self.Count() - 1);
             for (int i = 1; i < self.Count(); i++)
@@ -388,7 +388,7 @@ namespace DataScience_DotNet.Helper
         /// Indexes in delete must be distinct and within range, or the precomputed length will not
         /// match the number of kept elements.
         /// </summary>
-        public static Vector<double> RemoveElement(Vector<double> vec, int[] delete)
+        public static Vector<double> RemoveElement(this Vector<double> vec, params int[] delete)
         {
             var vecDelete = Vector<double>.Build.Dense(vec.Count - delete.Count());
             int j = 0;
@@ -431,7 +431,7 @@ namespace DataScience_DotNet.Helper
         /// Sorts the caller's vector in place as a side effect. An even count averages the two
         /// middle values: [4,1,3,2] gives 2.5.
         /// </summary>
-        public static double Median(Vector<double> vec)
+        public static double Median(this Vector<double> vec)
         {
             vec = SortVector(vec, false);
             var n = vec.Count;
@@ -470,7 +470,7 @@ namespace DataScience_DotNet.Helper
         /// Divides each row by its own vector entry when the lengths fit the rows. The row case is
         /// checked first, so a square matrix is always divided row-wise.
         /// </summary>
-        public static Matrix<T> PointwiseDivide<T>(Matrix<T> m, Vector<T> v)
+        public static Matrix<T> PointwiseDivide<T>(this Matrix<T> m, Vector<T> v)
             where T : struct, IFormattable, IEquatable<T>
         {
             if (m.RowCount != v.Count && m.ColumnCount != v.Count)

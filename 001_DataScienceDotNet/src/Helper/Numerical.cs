@@ -14,14 +14,14 @@ namespace DataScience_DotNet.Helper
         /// IsClose(b,a). The comparison is strict, so a difference exactly equal to the tolerance
         /// fails.
         /// </summary>
-        public static bool IsClose(double a, double b, double atol = 1e-7, double rtol = 1e-5)
+        public static bool IsClose(this double a, double b, double atol = 1e-7, double rtol = 1e-5)
         {
             return Math.Abs(a - b) < atol + rtol * Math.Abs(b);
         }
 
-        public static bool IsCloseAbsolute(double a, double b, double atol = 1e-7)
+        public static bool IsCloseAbsolute(double a, double b, double absoluteTolerance = 1e-7)
         {
-            return IsClose(a, b, atol, 0.0);
+            return IsClose(a, b, absoluteTolerance, 0.0);
         }
 
         public static bool IsCloseRelative(double a, double b, double rtol = 1e-5)
@@ -58,7 +58,7 @@ namespace DataScience_DotNet.Helper
         /// <summary>
         /// gets an array, create new array (filled with default values) with the length provided by value and drop the X first elements
         /// </summary>
-        public static T[] SkipAndFill<T>(T[] array, int value)
+        public static T[] SkipAndFill<T>(this T[] array, int value)
         {
             // Shifts the elements left by value and pads the end with defaults, so the length
             // stays the same when value ≤ array.Length. For [1,2,3] and 1 the result is [2,3,0].
@@ -69,5 +69,13 @@ namespace DataScience_DotNet.Helper
             shorterArr = shorterArr.Concat(firstValues).ToArray();
             return shorterArr.ToArray();
         }
+    }
+
+    /// <summary>
+    /// The extension form of <see cref="Numerical.IsCloseAbsolute"/>, for calls such as a.IsCloseAbsolute(b).
+    /// </summary>
+    public static class NumericalExtensions
+    {
+        public static bool IsCloseAbsolute(this double a, double b, double absoluteTolerance = 1e-7) => Numerical.IsCloseAbsolute(a, b, absoluteTolerance);
     }
 }

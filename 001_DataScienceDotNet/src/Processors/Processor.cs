@@ -9,7 +9,7 @@ namespace DataScience_DotNet.Processors
     /// Abstract implementation of <see cref="IProcessor{TConfig}"/>.
     /// </summary>
     [MessagePackObject(keyAsPropertyName: true)]
-    public class Processor<TConfig,TProcessor> : IProcessor<TConfig>
+    public class Processor<TConfig,TProcessor> : IProcessor<TConfig>, IConfigurable<TConfig>, IName
         where TConfig : IProcessorConfig
         where TProcessor : IConfigurable<TConfig>, IName, new()
     {

@@ -6,10 +6,9 @@ using DataScience_DotNet.Helper;
 namespace DataScience_DotNet.Processors.Baseline
 {
     /// <summary>
-    /// activateConstructor lets MessagePack rebuild the object through a constructor, which suits
-    /// the init-only properties.
+    /// Keyed by property name, which suits the init-only properties.
     /// </summary>
-    [MessagePackObject(activateConstructor: true)]
+    [MessagePackObject(keyAsPropertyName: true)]
     public class IRLSConfig : ProcessorConfig
     {
         /// <summary>

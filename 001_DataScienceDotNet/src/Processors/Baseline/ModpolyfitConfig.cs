@@ -7,9 +7,9 @@ using System.ComponentModel.DataAnnotations;
 namespace DataScience_DotNet.Processors.Baseline
 {
     /// <summary>
-    /// activateConstructor lets MessagePack deserialise through a constructor.
+    /// Keyed by property name.
     /// </summary>
-    [MessagePackObject(activateConstructor: true)]
+    [MessagePackObject(keyAsPropertyName: true)]
     public class ModpolyfitConfig : ProcessorConfig
     {
         /// <summary>

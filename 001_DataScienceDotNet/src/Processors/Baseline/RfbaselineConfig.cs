@@ -11,7 +11,7 @@ namespace DataScience_DotNet.Processors.Baseline
     /// <summary>
     /// Configuration options for the Rfbaseline processor.
     /// </summary>
-    [MessagePackObject(activateConstructor: true)]
+    [MessagePackObject(keyAsPropertyName: true)]
     public class RfbaselineConfig : ProcessorConfig
     {
         /// <summary>

@@ -24,7 +24,7 @@ namespace DataScience_DotNet.Processors.Basic
         {
             if (other == null) return false;
             return (
-                this.Factor.AllClose(other.Factor, relativeTolerance: 1e-06) &&
+                this.Factor.AllClose(other.Factor, atol: 1e-06) &&
                 this.Transpose == other.Transpose &&
                 this.FromRight == other.FromRight
                 );

@@ -27,10 +27,10 @@ namespace DataScience_DotNet.Processors.CrossDecomposition
             // Vectors are compared with a relative tolerance and Y_Mean with an absolute one, so
             // small differences from serialization round trips still count as equal.
             return (
-                this.X_Mean.AllClose(other.X_Mean, relativeTolerance: 1e-06) &&
-                this.X_Std.AllClose(other.X_Std, relativeTolerance: 1e-06) &&
+                this.X_Mean.AllClose(other.X_Mean, atol: 1e-06) &&
+                this.X_Std.AllClose(other.X_Std, atol: 1e-06) &&
                 IsCloseAbsolute(Y_Mean, other.Y_Mean, absoluteTolerance: 1e-07) &&
-                this.Coeffs.AllClose(other.Coeffs, relativeTolerance: 1e-06)
+                this.Coeffs.AllClose(other.Coeffs, atol: 1e-06)
                 );
 
         }

@@ -38,12 +38,12 @@ namespace DataScience_DotNet.Processors.Ensemble
                 // values only need to agree within 1e-6.
                 return IsCloseAbsolute(Ntree, other.Ntree, 1e-7) &&
                     LeftDaughter.SequenceEqual(other.LeftDaughter) &&
-                    AllClose(Xbestsplit, other.Xbestsplit, 1e-6) &&
+                    Xbestsplit.AllClose(other.Xbestsplit, 1e-6) &&
                     RightDaughter.SequenceEqual(other.RightDaughter) &&
                     Nodestatus.SequenceEqual(other.Nodestatus) &&
                     Bestvar.SequenceEqual(other.Bestvar) &&
                     Treesize.SequenceEqual(other.Treesize) &&
-                    AllClose(Nodeclass, other.Nodeclass, 1e-6);
+                    Nodeclass.AllClose(other.Nodeclass, 1e-6);
             }
         }
 

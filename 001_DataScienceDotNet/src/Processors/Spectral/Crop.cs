@@ -52,17 +52,16 @@ namespace DataScience_DotNet.Processors.Spectral
             var X = spectra.X;
             var nCols = X.ColumnCount;
 
-            // Keeps frequencies inside [XMin, XMax] inclusive; indices outside are listed for
-            // removal, not for keeping.
-            var removeIdx = spectra.Freq.SelectIndices(d => d < XMin || d > XMax).ToArray();
-            var freq = spectra.Freq.VectorSub(removeIdx);
+            // Keeps frequencies inside [XMin, XMax] inclusive.
+            var keepIdx = spectra.Freq.SelectIndices(d => d >= XMin && d <= XMax).ToArray();
+            var freq = spectra.Freq.VectorSub(keepIdx);
 
             // Every row is kept; only columns are dropped.
             var idx = Enumerable.Range(0, X.RowCount).ToArray();
 
-            // Assumes MatrixSub removes the given column indices, mirroring VectorSub on the
-            // frequencies, so X and Freq stay aligned.
-            return (AlignedSpectra)Transformed(spectra).WithUpdatedX(X.MatrixSub(idx, removeIdx)).WithUpdatedFreq(freq);
+            // MatrixSub picks the given columns, as VectorSub does on the frequencies, so X and
+            // Freq stay aligned.
+            return (AlignedSpectra)Transformed(spectra).WithUpdatedX(X.MatrixSub(idx, keepIdx)).WithUpdatedFreq(freq);
         }
     }
 }

@@ -343,9 +343,9 @@ namespace DataScience_DotNet.Processors.Spectral.Outliers
 
         protected override void Setup()
         {
-            // Raw uses std/mean per row, Scaled uses std after unit scaling, and any other mode
+            // RelStd uses std/mean per row, Scaled uses std after unit scaling, and any other mode
             // value uses plain std.
-            if (Mode == CleanOutlierByVarianceMode.Raw)
+            if (Mode == CleanOutlierByVarianceMode.RelStd)
                 ApplyStdMode = GetRelativeStdRowise;
             else if (Mode == CleanOutlierByVarianceMode.Scaled)
                 ApplyStdMode = GetRelativeStdFromUnitScaler;
