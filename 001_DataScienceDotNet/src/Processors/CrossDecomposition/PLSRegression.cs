@@ -24,8 +24,8 @@ namespace DataScience_DotNet.Processors.CrossDecomposition
         public bool Equals(PLSRegressionConfig other)
         {
             if (other == null) return false;
-            // Vectors are compared with a relative tolerance and Y_Mean with an absolute one, so
-            // small differences from serialization round trips still count as equal.
+            // Vectors are compared element-wise within 1e-6 and Y_Mean within 1e-7, so small
+            // differences from serialization round trips still count as equal.
             return (
                 this.X_Mean.AllClose(other.X_Mean, atol: 1e-06) &&
                 this.X_Std.AllClose(other.X_Std, atol: 1e-06) &&
