@@ -1,3 +1,5 @@
+using System;
+
 namespace NIRS_brineLix_App.Resources;
 
 /// <summary>

@@ -8,5 +8,6 @@ namespace NIRS_brineLix_App.Models.Authentication
         None = 0,
         Silent = 1,
         Interactive = 2,
+        NoAuth = 3,
     }
 }

@@ -9,6 +9,6 @@ namespace NIRS_brineLix_App.Models.DeviceConnectivity
         Bluetooth,
         Cellular,
         Ethernet,
-        WiFi
+        Wifi
     }
 }

@@ -1,6 +1,5 @@
 using LiteDB;
 using NIRS_brineLix_App.Localization;
-using NIRS_brineLix_App.Models.Db.Collections;
 using NIRS_brineLix_App.Models.Firmware;
 using System;
 using System.Diagnostics.CodeAnalysis;

@@ -3,6 +3,7 @@ using System.Linq;
 
 namespace NIRS_brineLix_App.Models.Random
 {
+    using Random = System.Random;
     public class RandomHexGenerator
     {
         private static readonly Random s_random = new();

@@ -1,5 +1,8 @@
 using LiteDB;
 using Newtonsoft.Json;
+using JsonReader = Newtonsoft.Json.JsonReader;
+using JsonSerializer = Newtonsoft.Json.JsonSerializer;
+using JsonWriter = Newtonsoft.Json.JsonWriter;
 
 namespace NIRS_brineLix_App.Models.Validation
 {

@@ -28,7 +28,7 @@ namespace NIRS_brineLix_App.Repositories.BackendSettings
             {
                 // A missing or unparsable stored id yields null instead of throwing, meaning no
                 // region chosen yet.
-                string regionId = _preferences.Load(nameof(BackendRegion));
+                string regionId = _preferences.Load(nameof(BackendRegion), default(string));
                 if (!BackendRegion.TryParse(regionId, out var region))
                 {
                     return null;

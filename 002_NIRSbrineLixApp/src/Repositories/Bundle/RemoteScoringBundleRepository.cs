@@ -11,6 +11,7 @@ using NIRS_brineLix_App.Services.Api;
 
 namespace NIRS_brineLix_App.Repositories.Bundle
 {
+    using UseCase = NIRS_brineLix_App.Models.UseCase.UseCase;
     public class RemoteScoringBundleRepository : IRemoteScoringBundleRepository
     {
         private readonly IApiService _apiService;

@@ -15,6 +15,7 @@ using Directory = NIRS_brineLix_App.Models.FileSystem.Directory;
 
 namespace NIRS_brineLix_App.Repositories.CalibrationReference
 {
+    using User = NIRS_brineLix_App.Models.User.User;
     /// <summary>
     /// Holds two kinds of calibration reference identifier: one per user, kept in preferences, and
     /// one per spectrometer, kept as a JSON map from hardware identifier to reference identifier in

@@ -7,6 +7,7 @@ using NIRS_brineLix_App.Models.User;
 
 namespace NIRS_brineLix_App.Repositories.Spectrometer
 {
+    using User = NIRS_brineLix_App.Models.User.User;
     /// <summary>
     /// Known spectrometers are kept in each user's database; the default spectrometer is stored
     /// separately as a hardware identifier in preferences.

@@ -7,6 +7,7 @@ using NIRS_brineLix_App.Models.User;
 
 namespace NIRS_brineLix_App.Repositories.UseCase
 {
+    using User = NIRS_brineLix_App.Models.User.User;
     /// <summary>
     /// File cache for use case pictures, kept per user in the UseCases cache folder and named by
     /// blob reference.

@@ -12,6 +12,7 @@ using NIRS_brineLix_App.Models.User;
 
 namespace NIRS_brineLix_App.Repositories.UseCase
 {
+    using User = NIRS_brineLix_App.Models.User.User;
     using UseCase = NIRS_brineLix_App.Models.UseCase.UseCase;
     using Spectrometer = NIRS_brineLix_App.Models.Spectrometer.Spectrometer;
 

@@ -1,3 +1,5 @@
+using System;
+using System.Threading.Tasks;
 using NIRS_brineLix_App.Models.User;
 using NIRS_brineLix_App.Services.SecureStorage;
 using NIRS_brineLix_App.Services.Serialization;

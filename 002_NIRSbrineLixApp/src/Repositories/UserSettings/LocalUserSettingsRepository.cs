@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Threading.Tasks;
 using NIRS_brineLix_App.Factories.LiteDb;
 using NIRS_brineLix_App.Models.UserSettings;
 using NIRS_brineLix_App.Services.LiteDb;

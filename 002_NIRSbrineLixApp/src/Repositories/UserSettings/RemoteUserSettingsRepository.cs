@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using System.Net;
 using NIRS_brineLix_App.Exceptions.Api;
 using NIRS_brineLix_App.Models.Api;

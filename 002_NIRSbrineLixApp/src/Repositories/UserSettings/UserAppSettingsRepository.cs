@@ -10,6 +10,7 @@ using NIRS_brineLix_App.Services.Preferences;
 
 namespace NIRS_brineLix_App.Repositories.UserSettings
 {
+    using User = NIRS_brineLix_App.Models.User.User;
     /// <summary>
     /// Keeps per-user app settings in preferences under fixed string keys; every getter returns the
     /// caller's default when nothing is stored, so renaming a key silently resets that setting for

@@ -40,7 +40,7 @@ namespace NIRS_brineLix_App.Services.Api
             _apiService = apiService;
             _automationService = automationService;
             // Starts as Available, so consumers see the backend as reachable until a ping fails.
-            _availabilityState = new StateSubject<ApiAvailability>(ApiAvailability.Available);
+            _availabilityState = new StateSubject<ApiAvailability>(Models.Api.ApiAvailability.Available);
             networkInfo.NetworkStatus.Subscribe(OnNextNetworkStatus);
         }
 
@@ -65,11 +65,11 @@ namespace NIRS_brineLix_App.Services.Api
             try
             {
                 await _apiService.Ping(s_apiPingTimeout);
-                _availabilityState.SetValue(ApiAvailability.Available);
+                _availabilityState.SetValue(Models.Api.ApiAvailability.Available);
             }
             catch (Exception)
             {
-                _availabilityState.SetValue(ApiAvailability.Unavailable);
+                _availabilityState.SetValue(Models.Api.ApiAvailability.Unavailable);
             }
         }
 

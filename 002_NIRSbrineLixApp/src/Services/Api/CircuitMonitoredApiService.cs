@@ -9,7 +9,6 @@ using NIRS_brineLix_App.Models.Culture;
 using NIRS_brineLix_App.Models.Http;
 using NIRS_brineLix_App.Models.Observable;
 using NIRS_brineLix_App.Models.Resilience;
-using NIRS_brineLix_App.Services.Communication;
 using System;
 using System.Collections.Generic;
 using System.Reactive.Linq;
@@ -58,12 +57,12 @@ namespace NIRS_brineLix_App.Services.Api
             switch (state)
             {
                 case CircuitState.Closed:
-                    return ApiAvailability.Available;
+                    return Models.Api.ApiAvailability.Available;
                 case CircuitState.Open:
                 case CircuitState.HalfOpen:
-                    return ApiAvailability.Unavailable;
+                    return Models.Api.ApiAvailability.Unavailable;
                 case CircuitState.Isolated:
-                    return ApiAvailability.Isolated;
+                    return Models.Api.ApiAvailability.Isolated;
                 default:
                     throw new NotImplementedException();
             }

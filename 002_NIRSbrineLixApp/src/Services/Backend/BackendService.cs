@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using NIRS_brineLix_App.Models.Api;
-using NIRS_brineLix_App.Models.Api.Contract;
 using NIRS_brineLix_App.Models.Authentication;
 using NIRS_brineLix_App.Models.Backend;
 using NIRS_brineLix_App.Services.Api;

@@ -1,10 +1,8 @@
 using System.Threading.Tasks;
 using NIRS_brineLix_App.Models.Api;
-using NIRS_brineLix_App.Models.Api.Contract;
 using NIRS_brineLix_App.Models.Bundle;
 using NIRS_brineLix_App.Models.Authentication;
 using NIRS_brineLix_App.Models.Backend;
-using NIRS_brineLix_App.Models.Survey;
 using NIRS_brineLix_App.Services.Api;
 
 namespace NIRS_brineLix_App.Services.Bundle

@@ -10,6 +10,7 @@ using Directory = NIRS_brineLix_App.Models.FileSystem.Directory;
 
 namespace NIRS_brineLix_App.Services.FileSystem
 {
+    using User = NIRS_brineLix_App.Models.User.User;
     public class FileSystemService : IFileSystemService
     {
         private readonly IFileSystemInfo _fileSystemInfo;

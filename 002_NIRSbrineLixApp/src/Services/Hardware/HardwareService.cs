@@ -12,6 +12,7 @@ using NIRS_brineLix_App.Services.Api;
 
 namespace NIRS_brineLix_App.Services.Hardware
 {
+    using Spectrometer = NIRS_brineLix_App.Models.Spectrometer.Spectrometer;
     public class HardwareService : IHardwareService
     {
         private readonly IApiService _apiService;

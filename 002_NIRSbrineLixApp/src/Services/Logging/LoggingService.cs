@@ -8,6 +8,7 @@ using NIRS_brineLix_App.Services.Logging.Logger;
 
 namespace NIRS_brineLix_App.Services.Logging
 {
+    using User = NIRS_brineLix_App.Models.User.User;
     /// <summary>
     /// Fans every call out to the App Center, debug and NLog loggers, filtering first by its own
     /// level.

@@ -3,6 +3,7 @@ using NIRS_brineLix_App.Models.User;
 
 namespace NIRS_brineLix_App.Services.Preferences
 {
+    using User = NIRS_brineLix_App.Models.User.User;
     /// <summary>
     /// Overloads that take a User and scope each preference by UserIdentity. A null user maps to a
     /// null identity.

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using NIRS_brineLix_App.Factories.Hardware;
-using NIRS_brineLix_App.Models.Constants;
 using NIRS_brineLix_App.Models.Hardware;
 using NIRS_brineLix_App.Models.Spectrometer;
 using NIRS_brineLix_App.Models.Spectrometer.Search;

@@ -9,6 +9,7 @@ namespace NIRS_brineLix_App.Services.User {
     public interface IUserService {
         Task<Models.User.User> GetUserSilently();
         Task<Models.User.User> GetUserInteractively();
+        Task<Models.User.User> IdentifyUserInteractively();
         Task<CtsUserToken> GetCtsUserToken(Models.User.User user, Guid appIdentity);
         Task DeactivateUser();
     }

@@ -78,7 +78,7 @@ namespace NIRS_brineLix_App.Models.DisplayTemplate.ResultStyle
             /// Each key's builder is built at this point, so conditions added after Build do not
             /// reach the returned instance.
             /// </summary>
-            public ResultStyleConditionsByKey Build() => new ResultStyleConditionsByKey(_conditionsBuilderByKey.ToDictionary(entry => entry.Key, entry => entry.Value.Build()));
+            public ResultStyleConditionsByKey Build() => new ResultStyleConditionsByKey(_conditionsBuilderByKey.ToDictionary(entry => entry.Key, entry => (IResultStyleConditions)entry.Value.Build()));
         }
     }
 }

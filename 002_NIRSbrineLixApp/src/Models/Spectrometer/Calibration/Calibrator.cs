@@ -47,8 +47,8 @@ namespace NIRS_brineLix_App.Models.Spectrometer.Calibration
             TotalSteps = calibrationProcess.TotalSteps;
 
             _status = new TerminalStateSubject<CalibratorStatus>(
-                initialStatus: CalibratorStatus.Ready,
-                terminalStatuses: new[]
+                value: CalibratorStatus.Ready,
+                terminalValues: new[]
                 {
                     CalibratorStatus.Finished,
                     CalibratorStatus.Canceled,

@@ -1,6 +1,7 @@
 using System;
 using LiteDB;
 using NIRS_brineLix_App.Models.Hardware;
+using ConnectionType = NIRS_brineLix_App.Models.Hardware.ConnectionType;
 
 namespace NIRS_brineLix_App.Models.Spectrometer.Status
 {

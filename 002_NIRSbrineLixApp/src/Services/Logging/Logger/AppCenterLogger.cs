@@ -14,6 +14,7 @@ using LogLevel = NIRS_brineLix_App.Models.Logging.LogLevel;
 
 namespace NIRS_brineLix_App.Services.Logging.Logger
 {
+    using User = NIRS_brineLix_App.Models.User.User;
     /// <summary>
     /// Sends events to App Center Analytics and errors to Crashes, but only once App Center has
     /// been configured.

@@ -6,6 +6,7 @@ using System.Diagnostics;
 
 namespace NIRS_brineLix_App.Services.Logging.Logger
 {
+    using User = NIRS_brineLix_App.Models.User.User;
     /// <summary>
     /// Writes log entries to the debug output through DebugWriter, filtered by its own LogLevel.
     /// </summary>

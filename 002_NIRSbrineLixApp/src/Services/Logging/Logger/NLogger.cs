@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
 using NIRS_brineLix_App.Extensions;
-using NIRS_brineLix_App.Localization.Keys;
 using NIRS_brineLix_App.Models.Logging;
 using NIRS_brineLix_App.Models.User;
 using NIRS_brineLix_App.Resources;
@@ -13,6 +12,7 @@ using LogLevel = NIRS_brineLix_App.Models.Logging.LogLevel;
 
 namespace NIRS_brineLix_App.Services.Logging.Logger
 {
+    using User = NIRS_brineLix_App.Models.User.User;
     /// <summary>
     /// Writes to log files through the NLog logger named "filelogger", configured from an embedded
     /// NLog.config.

@@ -13,15 +13,14 @@ namespace NIRS_brineLix_App.Models.Metadata.Predefined.Specialized
         public const string Key = "DeviceIntegrationTime";
 
         /// <summary>
-        /// Only int and options data types can carry an integration time; null and any other type
-        /// are rejected.
+        /// Only the int data type (with or without options) can carry an integration time; null and
+        /// any other type are rejected.
         /// </summary>
         public static bool ValidateDataType(DataTypeIdentifier? identifier)
         {
             switch (identifier)
             {
-                case DataTypeIdentifier.IntType:
-                case DataTypeIdentifier.OptionsType:
+                case DataTypeIdentifier.Int:
                     return true;
 
                 default:

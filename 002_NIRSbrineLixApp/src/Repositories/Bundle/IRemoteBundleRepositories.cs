@@ -1,0 +1,10 @@
+namespace NIRS_brineLix_App.Repositories.Bundle
+{
+    public interface IRemoteMeasurementBundleRepository : IBundleRepository, IRemoteBundleDeletion
+    {
+    }
+
+    public interface IRemoteScoringBundleRepository : IBundleRepository
+    {
+    }
+}

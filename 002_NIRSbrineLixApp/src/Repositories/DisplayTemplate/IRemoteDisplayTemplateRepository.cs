@@ -1,0 +1,6 @@
+namespace NIRS_brineLix_App.Repositories.DisplayTemplate
+{
+    public interface IRemoteDisplayTemplateRepository : IDisplayTemplateRepository
+    {
+    }
+}

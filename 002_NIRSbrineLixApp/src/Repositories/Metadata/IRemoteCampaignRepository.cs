@@ -1,0 +1,10 @@
+namespace NIRS_brineLix_App.Repositories.Metadata
+{
+    public interface IRemoteCampaignRepository : ICampaignRepository
+    {
+    }
+
+    public interface IRemoteRawPredefinedMetadataTemplateRepository : IRawPredefinedMetadataTemplateRepository
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace NIRS_brineLix_App.Repositories.UseCase
+{
+    public interface IRemoteUseCaseRepository : IUseCaseRepository
+    {
+    }
+}

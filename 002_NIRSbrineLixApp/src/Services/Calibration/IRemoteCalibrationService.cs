@@ -1,0 +1,6 @@
+namespace NIRS_brineLix_App.Services.Calibration
+{
+    public interface IRemoteCalibrationService : ICalibrationService
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace NIRS_brineLix_App.Services.Feedback
+{
+    public interface IRemoteFeedbackService : IFeedbackService
+    {
+    }
+}
