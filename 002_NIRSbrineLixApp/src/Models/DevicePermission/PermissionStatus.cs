@@ -49,6 +49,13 @@ namespace NIRS_brineLix_App.Models.DevicePermission
         /// <summary>
         /// Permission has been granted.
         /// </summary>
-        Granted = 5
+        Granted = 5,
+        /// <summary>
+        /// The platform layer's names for the states above.
+        /// </summary>
+        Restricted = Locked,
+        Unavailable = Disabled,
+        DeniedForever = Denied,
+        RationaleNeeded = Rejected
     }
 }

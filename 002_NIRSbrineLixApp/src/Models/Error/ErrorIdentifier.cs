@@ -512,10 +512,93 @@ namespace NIRS_brineLix_App.Models.Error
         APP9502_DataEvaluation_MissingExternalHardwareInformation = 9502,
 
         /// <summary>
-        /// 9901 is the last member, so a new code added after it needs a comma added to this line.
+        /// 9901 is the last APP code.
         /// </summary>
         [MessageSubject(nameof(Localization.resources.Error_Offline_MeasurementTimestampInconsistent_Title))]
         [MessageBody(new string[] { nameof(Localization.resources.Error_Offline_MeasurementTimestampInconsistent), nameof(Localization.resources.Common_CheckSystemTimeSettings), nameof(Localization.resources.Common_ContactSupportIfProblemPersists) })]
-        APP9901_Offline_MeasurementTimestampInconsistent = 9901
+        APP9901_Offline_MeasurementTimestampInconsistent = 9901,
+
+        /// <summary>
+        /// The names the adapter and UX layers use; each carries the messages of the code 10000 below it.
+        /// </summary>
+        [MessageSubject(nameof(Localization.resources.Error_Authentication_Canceled_Title))]
+        [MessageBody(new string[] { nameof(Localization.resources.Error_Authentication_Canceled) })]
+        Authentication_OperationCanceled = 13101,
+
+        [MessageSubject(nameof(Localization.resources.Error_Hardware_Spectrometer))]
+        [MessageBody(new string[] { nameof(Localization.resources.Error_Hardware_CalibrationProcessRetrieval), nameof(Localization.resources.Common_TryAgain), nameof(Localization.resources.Common_ContactSupportIfProblemPersists) })]
+        CalibrationProcessFailed = 11030,
+
+        [MessageSubject(nameof(Localization.resources.Error_Hardware_Spectrometer))]
+        [MessageBody(new string[] { nameof(Localization.resources.Error_Hardware_CalibrationStepExecution), nameof(Localization.resources.Common_TryAgain), nameof(Localization.resources.Common_ContactSupportIfProblemPersists) })]
+        CalibrationStepFailed = 11040,
+
+        [MessageSubject(nameof(Localization.resources.Error_Hardware_SpectrometerConnection_Title))]
+        [MessageBody(new string[] { nameof(Localization.resources.Error_Hardware_SpectrometerConnection), nameof(Localization.resources.Common_TryAgain), nameof(Localization.resources.Common_ContactSupportIfProblemPersists) })]
+        ConnectionNotPossible = 11003,
+
+        [MessageSubject(nameof(Localization.resources.Error_Hardware_Spectrometer))]
+        [MessageBody(new string[] { nameof(Localization.resources.Error_Hardware_InitializationFailed), nameof(Localization.resources.Common_ReconnectSpectrometer), nameof(Localization.resources.Common_ContactSupportIfProblemPersists) })]
+        DeviceSpecificSettingsUnknown = 11011,
+
+        [MessageSubject(nameof(Localization.resources.Error_DataEvaluation_Unknown_Title))]
+        [MessageBody(new string[] { nameof(Localization.resources.Error_DataEvaluation_MissingInformation), nameof(Localization.resources.Common_ReconnectSpectrometerWhileOnline) })]
+        EncodedTokenNotFound = 19501,
+
+        [MessageSubject("Firmware")]
+        [MessageBody(new string[] { nameof(Localization.resources.Error_Firmware_FirmwareUpdateUnavailable), nameof(Localization.resources.Common_ContactSupportIfProblemPersists) })]
+        ExceptionFirmwareUpdateNoUpdateAvailable = 18502,
+
+        [MessageSubject("Firmware")]
+        [MessageBody(new string[] { nameof(Localization.resources.Error_Firmware_FirmwareUpdateNotPossible), nameof(Localization.resources.Common_ContactSupportIfProblemPersists) })]
+        ExceptionFirmwareUpdateNoUpdatePossible = 18503,
+
+        [MessageSubject(nameof(Localization.resources.Error_Hardware_Spectrometer))]
+        [MessageBody(new string[] { nameof(Localization.resources.Error_Hardware_FirmwareUpdateFailed), nameof(Localization.resources.Common_ReconnectSpectrometer), nameof(Localization.resources.Common_ContactSupportIfProblemPersists) })]
+        FirmwareUpdateFailed = 11022,
+
+        [MessageSubject(nameof(Localization.resources.Error_Hardware_Spectrometer))]
+        [MessageBody(new string[] { nameof(Localization.resources.Error_Hardware_FirmwareUpdateNotSupported) })]
+        FirmwareUpdateNotSupported = 11021,
+
+        [MessageSubject(nameof(Localization.resources.Error_Hardware_Spectrometer))]
+        [MessageBody(new string[] { nameof(Localization.resources.Error_Hardware_FirmwareUpdate), nameof(Localization.resources.Common_TryAgain), nameof(Localization.resources.Common_ContactSupportIfProblemPersists) })]
+        FirmwareUpdateUnsuccessful = 11020,
+
+        [MessageSubject("IntegrationTime")]
+        [MessageBody(new string[] { nameof(Localization.resources.Error_Hardware_IntegrationTimeAdjustment_NotSupported), nameof(Localization.resources.Common_ContactSupport) })]
+        HardwareNotSupported = 11061,
+
+        [MessageSubject(nameof(Localization.resources.Error_Hardware_Spectrometer))]
+        [MessageBody(new string[] { nameof(Localization.resources.Error_Hardware_InitializationFailed), nameof(Localization.resources.Common_ReconnectSpectrometer), nameof(Localization.resources.Common_ContactSupportIfProblemPersists) })]
+        InitializationFailed = 11011,
+
+        [MessageSubject(nameof(Localization.resources.Error_Calibration_CalibrationData_Title))]
+        [MessageBody(new string[] { nameof(Localization.resources.Error_Calibration_CalibrationData), nameof(Localization.resources.Common_TryAgain), nameof(Localization.resources.Common_ContactSupportIfProblemPersists) })]
+        InvalidDeviceId = 15502,
+
+        [MessageSubject(nameof(Localization.resources.Error_DataEvaluation_Unknown_Title))]
+        [MessageBody(new string[] { nameof(Localization.resources.Error_DataEvaluation_MissingInformation), nameof(Localization.resources.Common_ReconnectSpectrometerWhileOnline) })]
+        InvalidExternalHardwareInfoSource = 19502,
+
+        [MessageSubject(nameof(Localization.resources.Error_Hardware_Spectrometer))]
+        [MessageBody(new string[] { nameof(Localization.resources.Error_Hardware_MeasurementExecution), nameof(Localization.resources.Common_TryAgain), nameof(Localization.resources.Common_ContactSupportIfProblemPersists) })]
+        MeasurementFailed = 11050,
+
+        [MessageSubject(nameof(Localization.resources.Error_Authentication_IncompatibleBrowsers_Title))]
+        [MessageBody(new string[] { nameof(Localization.resources.Error_Authentication_IncompatibleBrowsers) })]
+        MobileAlertMessageNoCustomTabsSupport = 13002,
+
+        [MessageSubject(nameof(Localization.resources.Error_Hardware_SpectrometerSearch_Title))]
+        [MessageBody(new string[] { nameof(Localization.resources.Error_Hardware_SpectrometerSearchStart), nameof(Localization.resources.Common_TryAgain), nameof(Localization.resources.Common_ContactSupportIfProblemPersists) })]
+        SearchStartNotPossible = 11001,
+
+        [MessageSubject(nameof(Localization.resources.Error_Hardware_SpectrometerSearch_Title))]
+        [MessageBody(new string[] { nameof(Localization.resources.Error_Hardware_SpectrometerSearchStop) })]
+        SearchStoppingNotPossible = 11002,
+
+        [MessageSubject("IntegrationTime")]
+        [MessageBody(new string[] { nameof(Localization.resources.Error_Hardware_IntegrationTimeAdjustment_Failed), nameof(Localization.resources.Common_TryAgain), nameof(Localization.resources.Common_ContactSupportIfProblemPersists) })]
+        UnableToSetIntegrationTime = 11062
     }
 }
