@@ -81,7 +81,7 @@ namespace NIRS_brinelix_HAL.Device.TriNIRmPx
             // layout no longer matches this calibration, so the caller is told to recalibrate.
             if (amplitudes.Count != ActivePixel.Length)
             {
-                HalException e = new("Pixel count invalid", HalError.HalErrorCode.PixelCountInvalid,
+                HalException e = new("Pixel count invalid", HalError.HalErrorCode.HAL1010_DeviceNotReadyUncalibrated,
                     ErrorHandlingInstructions.Recalibrate, null);
                 throw e;
             }
@@ -114,15 +114,15 @@ namespace NIRS_brinelix_HAL.Device.TriNIRmPx
 
             switch (type)
             {
-                case CalibrationMeasurementType.Openport:
+                case CalibrationMeasurementType.OpenPortMeasurement:
                     Openport = calMeas;
                     break;
-                case CalibrationMeasurementType.Reference:
+                case CalibrationMeasurementType.ReferencTargetMeasurement1:
                     Reference = calMeas;
                     break;
                 // An unknown type stores nothing but still re-runs the check against whatever
                 // scans are already cached.
-                case CalibrationMeasurementType.None:
+                case CalibrationMeasurementType.Measurement:
                 default: break;
             }
 
@@ -152,7 +152,7 @@ namespace NIRS_brinelix_HAL.Device.TriNIRmPx
             // instead of being logged.
             if (Reference.Amplitudes.Count != Openport.Amplitudes.Count)
             {
-                HalException e = new("Calibration measurement data error", HalError.HalErrorCode.CalibrationMeasurementDataError,
+                HalException e = new("Calibration measurement data error", HalError.HalErrorCode.HAL2090_CalibrationStepError,
                     ErrorHandlingInstructions.Retry, null);
                 throw e;
             }
@@ -166,7 +166,7 @@ namespace NIRS_brinelix_HAL.Device.TriNIRmPx
                     // example, 300/200 = 1.5 passes, but 290/200 = 1.45 fails.
                     if(Reference.Amplitudes[iamp] / Openport.Amplitudes[iamp] < LeastExpectedRatio)
                     {
-                        HalException e = new("Calibration measurement ratio error", HalError.HalErrorCode.CalibrationMeasurementRatioError,
+                        HalException e = new("Calibration measurement ratio error", HalError.HalErrorCode.HAL2021_UnexpectedRatio,
                             ErrorHandlingInstructions.Recalibrate, null);
                         throw e;
                     }

@@ -57,7 +57,7 @@ namespace NIRS_brinelix_HAL.Device.TriNIRmPx
             // below.
             if (!calibration.IsMeasurementReady())
             {
-				HalException e = new("Calibration lost", HalError.HalErrorCode.CalibrationLost,
+				HalException e = new("Calibration lost", HalError.HalErrorCode.HAL1010_DeviceNotReadyUncalibrated,
                     ErrorHandlingInstructions.Recalibrate, null);
                 throw e;
             }

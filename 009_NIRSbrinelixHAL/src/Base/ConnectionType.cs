@@ -23,6 +23,16 @@ namespace NIRS_brinelix_HAL.Base
         /// <summary>
         /// Update via USB
         /// </summary>
-        USB = 3
+        USB = 3,
+
+        /// <summary>
+        /// Bluetooth connection, the same as BLE
+        /// </summary>
+        BLUETOOTH = BLE,
+
+        /// <summary>
+        /// provisioning connection
+        /// </summary>
+        Provisioning = 4
     }
 }

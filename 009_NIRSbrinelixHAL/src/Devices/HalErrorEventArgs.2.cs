@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using NIRS_brinelix_HAL.Base.Models.Errors;
 using NIRS_brinelix_HAL.Devices;
 
@@ -23,6 +24,14 @@ namespace NIRS_brinelix_HAL.Devices
             // ErrorCode is a public field, so a handler can overwrite it and later handlers see
             // the change; the derived argument classes only pass through here.
             ErrorCode = errorCode;
+        }
+
+        /// <summary>
+        /// Builds the HalError from a code and its handling instructions.
+        /// </summary>
+        public HalErrorEventArgs(HalError.HalErrorCode halErrorCode, List<ErrorHandlingInstruction> errorHandlingInstructions)
+            : this(new HalError(halErrorCode, errorHandlingInstructions))
+        {
         }
     }
 }

@@ -330,7 +330,7 @@ namespace NIRS_brinelix_HAL.Devices
             }
             catch (TimeoutException)
             {
-                GenericError?.Invoke(this, new GenericErrorEventArgs(new HalError(HalError.HalErrorCode.CommunicationTimeout, new ErrorHandlingInstruction(ErrorHandlingInstructions.CloseConnection))));
+                GenericError?.Invoke(this, new GenericErrorEventArgs(new HalError(HalError.HalErrorCode.HAL0010_Timeout, new ErrorHandlingInstruction(ErrorHandlingInstructions.CloseConnection))));
                 return false;
             }
             catch (HalException e)
@@ -609,8 +609,8 @@ namespace NIRS_brinelix_HAL.Devices
             if (FastCalibration)
             {
                 calibrationStepList = new List<CalibrationStep> {
-                                                                    new CalibrationStep(CalibrationStep.CalibrationInstructionIds.I1100_PerformOpenPortMeasurement, false,"0"),
-                                                                    new CalibrationStep(CalibrationStep.CalibrationInstructionIds.I3000_CollectResultsForPreCalibration, true,"0"),
+                                                                    new CalibrationStep(CalibrationStep.CalibrationInstructionIds.I1100_Reflectance_Reference_Default, false,"0"),
+                                                                    new CalibrationStep(CalibrationStep.CalibrationInstructionIds.I3000_Generic_WaitData, true,"0"),
                 };
                 CalibrationProcess FastCalibrationProcess = new CalibrationProcess("FastCalibrationTriNIRSD01", calibrationStepList);
                 return FastCalibrationProcess;
@@ -618,9 +618,9 @@ namespace NIRS_brinelix_HAL.Devices
             else
             {
                 calibrationStepList = new List<CalibrationStep> {
-                                                                    new CalibrationStep(CalibrationStep.CalibrationInstructionIds.I1000_SetOpenPortMeasurementTypeRatio, false, "0"),
-                                                                    new CalibrationStep(CalibrationStep.CalibrationInstructionIds.I1100_PerformOpenPortMeasurement, false, "0"),
-                                                                    new CalibrationStep(CalibrationStep.CalibrationInstructionIds.I3000_CollectResultsForPreCalibration, true, "0"),
+                                                                    new CalibrationStep(CalibrationStep.CalibrationInstructionIds.I1000_Reflection_Background_Default, false, "0"),
+                                                                    new CalibrationStep(CalibrationStep.CalibrationInstructionIds.I1100_Reflectance_Reference_Default, false, "0"),
+                                                                    new CalibrationStep(CalibrationStep.CalibrationInstructionIds.I3000_Generic_WaitData, true, "0"),
                                                                 };
                 CalibrationProcess CalibrationProcess = new CalibrationProcess("ExtendedCalibrationTriNIRSD01", calibrationStepList);
                 return CalibrationProcess;
@@ -649,7 +649,7 @@ namespace NIRS_brinelix_HAL.Devices
         {
             // Collecting results is allowed while another step task is still marked as running,
             // because it only reads back data the earlier steps produced.
-            if (IsPerformingAction && (calibrationStep != CalibrationStep.CalibrationInstructionIds.I3000_CollectResultsForPreCalibration))
+            if (IsPerformingAction && (calibrationStep != CalibrationStep.CalibrationInstructionIds.I3000_Generic_WaitData))
             {
                 throw new Exception("Device is still performing an action...");
             }
@@ -668,7 +668,7 @@ namespace NIRS_brinelix_HAL.Devices
             if (!IsDeviceSupported())
             {
                 Logger.Instance.LogWarning("FW of Device not supported anymore! ProceedCalibrationStep canceled.", null, nameof(ProceedCalibrationStepAsyncPrivate));
-                return new CalibrationStepResponse(false, false, null, new HalError(HalError.HalErrorCode.FirmwareVersionNotSupportedDowngradeNecessary, new ErrorHandlingInstruction(ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart)));
+                return new CalibrationStepResponse(false, false, null, new HalError(HalError.HalErrorCode.HAL3321_FirmwareOutdated, new ErrorHandlingInstruction(ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart)));
             }
 
             (CalibrationData calibrationData, HalError) calibrationDataTuple = (null, null);
@@ -679,7 +679,7 @@ namespace NIRS_brinelix_HAL.Devices
             _timerSDAlive.Stop();
             try
             {
-                if (calibrationStep != CalibrationStep.CalibrationInstructionIds.I3000_CollectResultsForPreCalibration)
+                if (calibrationStep != CalibrationStep.CalibrationInstructionIds.I3000_Generic_WaitData)
                 {
                     await SendAndReceiveStringAsync(DeviceCommandsHelper.SetButtonDisable);
 
@@ -763,19 +763,19 @@ namespace NIRS_brinelix_HAL.Devices
             {
                 switch (calibrationStep)
                 {
-                    case CalibrationStep.CalibrationInstructionIds.I1000_SetOpenPortMeasurementTypeRatio:
-                    case CalibrationStep.CalibrationInstructionIds.I1001_SetOpenPortMeasurementTypeManual:
+                    case CalibrationStep.CalibrationInstructionIds.I1000_Reflection_Background_Default:
+                    case CalibrationStep.CalibrationInstructionIds.I1001_Reflection_Background_Piano:
                         await PerformOpenPortMeasurementAsync();
                         break;
-                    case CalibrationStep.CalibrationInstructionIds.I1100_PerformOpenPortMeasurement:
-                    case CalibrationStep.CalibrationInstructionIds.I1101_PerformOpenPortMeasurementPlusTransfer:
+                    case CalibrationStep.CalibrationInstructionIds.I1100_Reflectance_Reference_Default:
+                    case CalibrationStep.CalibrationInstructionIds.I1101_Reflectance_Reference_Piano:
                         await PerformReferenceMeasurementAsync();
                         break;
-                    case CalibrationStep.CalibrationInstructionIds.I2000_PerformDistanceMeasurement:
-                    case CalibrationStep.CalibrationInstructionIds.I2100_PerformDistanceMeasurementPlusTransfer:
+                    case CalibrationStep.CalibrationInstructionIds.I2000_Transmission_Background_Default:
+                    case CalibrationStep.CalibrationInstructionIds.I2100_Transmission_Reference_Default:
                         Logger.Instance.LogWarning("CalibrationInstructionIds.I2010 was sent to a DevTriNirsd01-Class Object");
                         throw new CalibrationException(calibrationStep, "WrongCalibrationStep");
-                    case CalibrationStep.CalibrationInstructionIds.I3000_CollectResultsForPreCalibration:
+                    case CalibrationStep.CalibrationInstructionIds.I3000_Generic_WaitData:
                         calibrationDataTuple = await GatherCalibrationMeasurementsAsync();
                         break;
                 }
@@ -841,9 +841,9 @@ namespace NIRS_brinelix_HAL.Devices
             try
             {
                 var calibrationCollection = new CalibrationCollection();
-                calibrationCollection.Dark = new CalibrationMeasurement(CalibrationMeasurementType.Dark, await RequestAndReadSpectraAsync(CalibrationMeasurementType.Dark));
-                calibrationCollection.Reference1 = new CalibrationMeasurement(CalibrationMeasurementType.Reference1, await RequestAndReadSpectraAsync(CalibrationMeasurementType.Reference1));
-                calibrationCollection.Reference2 = new CalibrationMeasurement(CalibrationMeasurementType.Reference2, await RequestAndReadSpectraAsync(CalibrationMeasurementType.Reference2));
+                calibrationCollection.Dark = new CalibrationMeasurement(CalibrationMeasurementType.OpenPortMeasurement, await RequestAndReadSpectraAsync(CalibrationMeasurementType.OpenPortMeasurement));
+                calibrationCollection.Reference1 = new CalibrationMeasurement(CalibrationMeasurementType.ReferencTargetMeasurement1, await RequestAndReadSpectraAsync(CalibrationMeasurementType.ReferencTargetMeasurement1));
+                calibrationCollection.Reference2 = new CalibrationMeasurement(CalibrationMeasurementType.ReferencTargetMeasurement2, await RequestAndReadSpectraAsync(CalibrationMeasurementType.ReferencTargetMeasurement2));
                 // DarkResistance comes from the earlier open-port step. Without that step this
                 // value is null.
                 calibrationCollection.DarkResistance = new CalibrationMeasurement(CalibrationMeasurementType.DarkResistance, _darkResistanceMeasurement);
@@ -851,7 +851,7 @@ namespace NIRS_brinelix_HAL.Devices
             }
             catch (TimeoutException e)
             {
-                throw new CommunicationException(nameof(TimeoutException), HalError.HalErrorCode.CommunicationTimeout, e);
+                throw new CommunicationException(nameof(TimeoutException), HalError.HalErrorCode.HAL0010_Timeout, e);
             }
 
             deviceStatus = await SendAndReceiveStringAsync(DeviceCommandsHelper.GetDeviceStatus);
@@ -861,7 +861,7 @@ namespace NIRS_brinelix_HAL.Devices
         }
 
 
-        protected virtual async Task<Measurement> RequestAndReadSpectraAsync(CalibrationMeasurementType calibrationMeasurementType = CalibrationMeasurementType.Normal)
+        protected virtual async Task<Measurement> RequestAndReadSpectraAsync(CalibrationMeasurementType calibrationMeasurementType = CalibrationMeasurementType.Measurement)
         {
             string commandString = GetMeasurementTypeCommandString(calibrationMeasurementType);
             string awaitedResponse = GetAwaitedCommandResponse(commandString);
@@ -915,7 +915,7 @@ namespace NIRS_brinelix_HAL.Devices
                 Logger.Instance.LogDebug("Measurement malformed CRC Error", new Dictionary<string, string>() {
                     {"Checksum found", messageChecksum.ToString() },
                     {"Checksum calculated", measurementChecksum.ToString() }, {"Checksum last",_lastChecksum.ToString() } }, nameof(RequestAndReadSpectraAsync));
-                throw new HalException("Measurement malformed CRC Error", HalError.HalErrorCode.Measurement_CommunicationError, ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart);
+                throw new HalException("Measurement malformed CRC Error", HalError.HalErrorCode.HAL1030_ChecksumError, ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart);
             }
             // _lastChecksum is updated only after a frame passes, so a rejected frame never
             // becomes the reference for the next comparison.
@@ -1032,16 +1032,16 @@ namespace NIRS_brinelix_HAL.Devices
             string command;
             switch (calibrationMeasurementType)
             {
-                case CalibrationMeasurementType.Normal:
+                case CalibrationMeasurementType.Measurement:
                     command = DeviceCommandsHelper.ExecuteStartMeasurement.ToString();
                     break;
-                case CalibrationMeasurementType.Dark:
+                case CalibrationMeasurementType.OpenPortMeasurement:
                     command = DeviceCommandsHelper.GetCalibrationDarkMeasurement.ToString();
                     break;
-                case CalibrationMeasurementType.Reference1:
+                case CalibrationMeasurementType.ReferencTargetMeasurement1:
                     command = DeviceCommandsHelper.GetCalibrationReferenceMeasurement.ToString();
                     break;
-                case CalibrationMeasurementType.Reference2:
+                case CalibrationMeasurementType.ReferencTargetMeasurement2:
                     command = DeviceCommandsHelper.GetCalibrationReferenceMeasurement2.ToString();
                     break;
                 case CalibrationMeasurementType.DarkResistance:
@@ -1074,19 +1074,19 @@ namespace NIRS_brinelix_HAL.Devices
                 {
                     if (deviceStatus.CalibrationRatioFail)
                     {
-                        halError = new HalError(HalError.HalErrorCode.CalibrationRatioFail, new ErrorHandlingInstruction(ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart));
+                        halError = new HalError(HalError.HalErrorCode.HAL2021_UnexpectedRatio, new ErrorHandlingInstruction(ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart));
                     }
                     else if (deviceStatus.RefCalMeanError || deviceStatus.RefCalVarError)
                     {
-                        halError = new HalError(HalError.HalErrorCode.MeanVarianceFail, new ErrorHandlingInstruction(ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart));
+                        halError = new HalError(HalError.HalErrorCode.HAL2024_ReferenceVarianceError, new ErrorHandlingInstruction(ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart));
                     }
                     else if (deviceStatus.RefCalMinAvgError)
                     {
-                        halError = new HalError(HalError.HalErrorCode.MinAvgFail, new ErrorHandlingInstruction(ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart));
+                        halError = new HalError(HalError.HalErrorCode.HAL2022_InsufficientReferenceSignal, new ErrorHandlingInstruction(ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart));
                     }
                     else if (deviceStatus.TargetMissingError)
                     {
-                        halError = new HalError(HalError.HalErrorCode.TargetMissingFail, new ErrorHandlingInstruction(ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart));
+                        halError = new HalError(HalError.HalErrorCode.HAL2020_ReferenceInvalid, new ErrorHandlingInstruction(ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart));
                     }
                 }
 
@@ -1141,7 +1141,7 @@ namespace NIRS_brinelix_HAL.Devices
             }
             catch (Exception e)
             {
-                var ex = new CommunicationException("CommunicationException occured", HalError.HalErrorCode.CommunicationError, e);
+                var ex = new CommunicationException("CommunicationException occured", HalError.HalErrorCode.HAL4000_CommunicationGenericError, e);
 
 
                 var rssi = _rssiList.TakeLast(NoOfLatestEntriesToConsider);
@@ -1230,7 +1230,7 @@ namespace NIRS_brinelix_HAL.Devices
                 {
                     response += System.Text.Encoding.ASCII.GetString(i);
                 });
-                var x = new CommunicationException("BufferNotEmpty", HalError.HalErrorCode.DeviceBufferIsNotEmpty);
+                var x = new CommunicationException("BufferNotEmpty", HalError.HalErrorCode.HAL4030_BufferNotEmpty);
                 var attachment = new TextErrorAttachement(_messagesList.GetMessages(false), "MessageLog.txt");
                 LogError(x, new Dictionary<string, string>()
                 {
@@ -1322,19 +1322,19 @@ namespace NIRS_brinelix_HAL.Devices
 
             if (IsPerformingAction)
             {
-                throw new HalException("Measurement not possible. Device is busy!", HalError.HalErrorCode.DeviceBusy);
+                throw new HalException("Measurement not possible. Device is busy!", HalError.HalErrorCode.HAL1011_DeviceNotReadyDeviceBusy);
             }
 
             if (!IsDeviceSupported())
             {
-                throw new HalException("Measurement not possible. Not supported anymore, perform an update!", HalError.HalErrorCode.FirmwareVersionNotSupportedDowngradeNecessary);
+                throw new HalException("Measurement not possible. Not supported anymore, perform an update!", HalError.HalErrorCode.HAL3321_FirmwareOutdated);
             }
 
             // A measurement requires a completed calibration. A status reporting failed
             // calibration or needed skimming clears this flag.
             if (!_sDCalibrated)
             {
-                throw new HalException("Measurement not possible. Calibration needed!", HalError.HalErrorCode.CalibrationNeeded);
+                throw new HalException("Measurement not possible. Calibration needed!", HalError.HalErrorCode.HAL1010_DeviceNotReadyUncalibrated);
             }
 
             _timerSDAlive.Stop();
@@ -1449,7 +1449,7 @@ namespace NIRS_brinelix_HAL.Devices
             {
                 // The cooldown delay is reported in whole seconds, for example 90000 ms becomes
                 // "90".
-                throw new HalException($"{callingMethodName} failed, caused by Cooldown {deviceStatus.RawStatusCalibration:X}", new HalError(HalError.HalErrorCode.DeviceInCooldownMode, (_coolDownDelay / 1000).ToString(), ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart));
+                throw new HalException($"{callingMethodName} failed, caused by Cooldown {deviceStatus.RawStatusCalibration:X}", new HalError(HalError.HalErrorCode.HAL1025_CooldownActive, (_coolDownDelay / 1000).ToString(), ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart));
             }
         }
 
@@ -1457,7 +1457,7 @@ namespace NIRS_brinelix_HAL.Devices
         {
             if (_firmwareVersion < _minimumFirmWareSupportedVersion)
             {
-                GenericError?.Invoke(this, new GenericErrorEventArgs(new HalError(HalError.HalErrorCode.FirmwareVersionNotSupportedDowngradeNecessary, new ErrorHandlingInstruction(ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart))));
+                GenericError?.Invoke(this, new GenericErrorEventArgs(new HalError(HalError.HalErrorCode.HAL3321_FirmwareOutdated, new ErrorHandlingInstruction(ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart))));
                 return false;
             }
 
@@ -1509,12 +1509,12 @@ namespace NIRS_brinelix_HAL.Devices
             catch (ResponseMismatchException rme)
             {
                 LogError(rme, new Dictionary<string, string> { { nameof(UpdateFirmwareAsync), nameof(ResponseMismatchException) } });
-                throw new HalException("E3315_FirmwareUpdateErrorUpload", HalError.HalErrorCode.FirmwareUpdateErrorUpload, ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart);
+                throw new HalException("E3315_FirmwareUpdateErrorUpload", HalError.HalErrorCode.HAL3315_FirmwareUpdateErrorUpload, ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart);
             }
             catch (TimeoutException te)
             {
                 LogError(te, new Dictionary<string, string> { { nameof(UpdateFirmwareAsync), "TimeOutException" } });
-                throw new HalException("E3315_FirmwareUpdateErrorUpload", HalError.HalErrorCode.FirmwareUpdateErrorUpload, ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart);
+                throw new HalException("E3315_FirmwareUpdateErrorUpload", HalError.HalErrorCode.HAL3315_FirmwareUpdateErrorUpload, ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart);
             }
         }
 
@@ -1566,7 +1566,7 @@ namespace NIRS_brinelix_HAL.Devices
                 // An unchanged version after the update is treated as a failed update.
                 if (receivedFWVersion == _firmwareVersion)
                 {
-                    HalException e = new HalException("Firmwareversion did not change after Firmwareupdate", HalError.HalErrorCode.FirmwareUpdateErrorVersionNotDowngradedDueToSameVersion, ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart);
+                    HalException e = new HalException("Firmwareversion did not change after Firmwareupdate", HalError.HalErrorCode.HAL3317_FirmwareUpdateErrorVersionUnchanged, ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart);
                     LogError(e, new Dictionary<string, string>
                     {
                         {"Caller", nameof(ReconnectToDeviceAndCheckFWVersion)},
@@ -1579,7 +1579,7 @@ namespace NIRS_brinelix_HAL.Devices
             }
 
             DeviceDisconnected?.Invoke(this, new DeviceInfoEventArgs(DeviceInfo));
-            var exception = new HalException("Could not reconnect to device after Firmwareupdate", HalError.HalErrorCode.FirmwareUpdateErrorVersionNotDowngradedDueToSameVersion, ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart);
+            var exception = new HalException("Could not reconnect to device after Firmwareupdate", HalError.HalErrorCode.HAL3318_FirmwareUpdateErrorReconnectFailed, ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart);
             LogError(exception, new Dictionary<string, string>
                     {
                         {"Caller", nameof(ReconnectToDeviceAndCheckFWVersion)},
@@ -1606,11 +1606,11 @@ namespace NIRS_brinelix_HAL.Devices
                     //There was the wrong checksum transmitted
                     await SendAndReceiveStringAsync(DeviceCommandsHelper.SetButtonModePassive);
                     Logger.Instance.LogWarning("Checksum Error of new FW", new Dictionary<string, string> { { "CDC", checksum } }, nameof(TransferedFirmwareCheck));
-                    throw new HalException("E3310_FirmwareUpdateError", HalError.HalErrorCode.FirmwareUpdateError, ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart);
+                    throw new HalException("E3310_FirmwareUpdateError", HalError.HalErrorCode.HAL3310_FirmwareUpdateError, ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart);
                 }
                 await SendAndReceiveStringAsync(DeviceCommandsHelper.SetButtonModePassive);
                 Logger.Instance.LogWarning("Firmware Checksum Error returned unknown", new Dictionary<string, string> { { "CDC", checksum }, { "response", result } }, nameof(TransferedFirmwareCheck));
-                throw new HalException("E3310_FirmwareUpdateError", HalError.HalErrorCode.FirmwareUpdateError, ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart);
+                throw new HalException("E3310_FirmwareUpdateError", HalError.HalErrorCode.HAL3310_FirmwareUpdateError, ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart);
             }
         }
 
@@ -1643,7 +1643,7 @@ namespace NIRS_brinelix_HAL.Devices
             {
                 await SendAndReceiveStringAsync(DeviceCommandsHelper.SetButtonModePassive);
                 Logger.Instance.LogWarning("Invalid FW file", new Dictionary<string, string> { { "firmwareByteArray", "null" } }, nameof(FirmwareFileCheck));
-                throw new HalException("E3310_FirmwareUpdateError", HalError.HalErrorCode.FirmwareUpdateError, ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart);
+                throw new HalException("E3310_FirmwareUpdateError", HalError.HalErrorCode.HAL3310_FirmwareUpdateError, ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart);
             }
             // The image must be a non-empty multiple of 512 bytes, because CutFirmwareToPieces
             // always takes full 512-byte slices.
@@ -1651,7 +1651,7 @@ namespace NIRS_brinelix_HAL.Devices
             {
                 await SendAndReceiveStringAsync(DeviceCommandsHelper.SetButtonModePassive);
                 Logger.Instance.LogWarning("Invalid FW file", new Dictionary<string, string> { { "firmwareByteArray.Length", firmwareByteArray.Length.ToString() } }, nameof(FirmwareFileCheck));
-                throw new HalException("E3314_FirmwareUpdateErrorLenght", HalError.HalErrorCode.FirmwareUpdateErrorInvalidByteLenght, ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart);
+                throw new HalException("E3314_FirmwareUpdateErrorLenght", HalError.HalErrorCode.HAL3314_FirmwareUpdateErrorLenght, ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart);
             }
         }
 
@@ -1659,12 +1659,12 @@ namespace NIRS_brinelix_HAL.Devices
         {
             if (_minimumFirmWareVersionFeatureOtaFWUpdate > _firmwareVersion)
             {
-                throw new HalException("E3011_OTAFirmwareUpdateNotSupportedFW", new HalError(HalError.HalErrorCode.OTAFirmwareUpdateNotSupportedFW, _deviceName, ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart));
+                throw new HalException("E3011_OTAFirmwareUpdateNotSupportedFW", new HalError(HalError.HalErrorCode.HAL3311_FirmwareOTAUpdateNotSupportedFW, _deviceName, ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart));
             }
 
             if (_minimumBootLoaderVersionFeatureOtaFWUpdate > _bootLoaderVersion)
             {
-                throw new HalException("E3312_FirmwareOTAUpdateNotSupportedBL", new HalError(HalError.HalErrorCode.OTAFirmwareUpdateNotSupportedBL, _deviceName, ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart));
+                throw new HalException("E3312_FirmwareOTAUpdateNotSupportedBL", new HalError(HalError.HalErrorCode.HAL3312_FirmwareOTAUpdateNotSupportedBL, _deviceName, ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart));
             }
         }
 
@@ -1846,7 +1846,7 @@ namespace NIRS_brinelix_HAL.Devices
             // bytes after it, up to the CRC, are not included.
             return new Measurement(
                 BitConverter.ToInt32(messageInBytes, 8),
-                isOriginalData: true,
+                encrypted: true,
                 Convert.ToBase64String(messageInBytes, 16, BinMessageLength - 24),
                 _deviceId);
         }
@@ -1904,14 +1904,14 @@ namespace NIRS_brinelix_HAL.Devices
 
                 if (_tecPrecisionTemp == (int)TecPrecision.Overheated)
                 {
-                    GenericError?.Invoke(this, new GenericErrorEventArgs(new HalError(HalError.HalErrorCode.OverheatSensorAreaDetected,
+                    GenericError?.Invoke(this, new GenericErrorEventArgs(new HalError(HalError.HalErrorCode.HAL3100_SensorTemperatureError,
                         ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart)));
                 }
                 else if (_tecPrecisionTemp >= 0 && _tecPrecisionTemp < (int)TecPrecision.Overheated)
                 {
                     // A value of 0 (High) maps to the cooling-rate code, and 1 or 2 map to the
                     // heating-rate code.
-                    HalError.HalErrorCode errorCode = _tecPrecisionTemp == 0 ? HalError.HalErrorCode.IncorrectCoolingRate : HalError.HalErrorCode.IncorrectHeatingRate;
+                    HalError.HalErrorCode errorCode = _tecPrecisionTemp == 0 ? HalError.HalErrorCode.HAL3105_SensorTemperatureTargetReached : HalError.HalErrorCode.HAL3101_SensorTemperatureErrorPrecisionLowered;
                     GenericError?.Invoke(this, new GenericErrorEventArgs(new HalError(errorCode, precision,
                         ErrorHandlingInstructions.NoErrorMessage)));
                 }
@@ -1949,7 +1949,7 @@ namespace NIRS_brinelix_HAL.Devices
             // values. Anything else is treated as malformed.
             if (subStr.Count() != 7)
             {
-                throw new CommunicationException("Status response malformed", new HalError(HalError.HalErrorCode.InvalidStatusMessage, ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart));
+                throw new CommunicationException("Status response malformed", new HalError(HalError.HalErrorCode.HAL4020_CommunicationStatusMalformed, ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart));
             }
             // A timestamp that fails to parse becomes 0. Unparsable float fields become NaN
             // through ParseStringToFloat.
@@ -2104,12 +2104,12 @@ namespace NIRS_brinelix_HAL.Devices
             {
                 if (DeviceStatus is null)
                 {
-                    GenericError?.Invoke(this, new GenericErrorEventArgs(new HalError(HalError.HalErrorCode.DeviceDataIsNotSettled,
+                    GenericError?.Invoke(this, new GenericErrorEventArgs(new HalError(HalError.HalErrorCode.HAL3010_DeviceNotCorrectlyInitialized,
                     new ErrorHandlingInstruction(ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart))));
                 }
                 else
                 {
-                    GenericError?.Invoke(this, new GenericErrorEventArgs(new HalError(HalError.HalErrorCode.InvalidCalibrationException,
+                    GenericError?.Invoke(this, new GenericErrorEventArgs(new HalError(HalError.HalErrorCode.HAL2010_CalibrationUnsuccessful,
                     new ErrorHandlingInstruction(ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart))));
                 }
             }
@@ -2240,11 +2240,11 @@ namespace NIRS_brinelix_HAL.Devices
         {
             if (_disposedValue)
             {
-                throw new HalException("Device already disposed!", HalError.HalErrorCode.HalIsNotInstantiated);
+                throw new HalException("Device already disposed!", HalError.HalErrorCode.HAL0020_DeviceDisposed);
             }
             else if (_sDConnection == null)
             {
-                throw new HalException("No connection to Device!", HalError.HalErrorCode.NotConnected, ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart);
+                throw new HalException("No connection to Device!", HalError.HalErrorCode.HAL4100_CommunicationConnectionFailed, ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart);
             }
         }
 
@@ -2269,7 +2269,7 @@ namespace NIRS_brinelix_HAL.Devices
 
         protected void LogError(Exception te, Dictionary<string, string> dictionary, ErrorAttachement errorAttachement = null)
         {
-            var deviceInfoDictionary = DeviceInfo.ToDictionary(withException: true);
+            var deviceInfoDictionary = DeviceInfo.ToDictionary(simplifyDeviceType: true);
             if (dictionary != null)
             {
                 dictionary.ToList().ForEach(x => deviceInfoDictionary[x.Key] = x.Value ?? "null");

@@ -39,9 +39,9 @@ namespace NIRS_brinelix_HAL.Devices
             // step whose handler below returns calibration data.
             var calibrationSteps = new List<CalibrationStep>
             {
-                new CalibrationStep(CalibrationStep.CalibrationInstructionIds.OpenPortMeasurement, false),
-                new CalibrationStep(CalibrationStep.CalibrationInstructionIds.ReferenceMeasurement, false),
-                new CalibrationStep(CalibrationStep.CalibrationInstructionIds.GatherCalibrationResults, true)
+                new CalibrationStep(CalibrationStep.CalibrationInstructionIds.I1000_Reflection_Background_Default, false),
+                new CalibrationStep(CalibrationStep.CalibrationInstructionIds.I1100_Reflectance_Reference_Default, false),
+                new CalibrationStep(CalibrationStep.CalibrationInstructionIds.I3000_Generic_WaitData, true)
             };
 
             return new CalibrationProcess("CalibrationTriNIRSD02", calibrationSteps);
@@ -53,7 +53,7 @@ namespace NIRS_brinelix_HAL.Devices
         /// </summary>
         /// <param name="calibrationStep">Calibration Step that is performed</param>
         /// <returns>Calibration Data of Step</returns>
-        protected override async Task<(CalibrationData calibrationData, HalError error)> CallCalibrationStepAsync(
+        protected override async Task<(CalibrationData, HalError)> CallCalibrationStepAsync(
             CalibrationStep.CalibrationInstructionIds calibrationStep)
         {
             // This stays (null, null) for the open-port and reference steps, so only
@@ -64,13 +64,13 @@ namespace NIRS_brinelix_HAL.Devices
             {
                 switch (calibrationStep)
                 {
-                    case CalibrationStep.CalibrationInstructionIds.OpenPortMeasurement:
+                    case CalibrationStep.CalibrationInstructionIds.I1000_Reflection_Background_Default:
                         await PerformOpenPortMeasurementAsync();
                         break;
-                    case CalibrationStep.CalibrationInstructionIds.ReferenceMeasurement:
+                    case CalibrationStep.CalibrationInstructionIds.I1100_Reflectance_Reference_Default:
                         await PerformReferenceMeasurementAsync();
                         break;
-                    case CalibrationStep.CalibrationInstructionIds.GatherCalibrationResults:
+                    case CalibrationStep.CalibrationInstructionIds.I3000_Generic_WaitData:
                         calibrationDataTuple = await GatherCalibrationMeasurementsAsync();
                         break;
                     default:
@@ -120,7 +120,7 @@ namespace NIRS_brinelix_HAL.Devices
             await SendAndReceiveStringAsync(DeviceCommandsHelper.ExecuteStartCalibrationDark);
             // Unlock comes right before the dark spectra read, and ExecuteLock follows it.
             await SendAndReceiveStringAsync(DeviceCommandsHelper.ExecuteUnlock);
-            _darkResistanceMeasurement = await RequestAndReadSpectraAsync(CalibrationMeasurementType.DarkMeasurement);
+            _darkResistanceMeasurement = await RequestAndReadSpectraAsync(CalibrationMeasurementType.DarkResistance);
             await SendAndReceiveStringAsync(DeviceCommandsHelper.ExecuteLock);
         }
 

@@ -61,18 +61,18 @@ namespace NIRS_brinelix_HAL.Devices
             if (FastCalibration)
                 calibrationSteps = new List<CalibrationStep>
                 {
-                    new CalibrationStep(CalibrationStep.CalibrationInstructionIds.ReflectanceReferenceMeasurement, false,
+                    new CalibrationStep(CalibrationStep.CalibrationInstructionIds.I1101_Reflectance_Reference_Piano, false,
                         "ReflectanceReferencePiano"),
-                    new CalibrationStep(CalibrationStep.CalibrationInstructionIds.GatherCalibrationResults, true)
+                    new CalibrationStep(CalibrationStep.CalibrationInstructionIds.I3000_Generic_WaitData, true)
                 };
             else
                 calibrationSteps = new List<CalibrationStep>
                 {
-                    new CalibrationStep(CalibrationStep.CalibrationInstructionIds.ReflectanceBackgroundMeasurement,
+                    new CalibrationStep(CalibrationStep.CalibrationInstructionIds.I1001_Reflection_Background_Piano,
                         false, "ReflectanceBackgroundPiano"),
-                    new CalibrationStep(CalibrationStep.CalibrationInstructionIds.ReflectanceReferenceMeasurement, false,
+                    new CalibrationStep(CalibrationStep.CalibrationInstructionIds.I1101_Reflectance_Reference_Piano, false,
                         "ReflectanceReferencePiano"),
-                    new CalibrationStep(CalibrationStep.CalibrationInstructionIds.GatherCalibrationResults, true)
+                    new CalibrationStep(CalibrationStep.CalibrationInstructionIds.I3000_Generic_WaitData, true)
                 };
 
             // The name is chosen from the same flag as the step list, so the two always agree.

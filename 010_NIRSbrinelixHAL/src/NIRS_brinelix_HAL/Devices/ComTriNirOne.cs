@@ -56,16 +56,16 @@ namespace NIRS_brinelix_HAL.Devices
                 if (payload.Length <= 26)
                 {
                     msgString = "ab" + length + hexMsgID + "0000" + payload + "bb";
-                    await _sDConn.WriteAsync(NirOneHelper.ConvertHexStringToByteArray(msgString));
+                    await ((IAsyncConnection)_sDConn).WriteAsync(NirOneHelper.ConvertHexStringToByteArray(msgString));
                     return msgString;
                 }
                 else
                 {
                     var tailLength = payload.Length - 26;
                     msgString = "ab" + length + hexMsgID + "0000" + payload.Substring(0, 26);
-                    await _sDConn.WriteAsync(NirOneHelper.ConvertHexStringToByteArray(msgString));
+                    await ((IAsyncConnection)_sDConn).WriteAsync(NirOneHelper.ConvertHexStringToByteArray(msgString));
                     msgString = payload.Substring(26, tailLength) + "bb";
-                    await _sDConn.WriteAsync(NirOneHelper.ConvertHexStringToByteArray(msgString));
+                    await ((IAsyncConnection)_sDConn).WriteAsync(NirOneHelper.ConvertHexStringToByteArray(msgString));
                     return msgString;
                 }
             }

@@ -29,5 +29,35 @@ namespace NIRS_brinelix_HAL.Base.Models.Errors
         /// the HAL shuts down the pipeline of actions and shows the message to the end-user.
         /// </summary>
         CancelActionAndShowMessage = 4,
+
+        /// <summary>
+        /// show the message, close the connection, then reconnect or restart the device
+        /// </summary>
+        ShowErrorCloseConnectionReconnectRestart = 5,
+
+        /// <summary>
+        /// close the connection to the device
+        /// </summary>
+        CloseConnection = 6,
+
+        /// <summary>
+        /// information only, no message is shown
+        /// </summary>
+        NoErrorMessage = 7,
+
+        /// <summary>
+        /// the device has to be shut down
+        /// </summary>
+        ForceShutdown = 8,
+
+        /// <summary>
+        /// the device has to be calibrated again
+        /// </summary>
+        Recalibrate = 9,
+
+        /// <summary>
+        /// the connection has to be established again
+        /// </summary>
+        Reconnect = 10,
     }
 }
