@@ -20,7 +20,7 @@ using System.Timers;
 
 namespace NIRS_brinelix_HAL.Devices
 {
-    public class DevTriNirsD01 : IDevTriNIRSD0X
+    public class DevTriNirsD01 : IDevTriNIRSD0X, IDeviceAsync, IFirmwareUpdateAsync
     {
         protected const int LoggingListMaxEntries = 2048;
         protected const int NoOfLatestEntriesToConsider = 25;
