@@ -5,11 +5,11 @@ using NIRS_brineLix_App.Services.DeviceConnectivity;
 using NIRS_brineLix_App.Services.DevicePermission;
 using NIRS_brineLix_App.Services.Geolocator;
 using System.Threading.Tasks;
-using Models = NIRS_brineLix_App.Models.DevicePlatform;
-using Services = NIRS_brineLix_App.Services.DevicePlatform;
 
 namespace NIRS_brineLix_App.Platform.ApplicationModel.Bluetooth
 {
+    using Models = NIRS_brineLix_App.Models.DevicePlatform;
+    using Services = NIRS_brineLix_App.Services.DevicePlatform;
     /// <inheritdoc />
     public class BluetoothAccess : Services.IBluetoothAccess
     {

@@ -2,10 +2,10 @@ using NIRS_brineLix_App.Exceptions;
 using NIRS_brineLix_App.Models.DeviceConnectivity;
 using NIRS_brineLix_App.Services.DeviceConnectivity;
 using System.Threading.Tasks;
-using Models = NIRS_brineLix_App.Models.DevicePlatform;
 
 namespace NIRS_brineLix_App.Platform.ApplicationModel.Bluetooth
 {
+    using Models = NIRS_brineLix_App.Models.DevicePlatform;
     internal static class IBluetoothInfoExtensions
     {
         /// <summary>
