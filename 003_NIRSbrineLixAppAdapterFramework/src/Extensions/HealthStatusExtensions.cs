@@ -6,7 +6,7 @@ namespace NIRS_brineLix_App.Adapter.Framework.Extensions
     public static class HealthStatusExtensions
     {
         /// <summary>
-        /// Passes InterpretedHealthStatus to the library as its integer enum value.
+        /// Passes InterpretedHealthStatus to the library unchanged.
         /// </summary>
         public static HealthStatus ConvertToHealthStatus(this NIRS_brineLix_App.Models.Calibration.HealthStatus @this)
         {
@@ -14,7 +14,7 @@ namespace NIRS_brineLix_App.Adapter.Framework.Extensions
             return new HealthStatus
             {
                 CalibrationFailed = @this.CalibrationFailed,
-                InterpretedHealthStatus = (int) @this.InterpretedHealthStatus,
+                InterpretedHealthStatus = @this.InterpretedHealthStatus,
             };
         }
     }
