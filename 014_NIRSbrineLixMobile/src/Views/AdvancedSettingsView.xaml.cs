@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using NIRS_brineLix_App;
-using NIRS_brineLix_App.Interfaces;
 using NIRS_brineLix_App.Localization;
 
 using NIRS_brineLix_Mobile.Pages;

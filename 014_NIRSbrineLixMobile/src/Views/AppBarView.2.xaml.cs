@@ -13,10 +13,10 @@ namespace NIRS_brineLix_Mobile.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AppBarView : ContentView
     {
-        public AppBarView()
-        {
-            InitializeComponent();
-        }
+        private Image connectionIcon;
+        private Label calibrationRecommandationLabel;
+        private Button actionButton;
+        private AppBarView AppBar;
 
         /// <summary>
         /// Builds the view in code, in order: styles reference earlier ones through StaticResource,

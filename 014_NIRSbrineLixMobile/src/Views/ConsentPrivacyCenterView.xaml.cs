@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 
 using NIRS_brineLix_App.Models.ConsentManagement;
-using NIRS_brineLix_App.ViewInterfaces;
 using NIRS_brineLix_Mobile.Pages;
 using NIRS_brineLix_Mobile.Templates.ContentViews;
 using NIRS_brineLix_Mobile.ViewModels;

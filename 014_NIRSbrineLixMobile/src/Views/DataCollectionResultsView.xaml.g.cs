@@ -43,6 +43,16 @@ namespace NIRS_brineLix_Mobile.Views {
             return swipeView;
         }
         
+        private global::NIRS_brineLix_Mobile.Plots.BundlesSpectraView spectra;
+        private global::Xamarin.Forms.CollectionView measurements;
+        
+        /// <summary>Creates a measurement row of the list through the page's LoadMeasurementTemplate.</summary>
+        private sealed class MeasurementTemplate {
+            public object[] parentValues;
+            public DataCollectionResultsView root;
+            public object LoadDataTemplate() => root.LoadMeasurementTemplate();
+        }
+        
         private object FindResource(string key) {
             if (this.Resources != null && this.Resources.TryGetValue(key, out var value))
                 return value;

@@ -10,6 +10,11 @@ namespace NIRS_brineLix_Mobile.Views
 {
     public partial class UseCaseResultsView : Pages.AppBarContentPage
     {
+        private UseCaseResultsView useCaseResultsView;
+        private CollectionView scorings;
+        private ScoringPopup latestScoring;
+        private Frame backgroundFrame;
+
         private void InitializeComponent()
         {
             useCaseResultsView = this;
@@ -219,23 +224,7 @@ namespace NIRS_brineLix_Mobile.Views
                 ItemSpacing = 5
             });
 
-            DataTemplate scoringTemplate = new DataTemplate();
-            z scoringTemplateLoader = new z();
-            scoringTemplateLoader.parentValues = new object[]
-            {
-                scoringTemplate,
-                scorings,
-                scoringsContainer,
-                refreshView,
-                resultsContent,
-                sampleContent,
-                pageContent,
-                pageGrid,
-                this
-            };
-            scoringTemplateLoader.root = this;
-            ((Xamarin.Forms.Internals.IDataTemplate)scoringTemplate).LoadTemplate = scoringTemplateLoader.LoadDataTemplate;
-            scorings.SetValue(ItemsView.ItemTemplateProperty, scoringTemplate);
+            scorings.SetValue(ItemsView.ItemTemplateProperty, CreateScoringListTemplate());
 
             scoringsContainer.Children.Add(scorings);
             refreshView.SetValue(ContentView.ContentProperty, scoringsContainer);

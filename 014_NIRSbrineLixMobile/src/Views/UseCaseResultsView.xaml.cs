@@ -3,7 +3,6 @@ using NIRS_brineLix_Mobile.Animations;
 using NIRS_brineLix_Mobile.Extensions;
 using NIRS_brineLix_Mobile.Pages;
 using NIRS_brineLix_Mobile.Templates.ContentViews;
-using NIRS_brineLix_Mobile.Templates.SwipeViews;
 using NIRS_brineLix_Mobile.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -68,7 +67,7 @@ namespace NIRS_brineLix_Mobile.Views
 
         private void RunScoringResultAnimation()
         {
-            _scoringAnimation.Run(onAnimationStarts: () => {
+            _scoringAnimation.Run(fadeInFinished: () => {
                 // While the popup shows, the list ignores touches and the background frame takes
                 // them, so a tap outside reaches the close gesture.
                 scorings.InputTransparent = true;
@@ -77,7 +76,7 @@ namespace NIRS_brineLix_Mobile.Views
                 backgroundFrame.InputTransparent = false;
                 backgroundFrame.IsVisible = true;
                 scorings.ScrollTo(0);
-            }, onAnimationFinished: () => {
+            }, animationFinished: () => {
                 // Reverses every change made at start, so the list takes input again and the popup
                 // and its background are hidden.
                 scorings.InputTransparent = false;

@@ -45,6 +45,16 @@ namespace NIRS_brineLix_Mobile.Services.Navigation
       return Device.InvokeOnMainThreadAsync(() => Navigation.PushAsync(page));
     }
 
+    public Task PopAsync()
+    {
+      return Device.InvokeOnMainThreadAsync(() => Navigation.PopAsync());
+    }
+
+    public Task PopToRootAsync()
+    {
+      return Device.InvokeOnMainThreadAsync(() => Navigation.PopToRootAsync());
+    }
+
     public Task RemovePage(Page page)
     {
       return Device.InvokeOnMainThreadAsync(() => Navigation.RemovePage(page));

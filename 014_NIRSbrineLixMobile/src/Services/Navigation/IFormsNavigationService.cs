@@ -4,6 +4,8 @@ using Xamarin.Forms;
 
 namespace NIRS_brineLix_Mobile.Services.Navigation
 {
+    using Page = Xamarin.Forms.Page;
+
     /// <summary>
     /// Wraps Xamarin.Forms pages and INavigation, so callers can inspect and change the navigation
     /// stack through one interface.

@@ -1,7 +1,5 @@
 using System;
-using NIRS_brineLix_Mobile.Models.Common;
 using NIRS_brineLix_App.UX;
-using NIRS_brineLix_Mobile.Utils;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.Shapes;
@@ -15,15 +13,12 @@ using NIRS_brineLix_App.Localization;
 
 namespace NIRS_brineLix_Mobile.Templates.ContentViews
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HydrationContentView : ContentView
     {
-        public ICommand NavigateToCommand { get; set; }
-        /// <summary>
-        /// Divides before scaling, then truncates toward zero: 0.6 of 1.0 gives 60, 0.999 gives 99.
-        /// Integer operands would make any partial intake 0.
-        /// </summary>
-        public int DisplayValue => (int)((AppData.UserData.ConsumedWater / AppData.UserData.TotalWaterAmount) * 100);
+        private HydrationContentView hydrationContentView;
+        private ChartView chartViewOne;
+        private ChartView chartViewTwo;
+        private Button OverlayButton;
 
         private static T GetResource<T>(string key)
         {

@@ -2,7 +2,6 @@ using NIRS_brineLix_App.Models.Bundle;
 using NIRS_brineLix_App.Localization;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using NIRS_brineLix_Mobile.Models.Options;
 using System;
 using NIRS_brineLix_App.Models.DisplayTemplate.ResultDisplay;
 using NIRS_brineLix_Mobile.Extensions;

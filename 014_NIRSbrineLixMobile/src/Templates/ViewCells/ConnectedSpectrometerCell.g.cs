@@ -7,13 +7,13 @@ namespace NIRS_brineLix_Mobile.Templates.ViewCells {
     public partial class ConnectedSpectrometerCell : global::Xamarin.Forms.ViewCell {
         
         public static readonly global::Xamarin.Forms.BindableProperty ActiveSpectrometerProperty =
-            global::Xamarin.Forms.BindableProperty.Create("ActiveSpectrometer", typeof(global::NIRS_brineLix_App.Models.Spectrometer.ConnectedSpectrometer), typeof(global::NIRS_brineLix_Mobile.Templates.ViewCells.KnownSpectrometerCell), default(global::NIRS_brineLix_App.Models.Spectrometer.ConnectedSpectrometer), global::Xamarin.Forms.BindingMode.OneWay, propertyChanged: OnActiveSpectrometerPropertyChanged);
+            global::Xamarin.Forms.BindableProperty.Create("ActiveSpectrometer", typeof(global::NIRS_brineLix_App.Models.Spectrometer.ConnectedSpectrometer), typeof(global::NIRS_brineLix_Mobile.Templates.ViewCells.ConnectedSpectrometerCell), default(global::NIRS_brineLix_App.Models.Spectrometer.ConnectedSpectrometer), global::Xamarin.Forms.BindingMode.OneWay, propertyChanged: OnActiveSpectrometerPropertyChanged);
         
         public static readonly global::Xamarin.Forms.BindableProperty CommandProperty =
-            global::Xamarin.Forms.BindableProperty.Create("Command", typeof(global::System.Windows.Input.ICommand), typeof(global::NIRS_brineLix_Mobile.Templates.ViewCells.KnownSpectrometerCell), default(global::System.Windows.Input.ICommand), global::Xamarin.Forms.BindingMode.OneWay);
+            global::Xamarin.Forms.BindableProperty.Create("Command", typeof(global::System.Windows.Input.ICommand), typeof(global::NIRS_brineLix_Mobile.Templates.ViewCells.ConnectedSpectrometerCell), default(global::System.Windows.Input.ICommand), global::Xamarin.Forms.BindingMode.OneWay);
         
         public static readonly global::Xamarin.Forms.BindableProperty CommandParameterProperty =
-            global::Xamarin.Forms.BindableProperty.Create("CommandParameter", typeof(object), typeof(global::NIRS_brineLix_Mobile.Templates.ViewCells.KnownSpectrometerCell), default(object), global::Xamarin.Forms.BindingMode.OneWay);
+            global::Xamarin.Forms.BindableProperty.Create("CommandParameter", typeof(object), typeof(global::NIRS_brineLix_Mobile.Templates.ViewCells.ConnectedSpectrometerCell), default(object), global::Xamarin.Forms.BindingMode.OneWay);
         
         private static void OnActiveSpectrometerPropertyChanged(global::Xamarin.Forms.BindableObject bindable, object oldValue, object newValue) {
             SetVisibilityOfSelectedLabel(((ConnectedSpectrometerCell)bindable));
