@@ -8,6 +8,10 @@ namespace NIRS_brineLix_App.Models.Backend
         Production = 0,
         Quality = 1,
         Quality2 = 2,
-        Development = 3
+        Development = 3,
+        // The names 014's stage label converter uses.
+        qual = Quality,
+        qsys = Quality2,
+        dev = Development
     }
 }

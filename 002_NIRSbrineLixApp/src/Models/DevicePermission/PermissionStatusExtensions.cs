@@ -15,5 +15,7 @@ namespace NIRS_brineLix_App.Models.DevicePermission
         /// </summary>
         public static bool IsLockedOrDenied(this PermissionStatus @this) =>
             @this == PermissionStatus.Locked || @this == PermissionStatus.Denied;
+
+        public static bool IsRejected(this PermissionStatus @this) => @this == PermissionStatus.Rejected;
     }
 }

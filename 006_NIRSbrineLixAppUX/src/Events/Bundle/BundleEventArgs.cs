@@ -8,7 +8,7 @@ namespace NIRS_brineLix_App.UX.Events.Bundle
     /// </summary>
     public class BundleEventArgs : System.EventArgs
     {
-        public BundleEventArgs(bool success, NirsBundle bundle)
+        public BundleEventArgs(bool success, NirsBundle bundle = null)
         {
             Success = success;
             Bundle = bundle;

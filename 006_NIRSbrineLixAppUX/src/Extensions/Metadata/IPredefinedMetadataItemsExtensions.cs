@@ -22,7 +22,7 @@ namespace NIRS_brineLix_App.UX.Extensions.Metadata
 
             // Parsing uses the invariant culture, so "1.5" reads as 1.5 regardless of device
             // locale.
-            if (integrationTimeItem is not null && integrationTimeItem.Validity == MetadataValidity.Accepted &&
+            if (integrationTimeItem is not null && integrationTimeItem.Validity == MetadataValidity.Valid &&
                 float.TryParse(integrationTimeItem.Value, NumberStyles.Float, CultureInfo.InvariantCulture,
                     out float integrationTimeValue))
             {

@@ -39,9 +39,9 @@ namespace NIRS_brineLix_App.UX.Helpers.Api
 
             switch (apiAvailability)
             {
-                case ApiAvailability.Reachable:
+                case ApiAvailability.Available:
                     return UX.Models.Api.ApiReachability.Reachable;
-                case ApiAvailability.Unreachable:
+                case ApiAvailability.Unavailable:
                     return UX.Models.Api.ApiReachability.Unreachable;
                 case ApiAvailability.Isolated:
                     return UX.Models.Api.ApiReachability.Isolated;

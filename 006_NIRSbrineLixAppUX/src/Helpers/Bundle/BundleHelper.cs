@@ -22,6 +22,7 @@ using NIRS_brineLix_App.UX.Models.Measurement;
 
 namespace NIRS_brineLix_App.UX.Helpers.Bundle
 {
+    using UseCase = NIRS_brineLix_App.Models.UseCase.UseCase;
     /// <summary>
     /// Holds the bundles of the current use case and the selected bundle per user; ClearCache drops
     /// both.

@@ -227,14 +227,14 @@ namespace NIRS_brineLix_App.UX.Helpers.Calibration
                 case HardwareException hardwareException:
                     switch (hardwareException.Error.Instruction)
                     {
-                        case ErrorHandlingInstruction.RETRY_CURRENT_OPERATION:
+                        case ErrorHandlingInstruction.RetryAutomatically:
                             _exceptionHelper.LogException(ex, /*memberName*/ nameof(HandleFailedCalibrationStep));
                             // Retries run the current step again with no limit, so a device that
                             // keeps asking for a retry keeps the run going.
                             return ProceedCalibration();
 
-                        case ErrorHandlingInstruction.SHOW_USER_INFO:
-                        case ErrorHandlingInstruction.PERFORM_SPECTROMETER_SPECIFIC_OPERATION:
+                        case ErrorHandlingInstruction.RetryManually:
+                        case ErrorHandlingInstruction.WaitForDeviceReady:
                             // The current step is shown again so the user can act on the dialog
                             // and press the button to continue; handlers stay registered for that.
                             CalibrationProceeded?.Invoke(this, new CalibrationProceededEventArgs(Calibrator.CurrentStep));

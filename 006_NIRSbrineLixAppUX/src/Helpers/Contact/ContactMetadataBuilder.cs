@@ -12,6 +12,7 @@ using NIRS_brineLix_App.UX.Helpers.Backend;
 
 namespace NIRS_brineLix_App.UX.Helpers.Contact
 {
+    using Spectrometer = NIRS_brineLix_App.Models.Spectrometer.Spectrometer;
     /// <summary>
     /// Builds the ordered key/value device and app details attached to feedback and support mails;
     /// insertion order is the order shown to readers.

@@ -9,6 +9,7 @@ using NIRS_brineLix_App.UX.Models.Contact;
 
 namespace NIRS_brineLix_App.UX.Helpers.Contact
 {
+    using Spectrometer = NIRS_brineLix_App.Models.Spectrometer.Spectrometer;
     /// <summary>
     /// Sends user feedback with a topic built from the category and device, plus the contact
     /// metadata.

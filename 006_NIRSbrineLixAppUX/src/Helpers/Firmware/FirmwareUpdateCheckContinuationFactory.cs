@@ -32,7 +32,7 @@ namespace NIRS_brineLix_App.UX.Helpers.Firmware
                     return new HardwareRequiredUpdateContinuation(connectedSpectrometer, firmwareUpdateInfo);
                 case FirmwareUpdateClassification.HardwareMissing:
                     return new HardwareMissingUpdateContinuation(connectedSpectrometer);
-                case FirmwareUpdateClassification.NoUpdateNeeded:
+                case FirmwareUpdateClassification.NoUpdate:
                 default:
                     return new NoUpdateContinuation(connectedSpectrometer);
             }

@@ -126,7 +126,7 @@ namespace NIRS_brineLix_App.UX.Helpers.Hardware
 
                 // A mandatory update cannot be downloaded offline, so the device is disconnected
                 // instead of being used.
-                if (connectedSpectrometer.Status.Value == NIRS_brineLix_App.Models.Spectrometer.Status.SpectrometerStatus.MandatorySoftwareUpdateRequired)
+                if (connectedSpectrometer.Status.Value == NIRS_brineLix_App.Models.Spectrometer.Status.SpectrometerStatus.FirmwareUpdateRequired)
                 {
                     connectedSpectrometer.Disconnect();
                     await _userInteractionService

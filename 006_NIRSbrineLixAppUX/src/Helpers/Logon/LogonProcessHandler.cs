@@ -6,7 +6,7 @@ using NIRS_brineLix_App.Exceptions.User;
 using NIRS_brineLix_App.Models.Backend;
 using NIRS_brineLix_App.Models.Message;
 using NIRS_brineLix_App.Services.Authentication;
-using NIRS_brineLix_App.Services.Error;
+using NIRS_brineLix_App.Models.Error;
 using NIRS_brineLix_App.UX.Helpers.Backend;
 using NIRS_brineLix_App.UX.Helpers.Contact;
 using NIRS_brineLix_App.UX.Helpers.Exception;

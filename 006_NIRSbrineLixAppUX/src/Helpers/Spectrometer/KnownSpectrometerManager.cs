@@ -36,26 +36,26 @@ namespace NIRS_brineLix_App.UX.Helpers.Spectrometer
             // Reads from the repository on each access, so the value follows the current user and
             // is never cached here.
             get =>
-                _spectrometerRepository.GetHardwareIdentifierOfDefaultSpectrometer((Models.User.User) _userManager.CurrentUser);
+                _spectrometerRepository.GetHardwareIdentifierOfDefaultSpectrometer((NIRS_brineLix_App.Models.User.User) _userManager.CurrentUser);
             set =>
                 _spectrometerRepository.SetHardwareIdentifierOfDefaultSpectromter(value,
-                    (Models.User.User) _userManager.CurrentUser);
+                    (NIRS_brineLix_App.Models.User.User) _userManager.CurrentUser);
         }
 
         /// <summary>
         /// Matches by hardware identifier alone, not by object identity, so a searched or connected
         /// instance can match a stored one.
         /// </summary>
-        public bool IsDefaultSpectrometer(Models.Spectrometer.Spectrometer spectrometer) =>
+        public bool IsDefaultSpectrometer(NIRS_brineLix_App.Models.Spectrometer.Spectrometer spectrometer) =>
             spectrometer.HardwareInfo.HardwareIdentifier == HardwareIdentifierOfDefaultSpectrometer;
 
-        public bool IsKnownSpectrometer(Models.Spectrometer.Spectrometer spectrometer)
+        public bool IsKnownSpectrometer(NIRS_brineLix_App.Models.Spectrometer.Spectrometer spectrometer)
         {
             // Any repository failure is logged and reported as "not known" rather than thrown to
             // the caller.
             try
             {
-                return _spectrometerRepository.IsKnownSpectrometer(spectrometer, (Models.User.User) _userManager.CurrentUser);
+                return _spectrometerRepository.IsKnownSpectrometer(spectrometer, (NIRS_brineLix_App.Models.User.User) _userManager.CurrentUser);
             }
             catch (System.Exception exception)
             {
@@ -75,11 +75,11 @@ namespace NIRS_brineLix_App.UX.Helpers.Spectrometer
         }
 
         public List<KnownSpectrometer> GetKnownSpectrometers() =>
-            _spectrometerRepository.GetKnownSpectrometers((Models.User.User) _userManager.CurrentUser);
+            _spectrometerRepository.GetKnownSpectrometers((NIRS_brineLix_App.Models.User.User) _userManager.CurrentUser);
 
         public void UpdateKnownSpectrometers(KnownSpectrometer knownSpectrometer) =>
             _spectrometerRepository.AddOrUpdateKnownSpectrometer(knownSpectrometer,
-                (Models.User.User) _userManager.CurrentUser);
+                (NIRS_brineLix_App.Models.User.User) _userManager.CurrentUser);
 
         public async Task DeleteKnownSpectrometer(KnownSpectrometer knownSpectrometer)
         {
@@ -88,9 +88,9 @@ namespace NIRS_brineLix_App.UX.Helpers.Spectrometer
                 // The spectrometer is removed before its calibration reference identifier. If the
                 // first call throws, the second is skipped and the failure is shown to the user
                 // instead of being thrown.
-                _spectrometerRepository.DeleteKnownSpectrometer(knownSpectrometer, (Models.User.User) _userManager.CurrentUser);
+                _spectrometerRepository.DeleteKnownSpectrometer(knownSpectrometer, (NIRS_brineLix_App.Models.User.User) _userManager.CurrentUser);
                 _calibrationReferenceRepository.DeleteCalibrationReferenceIdentifier(knownSpectrometer,
-                    (Models.User.User) _userManager.CurrentUser);
+                    (NIRS_brineLix_App.Models.User.User) _userManager.CurrentUser);
             }
             catch (System.Exception e)
             {

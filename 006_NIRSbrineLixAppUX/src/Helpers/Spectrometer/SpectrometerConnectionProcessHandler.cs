@@ -61,7 +61,7 @@ namespace NIRS_brineLix_App.UX.Helpers.Spectrometer
             return ConnectSpectrometer(knownSpectrometer);
         }
 
-        public async Task ConnectSpectrometer(Models.Spectrometer.Spectrometer spectrometer)
+        public async Task ConnectSpectrometer(NIRS_brineLix_App.Models.Spectrometer.Spectrometer spectrometer)
         {
             try
             {
@@ -105,7 +105,7 @@ namespace NIRS_brineLix_App.UX.Helpers.Spectrometer
             SpectrometerConnectionStarted?.Invoke(this, EventArgs.Empty);
         }
 
-        private Message BuildMessage(Models.Spectrometer.Spectrometer spectrometer)
+        private Message BuildMessage(NIRS_brineLix_App.Models.Spectrometer.Spectrometer spectrometer)
         {
             var builder = new StringBuilder(string.Format(AppResources.Spectrometer_ConnectionNotPossible, spectrometer));
 
@@ -113,11 +113,11 @@ namespace NIRS_brineLix_App.UX.Helpers.Spectrometer
             // no hint.
             switch (spectrometer.HardwareInfo.ConnectionType)
             {
-                case ConnectionType.Bluetooth:
+                case ConnectionType.BLE:
                     builder.Append(" ").Append(AppResources.Spectrometer_ConnectionNotPossible_Bluetooth);
                     break;
-                case ConnectionType.Usb:
-                case ConnectionType.Wire:
+                case ConnectionType.USB:
+                case ConnectionType.CDC:
                     builder.Append(" ").Append(AppResources.Spectrometer_ConnectionNotPossible_Wired);
                     break;
             }

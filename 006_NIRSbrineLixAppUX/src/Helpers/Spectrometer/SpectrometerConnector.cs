@@ -22,7 +22,7 @@ namespace NIRS_brineLix_App.UX.Helpers.Spectrometer
             _spectrometerService = spectrometerService;
         }
 
-        public async Task<ConnectedSpectrometer> ConnectSpectrometer(Models.Spectrometer.Spectrometer spectrometer)
+        public async Task<ConnectedSpectrometer> ConnectSpectrometer(NIRS_brineLix_App.Models.Spectrometer.Spectrometer spectrometer)
         {
             try
             {

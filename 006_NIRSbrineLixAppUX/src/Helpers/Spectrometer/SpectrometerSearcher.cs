@@ -17,7 +17,7 @@ namespace NIRS_brineLix_App.UX.Helpers.Spectrometer
     /// </summary>
     public class SpectrometerSearcher : ISpectrometerSearcher
     {
-        private readonly ObservableCollection<Models.Spectrometer.Spectrometer> _availableSpectrometers;
+        private readonly ObservableCollection<NIRS_brineLix_App.Models.Spectrometer.Spectrometer> _availableSpectrometers;
         private readonly IConnectionTypeSupport _connectionTypeSupport;
         private readonly IDevicePlatformHelper _devicePlatformHelper;
         private readonly IExceptionHelper _exceptionHelper;
@@ -41,7 +41,7 @@ namespace NIRS_brineLix_App.UX.Helpers.Spectrometer
             _mainThread = mainThread;
             _spectrometerService = spectrometerService;
 
-            _availableSpectrometers = new ObservableCollection<Models.Spectrometer.Spectrometer>();
+            _availableSpectrometers = new ObservableCollection<NIRS_brineLix_App.Models.Spectrometer.Spectrometer>();
         }
 
         public bool IsRunning => _isRunning != 0;
@@ -50,8 +50,8 @@ namespace NIRS_brineLix_App.UX.Helpers.Spectrometer
         /// A new read-only wrapper is returned on each access, but it views the same underlying
         /// collection.
         /// </summary>
-        public ReadOnlyObservableCollection<Models.Spectrometer.Spectrometer> AvailableSpectrometers =>
-            new ReadOnlyObservableCollection<Models.Spectrometer.Spectrometer>(_availableSpectrometers);
+        public ReadOnlyObservableCollection<NIRS_brineLix_App.Models.Spectrometer.Spectrometer> AvailableSpectrometers =>
+            new ReadOnlyObservableCollection<NIRS_brineLix_App.Models.Spectrometer.Spectrometer>(_availableSpectrometers);
 
         public event EventHandler SpectrometerSearchStarted;
         public event EventHandler SpectrometerSearchFinished;
@@ -86,7 +86,7 @@ namespace NIRS_brineLix_App.UX.Helpers.Spectrometer
         /// Async void, because the service callback cannot await. An exception thrown here is not
         /// observed by the caller.
         /// </summary>
-        private async void OnNext(Models.Spectrometer.Spectrometer spectrometer)
+        private async void OnNext(NIRS_brineLix_App.Models.Spectrometer.Spectrometer spectrometer)
         {
             await _mainThread.InvokeOnMainThreadAsync(() => { _availableSpectrometers.Add(spectrometer); });
         }
@@ -140,7 +140,7 @@ namespace NIRS_brineLix_App.UX.Helpers.Spectrometer
             }
         }
 
-        public Task Remove(Models.Spectrometer.Spectrometer spectrometer) =>
+        public Task Remove(NIRS_brineLix_App.Models.Spectrometer.Spectrometer spectrometer) =>
             _mainThread.InvokeOnMainThreadAsync(() => { _availableSpectrometers.Remove(spectrometer); });
     }
 }

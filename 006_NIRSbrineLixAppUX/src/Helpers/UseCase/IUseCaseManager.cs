@@ -14,6 +14,7 @@ using NIRS_brineLix_App.UX.Models.UseCase;
 
 namespace NIRS_brineLix_App.UX.Helpers.UseCase
 {
+    using DisplayTemplate = NIRS_brineLix_App.Models.DisplayTemplate.DisplayTemplate;
     /// <summary>
     /// Loads the use cases, filters the ones compatible with the current setup, and tracks the
     /// selected one along with its per-use-case resources.

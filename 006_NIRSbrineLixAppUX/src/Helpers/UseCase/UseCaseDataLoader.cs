@@ -129,7 +129,7 @@ namespace NIRS_brineLix_App.UX.Helpers.UseCase
                 var filePath = default(FilePath);
                 // The repository fills filePath through ref only when it reports the picture as
                 // stored; the default value is never placed in the map.
-                if (_localUseCasePictureRepository.IsUseCasePictureStored(useCase, ref filePath, context.User))
+                if (_localUseCasePictureRepository.IsUseCasePictureStored(useCase, out filePath, context.User))
                 {
                     pictureFilePaths[pictureBlobReference] = filePath;
                 }

@@ -24,6 +24,8 @@ using DT = NIRS_brineLix_App.Models.DisplayTemplate.DisplayTemplate;
 
 namespace NIRS_brineLix_App.UX.Helpers.UseCase
 {
+    using User = NIRS_brineLix_App.Models.User.User;
+    using Spectrometer = NIRS_brineLix_App.Models.Spectrometer.Spectrometer;
     /// <summary>
     /// Builds a UseCaseData snapshot purely from local storage for the given context.
     /// </summary>

@@ -1,4 +1,5 @@
 using NIRS_brineLix_App.Helpers;
+using NIRS_brineLix_App.Models.Backend;
 using NIRS_brineLix_App.Models.User;
 using NIRS_brineLix_App.Services.Logging;
 using NIRS_brineLix_App.Services.User;
@@ -53,6 +54,12 @@ namespace NIRS_brineLix_App.UX.Helpers.User
                     new UserChangedEventArgs(value));
             }
         }
+
+        public Task IdentifyUserSilently(BackendRegion backendRegion, Guid appIdentity) =>
+            IdentifyUserRemotely(_userService.GetUserSilently);
+
+        public Task IdentifyUserInteractively(BackendRegion backendRegion, Guid appIdentity) =>
+            IdentifyUserRemotely(_userService.GetUserInteractively);
 
         private async Task IdentifyUserRemotely(Func<Task<NIRS_brineLix_App.Models.User.User>> userRetrievalFunc)
         {

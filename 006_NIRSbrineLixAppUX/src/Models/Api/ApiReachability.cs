@@ -8,6 +8,10 @@ namespace NIRS_brineLix_App.UX.Models.Api
         Isolated = 0,
         NoInternet = 1,
         Unreachable = 2,
-        Reachable = 3
+        Reachable = 3,
+        // The names the app bar's icon converter uses.
+        NotAuthenticated = Isolated,
+        NoNetwork = NoInternet,
+        NoConnection = Unreachable
     }
 }

@@ -8,6 +8,7 @@ using System.Linq;
 
 namespace NIRS_brineLix_App.UX.Models.Bundle
 {
+    using UseCase = NIRS_brineLix_App.Models.UseCase.UseCase;
     /// <summary>
     /// Bundle list for one use case; the typed members drop bundles that do not belong to that use
     /// case, while the explicit IList members pass straight through to the inner collection without

@@ -7,6 +7,7 @@ using NIRS_brineLix_App.Models.UseCase;
 
 namespace NIRS_brineLix_App.UX.Models.Measurement
 {
+    using UseCase = NIRS_brineLix_App.Models.UseCase.UseCase;
     // Class for wrapping a list of MeasurementResults (for multi measurements e.g. alcohol method 0 etc.) as a MultiMeasurementResult
     public class MultiMeasurementProcess
     {

@@ -6,6 +6,7 @@ using NIRS_brineLix_App.UX.Services.Offline;
 
 namespace NIRS_brineLix_App.UX.Repositories.UserSettings
 {
+    using UserSettings = NIRS_brineLix_App.Models.UserSettings.UserSettings;
     /// <summary>
     /// Remote-first repository: the backend is the source, and the local store is a cache read only
     /// when the checker accepts the failure as offline.

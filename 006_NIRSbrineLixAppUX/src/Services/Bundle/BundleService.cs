@@ -94,7 +94,7 @@ namespace NIRS_brineLix_App.UX.Services.Bundle
 
             var processedBundle = bundle.With(processedSpectra);
 
-            _localBundleRepository.Store(processedBundle);
+            _localBundleRepository.Store((SyncBundle) processedBundle);
 
             return processedBundle;
         }

@@ -50,7 +50,7 @@ namespace NIRS_brineLix_App.UX.Services.Bundle
 		private NirsBundle AddSpectraAndStore(NirsBundle bundle, List<ProcessedSpectrum> spectra)
 		{
 			var bundleWithSpectra = bundle.With(spectra);
-			_localBundleRepository.Store(bundleWithSpectra);
+			_localBundleRepository.Store((SyncBundle) bundleWithSpectra);
 
 			return bundleWithSpectra;
 		}
@@ -61,7 +61,7 @@ namespace NIRS_brineLix_App.UX.Services.Bundle
 			// The scoring is created as local, keyed by the measurement's use case.
 			var bundleWithSpectraAndScoring = bundle.With(spectra, Scoring.CreateLocal(bundle.NirsMeasurement.UseCaseIdentity, scoringResults));
 
-			_localBundleRepository.Store(bundleWithSpectraAndScoring);
+			_localBundleRepository.Store((SyncBundle) bundleWithSpectraAndScoring);
 
 			return bundleWithSpectraAndScoring;
 		}

@@ -26,7 +26,7 @@ namespace NIRS_brineLix_App.UX.Services.Feedback
         /// Falls back to storing the feedback locally for the sync service when the server cannot
         /// be reached and offline use is allowed.
         /// </summary>
-        public async Task<FeedbackSenderResult> SendFeedback(Models.Feedback.Feedback feedback)
+        public async Task<FeedbackSenderResult> SendFeedback(NIRS_brineLix_App.Models.Feedback.Feedback feedback)
         {
             try
             {

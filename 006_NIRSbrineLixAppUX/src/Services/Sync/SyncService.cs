@@ -305,5 +305,13 @@ namespace NIRS_brineLix_App.UX.Services.Sync
         {
             return _localBundleRepository.Read().Count > 0 || _localBundleRepository.ReadRemoteBundlesToDelete().Count > 0 || _localCalibrationRepository.Read().Count > 0 || _localFeedbackRepository.Read().Count > 0;
         }
+
+        public Task RemoveAllSyncData()
+        {
+            _localBundleRepository.RemoveAll();
+            _localCalibrationRepository.RemoveAll();
+            _localFeedbackRepository.RemoveAll();
+            return Task.CompletedTask;
+        }
     }
 }

@@ -7,6 +7,9 @@ namespace NIRS_brineLix_App.Models.Metadata.Predefined
         /// </summary>
         Missing,
         Invalid,
-        Valid
+        Valid,
+        // The names 014's metadata input uses.
+        MissingRequiredMetadata = Missing,
+        FormatIsWrong = Invalid
     }
 }
