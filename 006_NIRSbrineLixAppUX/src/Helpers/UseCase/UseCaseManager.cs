@@ -19,6 +19,7 @@ namespace NIRS_brineLix_App.UX.Helpers.UseCase
     using NIRS_brineLix_App.UX.Events.Spectrometer;
     using NIRS_brineLix_App.UX.Helpers.Backend;
     using NIRS_brineLix_App.UX.Helpers.Exception;
+    using NIRS_brineLix_App.UX.Helpers.Scorer;
     using NIRS_brineLix_App.UX.Helpers.Spectrometer;
     using NIRS_brineLix_App.UX.Helpers.User;
     using NIRS_brineLix_App.UX.Models.UseCase;
@@ -41,6 +42,7 @@ namespace NIRS_brineLix_App.UX.Helpers.UseCase
         private readonly IConnectedSpectrometerManager _connectedSpectrometerManager;
         private readonly IExceptionHelper _exceptionHelper;
         private readonly IOfflineProcessingChecker _offlineProcessingChecker;
+        private readonly IScorerProvider _scorerProvider;
         private readonly IUseCaseDataLoader _useCaseDataLoader;
         private readonly IUseCaseDataLocalLoader _useCaseDataLocalLoader;
         private readonly IUseCaseDataLocalStorer _useCaseDataLocalStorer;
@@ -61,7 +63,7 @@ namespace NIRS_brineLix_App.UX.Helpers.UseCase
 
         private UseCaseData _useCaseData;
 
-        public UseCaseManager(IAppRegistrator appRegistrator, IBackendHelper backendHelper, IConnectedSpectrometerManager connectedSpectrometerManager, IExceptionHelper exceptionHelper, IOfflineProcessingChecker offlineProcessingChecker, IUseCaseDataLoader useCaseDataLoader, IUseCaseDataLocalLoader useCaseDataLocalLoader, IUseCaseDataLocalStorer useCaseDataLocalStorer, IUserManager userManager)
+        public UseCaseManager(IAppRegistrator appRegistrator, IBackendHelper backendHelper, IConnectedSpectrometerManager connectedSpectrometerManager, IExceptionHelper exceptionHelper, IOfflineProcessingChecker offlineProcessingChecker, IScorerProvider scorerProvider, IUseCaseDataLoader useCaseDataLoader, IUseCaseDataLocalLoader useCaseDataLocalLoader, IUseCaseDataLocalStorer useCaseDataLocalStorer, IUserManager userManager)
             : base (userManager)
         {
             Preconditions.ThrowIfNull(appRegistrator, nameof(appRegistrator));
@@ -72,6 +74,7 @@ namespace NIRS_brineLix_App.UX.Helpers.UseCase
             Preconditions.ThrowIfNull(useCaseDataLocalStorer, nameof(useCaseDataLocalStorer));
             Preconditions.ThrowIfNull(useCaseDataLoader, nameof(useCaseDataLoader));
             Preconditions.ThrowIfNull(offlineProcessingChecker, nameof(offlineProcessingChecker));
+            Preconditions.ThrowIfNull(scorerProvider, nameof(scorerProvider));
             Preconditions.ThrowIfNull(userManager, nameof(userManager));
 
             _appRegistrator = appRegistrator;
@@ -79,6 +82,7 @@ namespace NIRS_brineLix_App.UX.Helpers.UseCase
             _connectedSpectrometerManager = connectedSpectrometerManager;
             _exceptionHelper = exceptionHelper;
             _offlineProcessingChecker = offlineProcessingChecker;
+            _scorerProvider = scorerProvider;
             _useCaseDataLocalLoader = useCaseDataLocalLoader;
             _useCaseDataLocalStorer = useCaseDataLocalStorer;
             _useCaseDataLoader = useCaseDataLoader;
@@ -136,6 +140,11 @@ namespace NIRS_brineLix_App.UX.Helpers.UseCase
                 // Lists are set before the Succeeded event is raised, since that event carries the
                 // current list values.
                 SetUseCasesOnSuccess(await Load(options, context));
+
+                // Each use case's scorer manifest, downloaded or cached, goes to the scorer
+                // provider, so bundles of that use case can be scored offline.
+                foreach (UseCase useCase in _compatibleUseCases.Value)
+                    await _scorerProvider.Register(useCase.UseCaseIdentity, GetScorerManifest(useCase));
                 
                 InformAboutSuccessOfLoading();
             }
