@@ -12,22 +12,22 @@ namespace NIRS_brineLix_Mobile.Extensions
         /// </summary>
         private static readonly Dictionary<BackgroundColor, Color> s_colorByBackgroundColor = new Dictionary<BackgroundColor, Color>
         {
-            {BackgroundColor.None, (Color) Application.Current.Resources["Color_Normal"]},
+            {BackgroundColor.Normal, (Color) Application.Current.Resources["Color_Normal"]},
             {BackgroundColor.Primary, (Color) Application.Current.Resources["Color_Primary"]},
-            {BackgroundColor.Primary_Lighter, (Color) Application.Current.Resources["Color_Primary_Lighter"]},
-            {BackgroundColor.Primary_Darker, (Color) Application.Current.Resources["Color_Primary_Darker"]},
+            {BackgroundColor.PrimaryLighter, (Color) Application.Current.Resources["Color_Primary_Lighter"]},
+            {BackgroundColor.PrimaryDarker, (Color) Application.Current.Resources["Color_Primary_Darker"]},
             {BackgroundColor.Accent, (Color) Application.Current.Resources["BrinelixGreen"]},
-            {BackgroundColor.Accent_Lighter, (Color) Application.Current.Resources["Color_Accent_Lighter"]},
-            {BackgroundColor.Accent_Darker, (Color) Application.Current.Resources["Color_Accent_Darker"]},
+            {BackgroundColor.AccentLighter, (Color) Application.Current.Resources["Color_Accent_Lighter"]},
+            {BackgroundColor.AccentDarker, (Color) Application.Current.Resources["Color_Accent_Darker"]},
             {BackgroundColor.Warn, (Color) Application.Current.Resources["Color_Warn"]},
-            {BackgroundColor.Warn_Lighter, (Color) Application.Current.Resources["Color_Warn_Lighter"]},
-            {BackgroundColor.Warn_Darker, (Color) Application.Current.Resources["Color_Warn_Darker"]}
+            {BackgroundColor.WarnLighter, (Color) Application.Current.Resources["Color_Warn_Lighter"]},
+            {BackgroundColor.WarnDarker, (Color) Application.Current.Resources["Color_Warn_Darker"]}
         };
 
         public static Color ToColor(this BackgroundColor @this)
         {
             // Unmapped values fall back to the None colour.
-            return s_colorByBackgroundColor.TryGetValue(@this, out Color value) ? value : s_colorByBackgroundColor[BackgroundColor.None];
+            return s_colorByBackgroundColor.TryGetValue(@this, out Color value) ? value : s_colorByBackgroundColor[BackgroundColor.Normal];
         }
     }
 }

@@ -11,17 +11,17 @@ namespace NIRS_brineLix_Mobile.Extensions
         /// </summary>
         private static readonly Dictionary<FontSize, double> s_doubleByFontSize = new Dictionary<FontSize, double>
         {
-            {FontSize.Nano, (double) Application.Current.Resources["FontSizeNano"]},
-            {FontSize.Micro, (double) Application.Current.Resources["FontSizeMicro"]},
-            {FontSize.Small, (double) Application.Current.Resources["FontSizeSmall"]},
-            {FontSize.Medium, (double) Application.Current.Resources["FontSizeMedium"]},
-            {FontSize.Large, (double) Application.Current.Resources["FontSizeLarge"]}
+            {FontSize.XS, (double) Application.Current.Resources["FontSizeNano"]},
+            {FontSize.SM, (double) Application.Current.Resources["FontSizeMicro"]},
+            {FontSize.Normal, (double) Application.Current.Resources["FontSizeSmall"]},
+            {FontSize.LG, (double) Application.Current.Resources["FontSizeMedium"]},
+            {FontSize.XL, (double) Application.Current.Resources["FontSizeLarge"]}
         };
 
         public static double ToDouble(this FontSize @this)
         {
             // Sizes not in the map fall back to Small.
-            return s_doubleByFontSize.TryGetValue(@this, out double value) ? value : s_doubleByFontSize[FontSize.Small];
+            return s_doubleByFontSize.TryGetValue(@this, out double value) ? value : s_doubleByFontSize[FontSize.Normal];
         }
     }
 }

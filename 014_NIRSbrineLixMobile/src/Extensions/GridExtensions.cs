@@ -9,7 +9,7 @@ namespace NIRS_brineLix_Mobile.Extensions
         /// Places the item in the given cell and appends it to the grid's children, returning the
         /// grid so calls can be chained.
         /// </summary>
-        public static Grid AddItem(this Grid @this, View item, int column, int row)
+        public static Grid AddItem(this Grid @this, View item, int column = 0, int row = 0)
         {
             Preconditions.ThrowIfNull(@this, nameof(@this));
             Preconditions.ThrowIfNull(item,  nameof(item));
@@ -29,7 +29,7 @@ namespace NIRS_brineLix_Mobile.Extensions
         /// Spans must be at least 1; the spans are set here and then the single-cell overload
         /// validates and adds the item.
         /// </summary>
-        public static Grid AddItem(this Grid @this, View item, int column, int row, int columnSpan, int rowSpan)
+        public static Grid AddItem(this Grid @this, View item, int column, int row, int columnSpan, int rowSpan = 1)
         {
             Preconditions.ThrowIfNull(@this, nameof(@this));
             Preconditions.ThrowIfNull(item,  nameof(item));

@@ -14,7 +14,7 @@ namespace NIRS_brineLix_Mobile.Extensions
         private static readonly Dictionary<TextColor, Color> s_colorByTextColor = new()
                                                                                   {
                                                                                           {
-                                                                                                  TextColor.Invalid,
+                                                                                                  TextColor.Lighter,
                                                                                                   Color.FromRgba(0.0, 0.0, 0.0, (double) Application.Current.Resources["AlphaChannel_Lighter"])
                                                                                           },
                                                                                           {

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
 using NIRS_brineLix_App.Events.Hardware;
+using NIRS_brineLix_App.Models.Hardware;
+using NIRS_brineLix_App.UX.Extensions.Metadata;
 using NIRS_brineLix_App.Localization;
 using NIRS_brineLix_App.Models.Backend;
 using NIRS_brineLix_App.Models.Message;
@@ -162,9 +164,10 @@ namespace NIRS_brineLix_Mobile.ViewModels
                 return;
             }
 
-            // Device I/O runs off the UI thread. Both metadata items are read at the moment of the
-            // call.
-            await ThreadService.ExecuteInBackgroundAsync(async () => await activeSpectrometer.UpdateIntegrationTime(predefinedMetadataItems.IntegrationTime.Value, predefinedMetadataItems.ScanAverageCount.Value));
+            // Device I/O runs off the UI thread. The integration time is read at the moment of the
+            // call; without a valid integration time item the device's own setting is restored.
+            predefinedMetadataItems.TryGetValidIntegrationTime(out float? integrationTime);
+            await ThreadService.ExecuteInBackgroundAsync(async () => await activeSpectrometer.RequestSettingsChange(new HardwareSettingsChangeRequest(integrationTime)));
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using NIRS_brineLix_App.Localization;
 using NIRS_brineLix_App.Models.UseCase;
-using NIRS_brineLix_App.Models.UseCase.UseCaseMetadata;
 using NIRS_brineLix_App.Services.Thread;
 using NIRS_brineLix_App.UX.Helpers.Metadata;
 using NIRS_brineLix_App.UX.Helpers.UseCase;

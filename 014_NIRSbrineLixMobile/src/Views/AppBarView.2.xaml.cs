@@ -109,7 +109,7 @@ namespace NIRS_brineLix_Mobile.Views
                 Setters =
                 {
                     new Setter { Property = Frame.CornerRadiusProperty, Value = 40f },
-                    new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0) },
+                    new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(0) },
                     new Setter { Property = TranslationYProperty, Value = 15d },
                     new Setter
                     {

@@ -44,7 +44,7 @@ namespace NIRS_brineLix_Mobile.Views
 
             Style promptLayoutStyle = new Style(typeof(Layout));
             promptLayoutStyle.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = Color.FromHex("#CCEFFF") });
-            promptLayoutStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(10) });
+            promptLayoutStyle.Setters.Add(new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(10) });
             headerContent.Resources.Add("PromptLayout", promptLayoutStyle);
 
             OnPlatform<ContentView> pageHeader = new OnPlatform<ContentView>();
@@ -224,7 +224,23 @@ namespace NIRS_brineLix_Mobile.Views
                 ItemSpacing = 5
             });
 
-            scorings.SetValue(ItemsView.ItemTemplateProperty, CreateScoringListTemplate());
+            DataTemplate scoringTemplate = new DataTemplate();
+            z scoringTemplateLoader = new z();
+            scoringTemplateLoader.parentValues = new object[]
+            {
+                scoringTemplate,
+                scorings,
+                scoringsContainer,
+                refreshView,
+                resultsContent,
+                sampleContent,
+                pageContent,
+                pageGrid,
+                this
+            };
+            scoringTemplateLoader.root = this;
+            ((Xamarin.Forms.Internals.IDataTemplate)scoringTemplate).LoadTemplate = scoringTemplateLoader.LoadDataTemplate;
+            scorings.SetValue(ItemsView.ItemTemplateProperty, scoringTemplate);
 
             scoringsContainer.Children.Add(scorings);
             refreshView.SetValue(ContentView.ContentProperty, scoringsContainer);

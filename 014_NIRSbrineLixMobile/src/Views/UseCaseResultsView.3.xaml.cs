@@ -1,11 +1,12 @@
 using NIRS_brineLix_Mobile.Pages;
-using NIRS_brineLix_Mobile.Templates.ContentViews;
+using NIRS_brineLix_Mobile.Templates.SwipeViews;
 using NIRS_brineLix_Mobile.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace NIRS_brineLix_Mobile.Views
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class UseCaseResultsView : AppBarContentPage
     {
         /// <summary>

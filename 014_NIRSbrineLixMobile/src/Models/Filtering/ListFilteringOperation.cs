@@ -44,7 +44,7 @@ namespace NIRS_brineLix_Mobile.Models.Filtering
 
             void StatusIsOKToStart()
             {
-                if (Status != FilteringOperationStatus.NotStarted) throw new InvalidOperationException("Search has already been started");
+                if (Status != FilteringOperationStatus.Created) throw new InvalidOperationException("Search has already been started");
             }
 
             void OnFilteringFinished(Task task)

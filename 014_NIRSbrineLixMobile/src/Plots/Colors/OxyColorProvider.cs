@@ -8,6 +8,9 @@ namespace NIRS_brineLix_Mobile.Plots.Colors
     public abstract class OxyColorProvider
     {
         public abstract OxyColor Next { get; }
+
+        /// <summary>Starts again from the first colour.</summary>
+        public abstract void Reset();
     }
 
     /// <summary>
@@ -24,6 +27,8 @@ namespace NIRS_brineLix_Mobile.Plots.Colors
         }
 
         public override OxyColor Next => _palette.Colors[_index++ % _palette.Colors.Count];
+
+        public override void Reset() => _index = 0;
     }
 
     public static class CustomOxyColors

@@ -10,7 +10,7 @@ namespace NIRS_brineLix_Mobile.Services.Keyboard
     {
         public static void SendKey(string key)
         {
-            Page page = Application.Current?.MainPage;
+            Xamarin.Forms.Page page = Application.Current?.MainPage;
             if (page is NavigationPage navigationPage)
                 page = navigationPage.CurrentPage;
             (page as AppBarContentPage)?.OnKeyPressed(key);

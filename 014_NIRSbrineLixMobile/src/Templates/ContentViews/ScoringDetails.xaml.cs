@@ -166,7 +166,7 @@ namespace NIRS_brineLix_Mobile.Templates.ContentViews
             // Every view is appended in array order. The index argument is not used here.
             resultDisplayItems.
             AddResultViews((resultView, index) => scoringResultsStack.Children.Add(resultView), 
-                           addAll: true);
+                           layoutAlwaysLeft: true);
         }
     }
 }

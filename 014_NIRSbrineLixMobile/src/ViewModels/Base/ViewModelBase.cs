@@ -80,7 +80,7 @@ namespace NIRS_brineLix_Mobile.ViewModels.Base
             return false;
         }
 
-        protected bool SetProperty<T>(ref T backingStore, T value, [CallerMemberName]string propertyName="", Action onChanged=null)
+        protected bool SetProperty<T>(ref T backingStore, T value, Action onChanged=null, [CallerMemberName]string propertyName="")
         {
             // Returns false and raises nothing when the value is equal under
             // EqualityComparer<T>.Default.
@@ -94,9 +94,9 @@ namespace NIRS_brineLix_Mobile.ViewModels.Base
             return true;
         }
 
-        protected bool SetPropertyAndRefreshCommands<T>(ref T backingStore, T value, [CallerMemberName]string propertyName="", Action onChanged=null)
+        protected bool SetPropertyAndRefreshCommands<T>(ref T backingStore, T value, Action onChanged=null, [CallerMemberName]string propertyName="")
         {
-            bool result = SetProperty(ref backingStore, value, propertyName, onChanged);
+            bool result = SetProperty(ref backingStore, value, onChanged, propertyName);
 
             if (result)
             {
