@@ -1,0 +1,45 @@
+using System;
+using System.Reflection;
+using System.Threading.Tasks;
+using NIRS_brineLix_App.Models.Backend;
+using NIRS_brineLix_App.Models.Culture;
+using NIRS_brineLix_App.Models.User;
+using NIRS_brineLix_App.UX.Events.User;
+using NIRS_brineLix_App.UX.Helpers.User;
+
+namespace NIRSbrineLix.Tests.Mobile
+{
+    /// <summary>
+    /// Stands for a service of the HAL adapter (004), which is not in the build yet: every call does nothing
+    /// and returns the default (a completed task for async members). Only its construction is needed here.
+    /// </summary>
+    public class AbsentService : DispatchProxy
+    {
+        public static T Create<T>() => DispatchProxy.Create<T, AbsentService>();
+
+        protected override object Invoke(MethodInfo targetMethod, object[] args)
+        {
+            Type type = targetMethod.ReturnType;
+            if (type == typeof(Task))
+                return Task.CompletedTask;
+            return type.IsValueType && type != typeof(void) ? Activator.CreateInstance(type) : null;
+        }
+    }
+
+    /// <summary>
+    /// A user who has signed in (the pages behind the logon read the user's settings).
+    /// </summary>
+    public class SignedInUser : IUserManager
+    {
+        public event EventHandler<UserChangedEventArgs> CurrentUserChanged;
+
+        public TokenizedUser CurrentUser { get; } = new TokenizedUser(
+            new User("user-1", "Doe", "Jane", "jane@example.org", new Culture("en-US", "English"), "Org"),
+            new UserToken("user-1", DateTimeOffset.Now, DateTimeOffset.Now.AddDays(30)));
+
+        public Task IdentifyUserSilently(BackendRegion backendRegion, Guid appIdentity) => Task.CompletedTask;
+        public Task IdentifyUserInteractively(BackendRegion backendRegion, Guid appIdentity) => Task.CompletedTask;
+        public void ResetUser() { }
+        public Task DeactivateUser() => Task.CompletedTask;
+    }
+}
