@@ -12,6 +12,7 @@ using Xunit;
 
 namespace NIRSbrineLix.Tests.Mobile
 {
+    [Collection("Mobile")]
     public class PageTests
     {
         public static TheoryData<string> ViewModels()
