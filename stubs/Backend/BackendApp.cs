@@ -45,6 +45,7 @@ namespace NIRSbrineLix.Backend
             Devices.Map(app);
             Bundles.Map(app);
             Users.Map(app);
+            app.MapFallback(context => throw Http.NotFound(context.Request.Path));
             return app;
         }
 
@@ -72,9 +73,14 @@ namespace NIRSbrineLix.Backend
             {
                 await Http.Problem(context, (int)e.StatusCode, e.ErrorIdentifier, e.Message);
             }
-            catch (Newtonsoft.Json.JsonException e)
+            catch (Exception e) when (e is Newtonsoft.Json.JsonException || e is BadHttpRequestException)
             {
                 await Http.Problem(context, StatusCodes.Status400BadRequest, "API0400", e.Message);
+            }
+            catch (Exception e)
+            {
+                context.RequestServices.GetService<ILogger<WebApplication>>().LogError(e, "Request failed");
+                await Http.Problem(context, StatusCodes.Status500InternalServerError, "API0500", e.Message);
             }
         }
     }
