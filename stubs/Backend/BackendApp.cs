@@ -1,5 +1,6 @@
 // Stands in for the app's backend: an HTTPS server on 127.0.0.1 answering the app's api/ endpoints from a data folder.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -20,7 +21,7 @@ namespace NIRSbrineLix.Backend
     {
         public static void Main(string[] args) => Create(args).Run();
 
-        /// <summary>Settings: Port (5001), DataDir ($NIRS_DATA_DIR/backend), CertFile/KeyFile (localhost.crt/.key in that folder), Salt.</summary>
+        /// <summary>Settings: Port (5001), DataDir ($NIRS_DATA_DIR/backend), CertFile/KeyFile (localhost.crt/.key there), Salt (else the app's region configs').</summary>
         public static WebApplication Create(string[] args)
         {
             var builder = WebApplication.CreateBuilder(new WebApplicationOptions { Args = args, ContentRootPath = AppContext.BaseDirectory });
@@ -28,14 +29,14 @@ namespace NIRSbrineLix.Backend
             var defaultDir = Path.Combine(Environment.GetEnvironmentVariable("NIRS_DATA_DIR") is { Length: > 0 } d ? d : Path.Combine(Path.GetTempPath(), "nirsbrinelix"), "backend");
             var port = config.GetValue("Port", 5001);
             var store = new Store(config["DataDir"] ?? defaultDir, Path.Combine(AppContext.BaseDirectory, "Data"));
-            var salt = config["Salt"] ?? RegionSalt(port);
+            var salts = config["Salt"] is { } salt ? new Dictionary<string, string> { [""] = salt } : RegionSalts(port);
             var cert = X509Certificate2.CreateFromPemFile(config["CertFile"] ?? Path.Combine(defaultDir, "localhost.crt"),
                 config["KeyFile"] ?? Path.Combine(defaultDir, "localhost.key"));
 
             builder.Logging.SetMinimumLevel(LogLevel.Warning);
             builder.WebHost.ConfigureKestrel(k => k.Listen(IPAddress.Loopback, port, o => o.UseHttps(X509CertificateLoader.LoadPkcs12(cert.Export(X509ContentType.Pfx), null))));
             builder.Services.AddSingleton(store);
-            builder.Services.AddSingleton(new Crypto(salt));
+            builder.Services.AddSingleton(new Crypto(salts));
             Evaluation.Register(builder.Services);
 
             var app = builder.Build();
@@ -49,14 +50,23 @@ namespace NIRSbrineLix.Backend
             return app;
         }
 
-        /// <summary>The Salt of the app's shipped region config whose Domain names this port, else of global.config.json.</summary>
-        private static string RegionSalt(int port)
+        /// <summary>The Salt of each region config the app ships with this port in its Domain, by ClientId; "" for global.config.json's.</summary>
+        private static Dictionary<string, string> RegionSalts(int port)
         {
-            var configs = Directory.CreateDirectory(Path.Combine(AppContext.BaseDirectory, "RegionConfigs")).GetFiles("*.config.json")
-                .Select(f => (f.Name, Json: JObject.Parse(File.ReadAllText(f.FullName)))).ToList();
-            var match = configs.FirstOrDefault(c => ((string)c.Json["Domain"])?.EndsWith(":" + port) == true).Json
-                ?? configs.FirstOrDefault(c => c.Name == "global.config.json").Json;
-            return (string)match?["Salt"] ?? throw new InvalidOperationException("No region config of the app names a Salt; set Salt.");
+            var salts = new Dictionary<string, string>();
+            foreach (var file in Directory.CreateDirectory(Path.Combine(AppContext.BaseDirectory, "RegionConfigs")).GetFiles("*.config.json"))
+            {
+                var region = JObject.Parse(File.ReadAllText(file.FullName));
+                if (((string)region["Domain"])?.EndsWith(":" + port) == true)
+                {
+                    salts[(string)region["AuthenticationConfiguration"]?["ClientId"] ?? file.Name] = (string)region["Salt"];
+                    if (file.Name == "global.config.json")
+                    {
+                        salts[""] = (string)region["Salt"];
+                    }
+                }
+            }
+            return salts.ContainsKey("") ? salts : throw new InvalidOperationException("No region config of the app names this port; set Salt.");
         }
 
         private static async Task HandleErrors(HttpContext context, Func<Task> next)

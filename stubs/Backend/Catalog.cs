@@ -77,6 +77,7 @@ namespace NIRSbrineLix.Backend
                 return Results.Ok();
             });
 
+            app.MapGet("/", () => Results.Bytes(store.Bytes("resources", "index.htm"), "text/html"));
             app.MapGet("/resources/{**path}", (string path) => Results.Bytes(store.Bytes("resources", path), ContentType(path)));
         }
 

@@ -1,5 +1,7 @@
 // Stands in for the app's backend: encrypts values for one registered app, the way 002's decryption services read them.
 using System;
+using System.Collections.Generic;
+using Microsoft.AspNetCore.Http;
 using System.Security.Cryptography;
 using System.Text;
 using Newtonsoft.Json.Linq;
@@ -8,18 +10,21 @@ namespace NIRSbrineLix.Backend
 {
     public class Crypto
     {
-        public Crypto(string salt) => Salt = salt;
+        private readonly Dictionary<string, string> _salts;
 
-        public string Salt { get; }
+        public Crypto(Dictionary<string, string> salts) => _salts = salts;
+
+        /// <summary>The Salt of the region whose ClientId the request's token was issued for ("aud").</summary>
+        public string Salt(HttpContext context) => _salts.GetValueOrDefault((string)Auth.Claims(context)["aud"] ?? "") ?? _salts[""];
 
         /// <summary>TokenDecryptionService: RSA (PKCS#1) to the app's public key, then AES from the password and the Salt.</summary>
-        public string ForApp(string value, RSAParameters publicKey, string password) => Aes(Rsa(value, publicKey), password);
+        public static string ForApp(string value, RSAParameters publicKey, string password, string salt) => Aes(Rsa(value, publicKey), password, salt);
 
         /// <summary>ManifestDecryptionService: 344 characters of RSA-wrapped key string, then the text AES-encrypted with it.</summary>
-        public string Manifest(string text, RSAParameters publicKey)
+        public static string Manifest(string text, RSAParameters publicKey, string salt)
         {
             var key = Convert.ToBase64String(RandomNumberGenerator.GetBytes(32));
-            return Rsa(key, publicKey) + Aes(text, key);
+            return Rsa(key, publicKey) + Aes(text, key, salt);
         }
 
         /// <summary>The RSAParameters of a registration as Newtonsoft writes them (Exponent, Modulus in base64).</summary>
@@ -36,9 +41,9 @@ namespace NIRSbrineLix.Backend
             return Convert.ToBase64String(rsa.Encrypt(Encoding.UTF8.GetBytes(value), RSAEncryptionPadding.Pkcs1));
         }
 
-        private string Aes(string value, string password)
+        private static string Aes(string value, string password, string salt)
         {
-            var keyAndIv = Rfc2898DeriveBytes.Pbkdf2(password, Encoding.UTF8.GetBytes(Salt), 1000, HashAlgorithmName.SHA1, 48);
+            var keyAndIv = Rfc2898DeriveBytes.Pbkdf2(password, Encoding.UTF8.GetBytes(salt), 1000, HashAlgorithmName.SHA1, 48);
             using var aes = System.Security.Cryptography.Aes.Create();
             aes.Key = keyAndIv[..32];
             aes.IV = keyAndIv[32..];

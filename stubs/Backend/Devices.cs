@@ -40,7 +40,7 @@ namespace NIRSbrineLix.Backend
                 });
             });
 
-            app.MapGet("/api/enduser/device/token", (string deviceId, string appIdentity) =>
+            app.MapGet("/api/enduser/device/token", (HttpContext context, string deviceId, string appIdentity) =>
             {
                 var device = Get(store, deviceId);
                 var key = Catalog.AppKey(store, appIdentity);
@@ -48,13 +48,13 @@ namespace NIRSbrineLix.Backend
                 return Http.Json(new JObject
                 {
                     ["DeviceId"] = deviceId,
-                    ["Serial"] = serial == null ? null : crypto.ForApp(serial, key, deviceId)
+                    ["Serial"] = serial == null ? null : Crypto.ForApp(serial, key, deviceId, crypto.Salt(context))
                 });
             });
 
             app.MapGet("/api/enduser/firmware/binary/{blob}", (string blob) => Results.Bytes(store.Bytes("firmware", blob), "application/octet-stream"));
 
-            app.MapGet("/api/enduser/scoringWebservice/identity/{scorerId}/manifest", (string scorerId, string buildId, string appIdentity) =>
+            app.MapGet("/api/enduser/scoringWebservice/identity/{scorerId}/manifest", (HttpContext context, string scorerId, string buildId, string appIdentity) =>
             {
                 var downloadable = store.List("usecases.json").Any(u =>
                     (string)u["ScorerIdentity"] == scorerId && (string)u["ScorerBuildId"] == buildId && (bool?)u["ScorerIsDownloadable"] == true);
@@ -68,7 +68,7 @@ namespace NIRSbrineLix.Backend
                 {
                     ["ScorerIdentity"] = scorerId,
                     ["BuildId"] = buildId,
-                    ["Manifest"] = crypto.Manifest(definition, key)
+                    ["Manifest"] = Crypto.Manifest(definition, key, crypto.Salt(context))
                 });
             });
         }

@@ -37,7 +37,7 @@ namespace NIRSbrineLix.Backend
                 var key = Catalog.AppKey(store, appIdentity);
                 var identity = (string)user["UserIdentity"];
                 var now = DateTimeOffset.Now;
-                string Encrypt(DateTimeOffset time) => crypto.ForApp(time.ToString("o", CultureInfo.InvariantCulture), key, identity);
+                string Encrypt(DateTimeOffset time) => Crypto.ForApp(time.ToString("o", CultureInfo.InvariantCulture), key, identity, crypto.Salt(context));
                 return Http.Json(new JObject
                 {
                     ["UserIdentity"] = identity,
