@@ -14,7 +14,7 @@ namespace NIRSbrineLix.Backend
     {
         public static void Map(WebApplication app)
         {
-            var store = app.Services.GetService(typeof(Store)) as Store;
+            var store = (Store)app.Services.GetService(typeof(Store));
 
             app.MapGet("/api/general/ping", () => Results.Ok());
             app.MapGet("/api/general/version", () => Http.Json(new JObject
@@ -25,7 +25,7 @@ namespace NIRSbrineLix.Backend
             app.MapPost("/api/enduser/app", async (HttpRequest request) =>
             {
                 var registration = await Http.Body(request);
-                var identity = Http.As<Guid>(registration["AppIdentity"]);
+                var identity = (Guid?)registration["AppIdentity"] ?? throw Http.BadRequest("API0097", "AppIdentity is required");
                 Crypto.PublicKey(registration["PublicKey"]);
                 store.Update("state/apps.json", new JObject(), apps => apps[identity.ToString()] = registration["PublicKey"]);
                 return Results.Ok();

@@ -64,7 +64,7 @@ namespace NIRSbrineLix.Backend
             return context.Response.WriteAsync(new JObject
             {
                 ["Type"] = "https://tools.ietf.org/html/rfc7231#section-6",
-                ["Title"] = ReasonPhrases(status),
+                ["Title"] = Microsoft.AspNetCore.WebUtilities.ReasonPhrases.GetReasonPhrase(status),
                 ["Status"] = status,
                 ["Detail"] = detail,
                 ["Instance"] = context.Request.Path.Value,
@@ -72,8 +72,6 @@ namespace NIRSbrineLix.Backend
                 ["ActivityId"] = context.Request.Headers["traceparent"].ToString()
             }.ToString(Formatting.None));
         }
-
-        private static string ReasonPhrases(int status) => Microsoft.AspNetCore.WebUtilities.ReasonPhrases.GetReasonPhrase(status);
 
         public static ApiError NotFound(string what) => new ApiError(StatusCodes.Status404NotFound, "API0404", what + " not found");
 
