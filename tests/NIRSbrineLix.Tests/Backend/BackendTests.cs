@@ -66,7 +66,7 @@ namespace NIRSbrineLix.Tests.Backend
             listener.Stop();
             var dll = typeof(BackendTests).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().Single(a => a.Key == "BackendDll").Value;
             _backend = Process.Start(new ProcessStartInfo("dotnet") { ArgumentList = { dll, "--Port", port.ToString(), "--DataDir", _dataDir, "--Salt", Salt } });
-            await WaitForPort(port);
+            await WaitForPort(port, _backend);
 
             _fakes.GlobalConfiguration = new BackendConfiguration(BackendStage.Development, Salt, "localhost:" + port,
                 new AuthenticationConfiguration("tenant", "login.localhost", "client", "policy", "api", "scope"),
@@ -167,7 +167,7 @@ namespace NIRSbrineLix.Tests.Backend
             Assert.Equal("API0401", refused.ProblemDetails.ErrorCode);
         }
 
-        private static async Task WaitForPort(int port)
+        private static async Task WaitForPort(int port, Process backend)
         {
             for (var attempt = 0; ; attempt++)
             {
@@ -177,7 +177,7 @@ namespace NIRSbrineLix.Tests.Backend
                     await client.ConnectAsync(IPAddress.Loopback, port);
                     return;
                 }
-                catch (SocketException) when (attempt < 100)
+                catch (SocketException) when (attempt < 100 && !backend.HasExited)
                 {
                     await Task.Delay(200);
                 }
