@@ -21,17 +21,17 @@ namespace NIRSbrineLix.Backend
     {
         public static void Main(string[] args) => Create(args).Run();
 
-        /// <summary>Settings: Port (5001), DataDir ($NIRS_DATA_DIR/backend), CertFile/KeyFile (localhost.crt/.key there), Salt (else the app's region configs').</summary>
+        /// <summary>Settings: Port (5001), DataDir ($NIRS_DATA_DIR/backend), CertFile/KeyFile (trust-cert.sh's), Salt (else the app's region configs').</summary>
         public static WebApplication Create(string[] args)
         {
             var builder = WebApplication.CreateBuilder(new WebApplicationOptions { Args = args, ContentRootPath = AppContext.BaseDirectory });
             var config = builder.Configuration;
-            var defaultDir = Path.Combine(Environment.GetEnvironmentVariable("NIRS_DATA_DIR") is { Length: > 0 } d ? d : Path.Combine(Path.GetTempPath(), "nirsbrinelix"), "backend");
+            var dataDir = Environment.GetEnvironmentVariable("NIRS_DATA_DIR") is { Length: > 0 } d ? d : Path.Combine(Path.GetTempPath(), "nirsbrinelix");
             var port = config.GetValue("Port", 5001);
-            var store = new Store(config["DataDir"] ?? defaultDir, Path.Combine(AppContext.BaseDirectory, "Data"));
+            var store = new Store(config["DataDir"] ?? Path.Combine(dataDir, "backend"), Path.Combine(AppContext.BaseDirectory, "Data"));
             var salts = config["Salt"] is { } salt ? new Dictionary<string, string> { [""] = salt } : RegionSalts(port);
-            var cert = X509Certificate2.CreateFromPemFile(config["CertFile"] ?? Path.Combine(defaultDir, "localhost.crt"),
-                config["KeyFile"] ?? Path.Combine(defaultDir, "localhost.key"));
+            var cert = X509Certificate2.CreateFromPemFile(config["CertFile"] ?? "/usr/local/share/nirsbrinelix/localhost.crt",
+                config["KeyFile"] ?? "/usr/local/share/nirsbrinelix/localhost.key");
 
             builder.Logging.SetMinimumLevel(LogLevel.Warning);
             builder.WebHost.ConfigureKestrel(k => k.Listen(IPAddress.Loopback, port, o => o.UseHttps(X509CertificateLoader.LoadPkcs12(cert.Export(X509ContentType.Pfx), null))));

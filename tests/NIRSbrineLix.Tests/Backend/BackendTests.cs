@@ -10,7 +10,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
-using DataScience_DotNet.Scorers.IO.Json;
+using NIRS_brineLix_App.Adapter.DataScience.Factories;
 using NIRS_brineLix_App.Exceptions.Api;
 using NIRS_brineLix_App.Factories.Http;
 using NIRS_brineLix_App.Models.Api;
@@ -110,7 +110,7 @@ namespace NIRSbrineLix.Tests.Backend
             var cts = await repository.GetCtsScorerManifest(new ScorerInfo("SCR-PLA-CRP-0", "1.0.0", true), _registration.AppIdentity);
             var manifest = new ManifestDecryptionService(new CryptographyService()).Decrypt(cts, _registration.PrivateKey, Salt);
 
-            Assert.NotNull(ScorerJsonInstantiator.Instantiate(manifest.Manifest));
+            Assert.Equal("SCR-PLA-CRP-0", (await new ScorerFactory().Get(manifest)).ScorerIdentity);
             var refused = await Assert.ThrowsAsync<ApiUnsuccessfulResponseException>(() =>
                 repository.GetCtsScorerManifest(new ScorerInfo("SCR-ANI-FED-0", "1.0.0", false), _registration.AppIdentity));
             Assert.Equal(HttpStatusCode.Forbidden, refused.Response.Message.StatusCode);
