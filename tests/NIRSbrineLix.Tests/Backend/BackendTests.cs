@@ -140,20 +140,25 @@ namespace NIRSbrineLix.Tests.Backend
         }
 
         [Fact]
-        public async Task CalibrationFailingTheDeviceChecksIsInvalidated()
+        public async Task CalibrationIsCheckedAndOneFailingTheDeviceChecksIsInvalidated()
         {
             var device = new SimulatedTriNirsD01(new SpectrometerSettings());
+            CalibrationData Calibration(string reference2) => new CalibrationData(new List<CalibrationDataItem>
+            {
+                Item("gdark", "OpenPortMeasurement"), Item("gref", "ReferencTargetMeasurement1"), Item(reference2, "ReferencTargetMeasurement2")
+            }, new HealthStatus(false, null));
             CalibrationDataItem Item(string command, string type) =>
                 new CalibrationDataItem(new CalibrationMeasurementResult(DateTimeOffset.Now, device.Settings.DeviceId, true, Scan(device, command)), type);
-            var calibration = new CalibrationData(new List<CalibrationDataItem>
-            {
-                Item("gdark", "OpenPortMeasurement"), Item("gref", "ReferencTargetMeasurement1"), Item("gdark", "ReferencTargetMeasurement2")
-            }, new HealthStatus(false, null));
+            var service = new RemoteCalibrationService(_api);
+            var failing = Calibration("gdark");
 
-            var evaluated = await new RemoteCalibrationService(_api).EvaluateCalibrationData(calibration);
+            var valid = await service.EvaluateCalibrationData(Calibration("gref2"));
+            var invalid = await service.EvaluateCalibrationData(failing);
 
-            Assert.Same(calibration, evaluated);
-            Assert.Equal(Validity.Invalid, evaluated.Validity.Validity);
+            Assert.Equal(Validity.Valid, valid.Validity.Validity);
+            Assert.True(valid.Id > 0);
+            Assert.Same(failing, invalid);
+            Assert.Equal(Validity.Invalid, invalid.Validity.Validity);
         }
 
         [Fact]
