@@ -20,6 +20,8 @@ using NIRS_brineLix_App.Models.Bundle;
 using NIRS_brineLix_App.Models.Calibration;
 using NIRS_brineLix_App.Models.Contact;
 using NIRS_brineLix_App.Models.DeviceConnectivity;
+using NIRS_brineLix_App.Models.Firmware;
+using NIRS_brineLix_App.Models.Hardware;
 using NIRS_brineLix_App.Models.Measurement;
 using NIRS_brineLix_App.Models.Metadata;
 using NIRS_brineLix_App.Models.Observable;
@@ -28,6 +30,7 @@ using NIRS_brineLix_App.Models.Spectrum;
 using NIRS_brineLix_App.Models.Validation;
 using NIRS_brineLix_App.Repositories.AppRegistration;
 using NIRS_brineLix_App.Repositories.BackendSettings;
+using NIRS_brineLix_App.Repositories.Firmware;
 using NIRS_brineLix_App.Repositories.Bundle;
 using NIRS_brineLix_App.Repositories.Scorer;
 using NIRS_brineLix_App.Repositories.UseCase;
@@ -40,6 +43,7 @@ using NIRS_brineLix_App.Services.Calibration;
 using NIRS_brineLix_App.Services.Cryptography;
 using NIRS_brineLix_App.Services.DeviceConnectivity;
 using NIRS_brineLix_App.Services.DeviceInfo;
+using NIRS_brineLix_App.Services.Hardware;
 using NIRS_brineLix_App.Services.Logging;
 using NIRS_brineLix_App.Services.Serialization;
 using NIRS_brineLix_App.Services.User;
@@ -114,6 +118,26 @@ namespace NIRSbrineLix.Tests.Backend
             var refused = await Assert.ThrowsAsync<ApiUnsuccessfulResponseException>(() =>
                 repository.GetCtsScorerManifest(new ScorerInfo("SCR-ANI-FED-0", "1.0.0", false), _registration.AppIdentity));
             Assert.Equal(HttpStatusCode.Forbidden, refused.Response.Message.StatusCode);
+        }
+
+        [Fact]
+        public async Task SimulatedDeviceIsCheckedItsSerialDecryptsAndItsFirmwareUpdateDownloads()
+        {
+            var device = new SimulatedTriNirsD01(new SpectrometerSettings());
+            var spectrometer = new TestSpectrometer(new HardwareInfo(device.Settings.DeviceId, device.Name, "triNIRSD01", device.FirmwareVersion,
+                NIRS_brineLix_App.Models.Hardware.ConnectionType.BLE, "00:11:22:33:44:55", true, true));
+            var hardware = new HardwareService(_api);
+            _fakes.Registration = _registration;
+
+            var info = await hardware.GetExternalHardwareInfo(spectrometer);
+            var token = await new TokenDecryptionService(_fakes, _fakes, new CryptographyService())
+                .Decrypt(await hardware.GetCtsHardwareToken(spectrometer, _registration.AppIdentity), BackendRegion.Global);
+            var firmware = await new FirmwareRepository(_api).GetFirmware(info.FirmwareUpdateInfo.FirmwareInfo);
+
+            Assert.Equal("R16", info.SchemaIdentity);
+            Assert.Equal(FirmwareUpdateClassification.Optional, info.FirmwareUpdateInfo.Classification);
+            Assert.Equal(device.Settings.Serial, token.Serial);
+            Assert.Equal(512, firmware.Binary.Length);
         }
 
         [Fact]
@@ -194,6 +218,13 @@ namespace NIRSbrineLix.Tests.Backend
         {
             var frame = device.Receive(Encoding.ASCII.GetBytes(command + "\n")).Skip(1).SelectMany(p => p).ToArray();
             return Convert.ToBase64String(frame, 16, 944);
+        }
+
+        private class TestSpectrometer : NIRS_brineLix_App.Models.Spectrometer.Spectrometer
+        {
+            public TestSpectrometer(HardwareInfo info) => HardwareInfo = info;
+
+            public override HardwareInfo HardwareInfo { get; protected set; }
         }
 
         private class Fakes : IAppInfo, IDeviceInfo, IAuthenticator, INetworkInfo, IAppRegistrationRepository, IBackendSettingsRepository
