@@ -346,7 +346,7 @@ namespace NIRS_brineLix_Mobile.Views
             // Action button
             actionButton = new Button { Style = (Style)StaticResource("ActionButton") };
             actionButton.SetValue(Automation.BindableObject.BaseConventionTemplateProperty, "button:AppBarView.Action");
-            actionButton.SetBinding(Button.CommandProperty, new Binding("ActionCommand"));
+            actionButton.SetBinding(Button.CommandProperty, new TemplateBinding("BindingContext.ActionCommand"));
 
             var actionButtonFrame = new Frame
             {

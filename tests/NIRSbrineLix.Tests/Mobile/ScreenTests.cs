@@ -1,9 +1,12 @@
+using System.Linq;
 using System.Threading.Tasks;
 using NIRS_brineLix_App.UX.Helpers.UseCase;
 using NIRS_brineLix_App.UX.Helpers.UserSettings;
 using NIRS_brineLix_Mobile.Services.Navigation;
 using NIRS_brineLix_Mobile.ViewModels;
 using NIRS_brineLix_Mobile.ViewModels.Base;
+using NIRS_brineLix_Mobile.Views;
+using Xamarin.Forms;
 using Xunit;
 
 namespace NIRSbrineLix.Tests.Mobile
@@ -42,7 +45,9 @@ namespace NIRSbrineLix.Tests.Mobile
             Current<HomeViewModel>().NavigateCommand.Execute(TestPlatform.UseCase);
 
             Assert.Same(TestPlatform.UseCase, ViewModelLocator.Resolve<IUseCaseManager>().CurrentUseCase.Value);
-            Current<UseCaseResultsViewModel>();
+            // The app bar's action button measures on this screen.
+            var appBar = _forms.CurrentPage.LogicalChildren.OfType<AppBarView>().Single();
+            Assert.Same(Current<UseCaseResultsViewModel>().ActionCommand, appBar.FindByName<Button>("actionButton").Command);
         }
 
         [Fact]
