@@ -295,7 +295,7 @@ namespace NIRS_brinelix_HAL.Android
             // call returns before the link is up.
             _bleGatt = _bluetoothLEDevice.ConnectGatt(Context, true, _gattCallback);
             if (_bleGatt == null)
-                throw new HalException("Could not create connection", HalError.HalErrorCode.ConnectionFailed, ErrorHandlingInstructions.Reconnect, null);
+                throw new HalException("Could not create connection", HalError.HalErrorCode.HAL4100_CommunicationConnectionFailed, ErrorHandlingInstructions.Reconnect, null);
         }
 
         private void WaitForCharacteristicsRead()

@@ -1,4 +1,6 @@
+using Android.Content;
 using NIRS_brinelix_HAL.Base;
+using NIRS_brinelix_HAL.Base.Logging;
 using NIRS_brinelix_HAL.Manager;
 using System.Collections.Generic;
 
@@ -10,5 +12,10 @@ namespace NIRS_brinelix_HAL.Android
     public class SDManager : NIRS_brinelix_HAL.Manager.SDManager
     {
         public static IEnumerable<ConnectionType> SupportedConnectionTypes { get; } = new[] { ConnectionType.BLE };
+
+        public SDManager(Context context, ILogger logger) : base(new IConnectionFactory[] { new BleFactory(context) })
+        {
+            Logger.BaseInstance = logger;
+        }
     }
 }
