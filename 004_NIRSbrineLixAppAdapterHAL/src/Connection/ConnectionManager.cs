@@ -12,6 +12,7 @@ using NIRS_brineLix_App.Models.Spectrometer;
 using NIRS_brineLix_App.Services.Logging;
 using NIRS_brinelix_HAL.Base;
 using NIRS_brinelix_HAL.Devices;
+using ConnectionType = NIRS_brineLix_App.Models.Hardware.ConnectionType;
 
 namespace NIRS_brineLix_App.Adapter.HAL.Connection
 {
@@ -120,7 +121,7 @@ namespace NIRS_brineLix_App.Adapter.HAL.Connection
         public event EventHandler<SpectrometerSearchFinishedEventArgs> SpectrometerSearchFinished;
         public event EventHandler<SpectrometerSearchFailedEventArgs> SpectrometerSearchFailed;
 
-        public void StartSpectrometerSearch(ConnectionType connectionType = ConnectionType.Unspecified)
+        public void StartSpectrometerSearch(ConnectionType connectionType = ConnectionType.None)
         {
             try
             {

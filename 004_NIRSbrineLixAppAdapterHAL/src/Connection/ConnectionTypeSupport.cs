@@ -24,12 +24,12 @@ namespace NIRS_brineLix_App.Adapter.HAL.Connection
             SupportedConnectionTypes = new ReadOnlyCollection<ConnectionType>(
                 SDManager.SupportedConnectionTypes.Select(type => halToAppConverter.ConvertToConnectionType(type)).ToList());
 
-            // Both the USB and the wired BLE link count as wired.
+            // Both USB and the serial (CDC) link over the cable count as wired.
             AreWiredConnectionsSupported = SupportedConnectionTypes.Any(
-                type => type == ConnectionType.UsbWired || type == ConnectionType.BleWired);
+                type => type == ConnectionType.USB || type == ConnectionType.CDC);
 
             AreWirelessConnectionsSupported = SupportedConnectionTypes.Any(
-                type => type == ConnectionType.BleWireless);
+                type => type == ConnectionType.BLE);
         }
 
         public ReadOnlyCollection<ConnectionType> SupportedConnectionTypes

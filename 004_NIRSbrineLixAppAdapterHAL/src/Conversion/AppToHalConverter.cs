@@ -14,13 +14,13 @@ namespace NIRS_brineLix_App.Adapter.HAL.Conversion
             switch (connectionType)
             {
                 case Models.Hardware.ConnectionType.None:
-                    return ConnectionType.None;
-                case Models.Hardware.ConnectionType.File:
-                    return ConnectionType.File;
-                case Models.Hardware.ConnectionType.Bluetooth:
-                    return ConnectionType.Bluetooth;
-                case Models.Hardware.ConnectionType.Usb:
-                    return ConnectionType.Usb;
+                    return ConnectionType.NONE;
+                case Models.Hardware.ConnectionType.CDC:
+                    return ConnectionType.CDC;
+                case Models.Hardware.ConnectionType.BLE:
+                    return ConnectionType.BLE;
+                case Models.Hardware.ConnectionType.USB:
+                    return ConnectionType.USB;
                 // Casting an undefined integer to the enum reaches here and raises
                 // ArgumentException instead of returning a wrong type.
                 default:

@@ -110,7 +110,7 @@ namespace NIRS_brineLix_App.Adapter.HAL.Conversion
                 return Resources.ImageSources.Get(imageId);
             }
 
-            if (calibrationStep.CalibrationInstructionId == CalibrationInstruction.GenericWaitData)
+            if (calibrationStep.CalibrationInstructionId == HAL_CalibrationStep.CalibrationInstructionIds.I3000_Generic_WaitData)
             {
                 return Resources.ImageSources.GenericWaitData;
             }
@@ -136,10 +136,10 @@ namespace NIRS_brineLix_App.Adapter.HAL.Conversion
         {
             switch (connectionType)
             {
-                case HAL_ConnectionType.BleWireless: return ConnectionType.BleWireless;
-                case HAL_ConnectionType.BleWired: return ConnectionType.BleWired;
-                case HAL_ConnectionType.UsbWired: return ConnectionType.UsbWired;
-                case HAL_ConnectionType.Unknown: return ConnectionType.Unknown;
+                case HAL_ConnectionType.BLE: return ConnectionType.BLE;
+                case HAL_ConnectionType.CDC: return ConnectionType.CDC;
+                case HAL_ConnectionType.USB: return ConnectionType.USB;
+                case HAL_ConnectionType.NONE: return ConnectionType.None;
                 // Any hardware value without a case here throws. A new hardware member needs a
                 // matching case.
                 default: throw new ArgumentException($"{connectionType} is not a member of enum {nameof(HAL_ConnectionType)}", nameof(connectionType));
@@ -150,13 +150,20 @@ namespace NIRS_brineLix_App.Adapter.HAL.Conversion
         {
             switch (instruction)
             {
-                case HAL_ErrorHandlingInstructions.CancelEverything: return ErrorHandlingInstruction.CancelEverything;
-                case HAL_ErrorHandlingInstructions.Disconnect: return ErrorHandlingInstruction.Disconnect;
-                case HAL_ErrorHandlingInstructions.Other: return ErrorHandlingInstruction.Other;
+                case HAL_ErrorHandlingInstructions.None: return ErrorHandlingInstruction.None;
+                case HAL_ErrorHandlingInstructions.WaitForDeviceReady: return ErrorHandlingInstruction.WaitForDeviceReady;
                 // The hardware and app members have different names here, but this mapping is
                 // one-to-one.
-                case HAL_ErrorHandlingInstructions.RemoveRestoreBattery: return ErrorHandlingInstruction.DisconnectBatteryShortdown;
-                case HAL_ErrorHandlingInstructions.SwitchOffRestart: return ErrorHandlingInstruction.SwitchOffRestart;
+                case HAL_ErrorHandlingInstructions.RetryUser: return ErrorHandlingInstruction.RetryManually;
+                case HAL_ErrorHandlingInstructions.Retry: return ErrorHandlingInstruction.RetryAutomatically;
+                case HAL_ErrorHandlingInstructions.CancelActionAndShowMessage: return ErrorHandlingInstruction.CancelAndShowMessage;
+                // The HAL's further instructions end the action: the app shows the message (none for NoErrorMessage).
+                case HAL_ErrorHandlingInstructions.NoErrorMessage: return ErrorHandlingInstruction.None;
+                case HAL_ErrorHandlingInstructions.ShowErrorCloseConnectionReconnectRestart:
+                case HAL_ErrorHandlingInstructions.CloseConnection:
+                case HAL_ErrorHandlingInstructions.ForceShutdown:
+                case HAL_ErrorHandlingInstructions.Recalibrate:
+                case HAL_ErrorHandlingInstructions.Reconnect: return ErrorHandlingInstruction.CancelAndShowMessage;
                 default: throw new ArgumentException($"{instruction} is not a member of enum {nameof(HAL_ErrorHandlingInstructions)}", nameof(instruction));
             }
         }

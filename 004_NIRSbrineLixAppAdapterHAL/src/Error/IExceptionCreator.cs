@@ -1,5 +1,4 @@
 using System;
-using NIRS_brineLix_App.Adapter.HAL.Exceptions;
 using NIRS_brineLix_App.Models.Error;
 
 namespace NIRS_brineLix_App.Adapter.HAL.Error
@@ -11,7 +10,7 @@ namespace NIRS_brineLix_App.Adapter.HAL.Error
     interface IExceptionCreator
     {
         /// <summary>
-        /// Creates a new <see cref="HALException"/> by extracting errors from the
+        /// Creates a new <see cref="HalAdapterException"/> by extracting errors from the
         /// HAL and wrapping them.
         /// </summary>
         /// <param name="ex">Exception which was thrown in the HAL layer.</param>

@@ -10,7 +10,7 @@ using NIRS_brineLix_App.Exceptions.Hardware;
 using NIRS_brineLix_App.Extensions;
 using NIRS_brineLix_App.Models;
 using NIRS_brineLix_App.Models.Calibration;
-using NIRS_brineLix_App.Models.Error.ErrorIdentifier;
+using HardwareAdapterErrorIdentifier = NIRS_brineLix_App.Models.Error.ErrorIdentifier;
 using NIRS_brineLix_App.Models.Firmware;
 using NIRS_brineLix_App.Models.Hardware;
 using NIRS_brineLix_App.Models.Measurement;
@@ -41,8 +41,8 @@ namespace NIRS_brineLix_App.Adapter.HAL.Hardware {
         /// <summary>
         /// Starts as Unknown and changes only when the device status subject emits.
         /// </summary>
-        private readonly StateSubject<HardwareStatus> _hardwareStatus = new StateSubject<HardwareStatus>(HardwareStatus.Unknown);
-        private readonly StateSubject<HardwareSettings> _hardwareSettings = new StateSubject<HardwareSettings>(HardwareSettings.Unknown);
+        private readonly StateSubject<HardwareStatus> _hardwareStatus = new StateSubject<HardwareStatus>(Models.Hardware.HardwareStatus.Unknown);
+        private readonly StateSubject<HardwareSettings> _hardwareSettings = new StateSubject<HardwareSettings>(Models.Hardware.HardwareSettings.Unknown);
         /// <summary>
         /// 0 while connected and 1 after the first Dispose. It is an int so Interlocked.Exchange
         /// can switch it atomically.

@@ -1,4 +1,3 @@
-using NIRS_brinelix_HAL.Base.Models.Device;
 using NIRS_brinelix_HAL.Devices;
 using NIRS_brineLix_App.Services.Logging;
 

@@ -29,7 +29,7 @@ namespace NIRS_brineLix_App.Adapter.HAL.IoC
                 .RegisterSingleton<HalToAppConverter, IHalToAppConverter>()
                 .RegisterSingleton<HardwareAbstractionInfo, IHardwareAbstractionInfo>()
                 .RegisterSingleton<HardwareSpecificsHandlerFactory, IHardwareSpecificsHandlerFactory>()
-                .RegisterSingleton<Logger, ILogger>()
+                .RegisterSingleton<Logging.Logger, ILogger>()
                 .RegisterSingleton<SDManagerFactory, ISDManagerFactory>();
         }
     }

@@ -106,7 +106,7 @@ namespace NIRSbrineLix.Tests.Hal
             Assert.Equal("1.8.0", _simulator.FirmwareVersion);
         }
 
-        private static byte[] Uf2Image(string text, int blocks)
+        internal static byte[] Uf2Image(string text, int blocks)
         {
             var image = new byte[512 * blocks];
             for (var i = 0; i < blocks; i++)

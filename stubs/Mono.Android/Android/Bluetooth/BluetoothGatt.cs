@@ -2,6 +2,7 @@
 // has at the address. Like Android it allows one read or write at a time (a second one returns false until the
 // first one's callback), fills Services only on DiscoverServices, delivers notifications only once they are
 // switched on locally and in the device's CCCD, and with autoConnect waits for the device to come in range.
+// A write reaches the device, and its answer comes back, one connection interval later.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,6 +15,9 @@ namespace Android.Bluetooth
 {
     public class BluetoothGatt : Java.Lang.Object
     {
+        /// <summary>Android's balanced connection priority asks for 30-50 ms; 15 ms is its high priority.</summary>
+        public static int ConnectionIntervalMillis { get; set; } = 15;
+
         private readonly object _lock = new object();
         private readonly BluetoothGattCallback _callback;
         private readonly bool _autoConnect;
@@ -115,7 +119,7 @@ namespace Android.Bluetooth
                     notify.SetValue(reply);
                     _callback.OnCharacteristicChanged(this, notify);
                 }
-            });
+            }, ConnectionIntervalMillis);
             return true;
         }
 
@@ -221,12 +225,13 @@ namespace Android.Bluetooth
                 _busy = false;
         }
 
-        internal void Post(Action callback)
+        internal void Post(Action callback, int delayMillis = 0)
         {
             lock (_lock)
             {
-                _callbacks = _callbacks.ContinueWith(_ =>
+                _callbacks = _callbacks.ContinueWith(async _ =>
                 {
+                    await Task.Delay(delayMillis);
                     lock (_lock)
                     {
                         if (_closed)
@@ -240,7 +245,7 @@ namespace Android.Bluetooth
                     {
                         Log.Error("BluetoothGatt", e.ToString());
                     }
-                }, TaskScheduler.Default);
+                }, TaskScheduler.Default).Unwrap();
             }
         }
 
