@@ -6,15 +6,12 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
-using NIRS_brineLix_App.Factories.Hardware;
 using NIRS_brineLix_App.IoC;
 using NIRS_brineLix_App.Models.Backend;
 using NIRS_brineLix_App.Models.UseCase;
 using NIRS_brineLix_App.Repositories.BackendSettings;
 using NIRS_brineLix_App.UX.Helpers.Backend;
 using NIRS_brineLix_Mobile.ViewModels.Base;
-using NIRS_brineLix_App.Models.HardwareAbstraction;
-using NIRS_brineLix_App.Services.Hardware;
 using NIRS_brineLix_App.UX.Helpers.User;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -94,8 +91,7 @@ namespace NIRSbrineLix.Tests.Mobile
     }
 
     /// <summary>
-    /// The app's layer modules in the order 015 registers them, with a signed-in user. 004 (HAL adapter) is not
-    /// in the build yet: the three app services it provides stand absent.
+    /// The app's layer modules in the order 015 registers them, with a signed-in user.
     /// </summary>
     public sealed class LayerDependencies : IDependencies
     {
@@ -105,12 +101,10 @@ namespace NIRSbrineLix.Tests.Mobile
                 .Register<NIRS_brineLix_App.IoC.Dependencies>()
                 .Register<NIRS_brineLix_App.Adapter.DataScience.IoC.Dependencies>()
                 .Register<NIRS_brineLix_App.Adapter.Framework.IoC.Dependencies>()
+                .Register<NIRS_brineLix_App.Adapter.HAL.IoC.Dependencies>()
                 .Register<NIRS_brineLix_App.Platform.IoC.Dependencies>()
                 .Register<NIRS_brineLix_App.UX.IoC.Dependencies>()
                 .Register<NIRS_brineLix_Mobile.IoC.Dependencies>()
-                .RegisterInstance<IConnectionManagerFactory, IConnectionManagerFactory>(AbsentService.Create<IConnectionManagerFactory>())
-                .RegisterInstance<IConnectionTypeSupport, IConnectionTypeSupport>(AbsentService.Create<IConnectionTypeSupport>())
-                .RegisterInstance<IHardwareAbstractionInfo, IHardwareAbstractionInfo>(AbsentService.Create<IHardwareAbstractionInfo>())
                 .RegisterSingleton<SignedInUser, IUserManager>();
         }
     }

@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using System.Threading.Tasks;
 using NIRS_brineLix_App.Models.Backend;
 using NIRS_brineLix_App.Models.Culture;
@@ -9,23 +8,6 @@ using NIRS_brineLix_App.UX.Helpers.User;
 
 namespace NIRSbrineLix.Tests.Mobile
 {
-    /// <summary>
-    /// Stands for a service of the HAL adapter (004), which is not in the build yet: every call does nothing
-    /// and returns the default (a completed task for async members). Only its construction is needed here.
-    /// </summary>
-    public class AbsentService : DispatchProxy
-    {
-        public static T Create<T>() => DispatchProxy.Create<T, AbsentService>();
-
-        protected override object Invoke(MethodInfo targetMethod, object[] args)
-        {
-            Type type = targetMethod.ReturnType;
-            if (type == typeof(Task))
-                return Task.CompletedTask;
-            return type.IsValueType && type != typeof(void) ? Activator.CreateInstance(type) : null;
-        }
-    }
-
     /// <summary>
     /// A user who has signed in (the pages behind the logon read the user's settings).
     /// </summary>
