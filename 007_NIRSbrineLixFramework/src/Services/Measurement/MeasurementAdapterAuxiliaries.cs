@@ -125,7 +125,7 @@ namespace NIRS_brineLix_Framework.Services.Measurement
       var storedChksum = BitConverter.ToUInt16(decryptedByteArray, decryptedByteArray.Length - 2);
       if (calcChksum != storedChksum)
       {
-        throw new DecryptionFailedException("FRA9019_DecryptionFailedForInconsistentChecksum");
+        throw new DecryptionFailedException("FRA9019_DecryptionFailedForInconsistentChecksum", storedChksum, decryptedByteArray.Length);
       }
     }
 
