@@ -13,10 +13,10 @@ namespace NIRS_brineLix_Mobile.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AppBarView : ContentView
     {
-        public AppBarView()
-        {
-            InitializeComponent();
-        }
+        private Image connectionIcon;
+        private Label calibrationRecommandationLabel;
+        private Button actionButton;
+        private AppBarView AppBar;
 
         /// <summary>
         /// Builds the view in code, in order: styles reference earlier ones through StaticResource,
@@ -109,7 +109,7 @@ namespace NIRS_brineLix_Mobile.Views
                 Setters =
                 {
                     new Setter { Property = Frame.CornerRadiusProperty, Value = 40f },
-                    new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0) },
+                    new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(0) },
                     new Setter { Property = TranslationYProperty, Value = 15d },
                     new Setter
                     {
@@ -346,7 +346,7 @@ namespace NIRS_brineLix_Mobile.Views
             // Action button
             actionButton = new Button { Style = (Style)StaticResource("ActionButton") };
             actionButton.SetValue(Automation.BindableObject.BaseConventionTemplateProperty, "button:AppBarView.Action");
-            actionButton.SetBinding(Button.CommandProperty, new Binding("ActionCommand"));
+            actionButton.SetBinding(Button.CommandProperty, new TemplateBinding("BindingContext.ActionCommand"));
 
             var actionButtonFrame = new Frame
             {

@@ -10,6 +10,11 @@ namespace NIRS_brineLix_Mobile.Views
 {
     public partial class UseCaseResultsView : Pages.AppBarContentPage
     {
+        private UseCaseResultsView useCaseResultsView;
+        private CollectionView scorings;
+        private ScoringPopup latestScoring;
+        private Frame backgroundFrame;
+
         private void InitializeComponent()
         {
             useCaseResultsView = this;
@@ -39,7 +44,7 @@ namespace NIRS_brineLix_Mobile.Views
 
             Style promptLayoutStyle = new Style(typeof(Layout));
             promptLayoutStyle.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = Color.FromHex("#CCEFFF") });
-            promptLayoutStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(10) });
+            promptLayoutStyle.Setters.Add(new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(10) });
             headerContent.Resources.Add("PromptLayout", promptLayoutStyle);
 
             OnPlatform<ContentView> pageHeader = new OnPlatform<ContentView>();
