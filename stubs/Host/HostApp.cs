@@ -17,6 +17,8 @@ namespace NIRS_brineLix_Mobile.Host
         private readonly Screen _screen;
         private string _shown;
         private Page _root;
+        private Page _appeared;
+        private Page _appearedRoot;
 
         public HostApp(TextWriter output)
         {
@@ -24,7 +26,7 @@ namespace NIRS_brineLix_Mobile.Host
             Loop = HostPlatform.Init().Loop;
             _prompts = new Prompts(Loop);
             _screen = new Screen(_prompts);
-            Loop.Idle = Refresh;
+            Loop.Idle = () => Refresh(true);
         }
 
         public UiLoop Loop { get; }
@@ -37,6 +39,11 @@ namespace NIRS_brineLix_Mobile.Host
         {
             var app = create();
             Application.Current = app;
+            app.PropertyChanged += (_, e) =>
+            {
+                if (e.PropertyName == nameof(Application.MainPage))
+                    Refresh(false);
+            };
             app.SendStart();
         });
 
@@ -85,24 +92,28 @@ namespace NIRS_brineLix_Mobile.Host
                 _output.WriteLine(text == null ? "(type into it: <number> <text>)" : "(nothing to type into)");
         }
 
-        private void Refresh()
+        /// <summary>Shows the current page if it changed; appear also sends Appearing/Disappearing, which Android sends after drawing.</summary>
+        private void Refresh(bool appear)
         {
             var main = Application.Current?.MainPage;
             var root = main?.Navigation.ModalStack.LastOrDefault() ?? main;
             var page = root;
             while (page is IPageContainer<Page> container && container.CurrentPage != null)
                 page = container.CurrentPage;
-            if (root != _root)
+            if (appear && root != _appearedRoot)
             {
-                _root?.SendDisappearing();
+                _appearedRoot?.SendDisappearing();
                 root?.SendAppearing();
+                _appearedRoot = root;
             }
-            else if (page != Page)
+            else if (appear && page != _appeared)
             {
-                Page?.SendDisappearing();
+                _appeared?.SendDisappearing();
                 page?.SendAppearing();
             }
 
+            if (appear)
+                _appeared = page;
             (_root, Page) = (root, page);
             for (Element e = page; e != null; e = e.Parent)
                 if (e is IVisualElementController controller)

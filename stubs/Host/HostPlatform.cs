@@ -2,6 +2,7 @@
 // services run on the host's UI loop; the device is an Android phone in portrait; named sizes are Android's;
 // there is no native view, so a view's native size is estimated from its text.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -52,7 +53,19 @@ namespace NIRS_brineLix_Mobile.Host
 
         public Ticker CreateTicker() => new LoopTicker(Loop);
 
-        public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
+        /// <summary>The app's assemblies, all loaded as on Android, so that [assembly: Dependency] registrations are found.</summary>
+        public Assembly[] GetAssemblies()
+        {
+            var seen = new HashSet<string>();
+            void Load(Assembly assembly)
+            {
+                foreach (var name in assembly.GetReferencedAssemblies().Where(n => seen.Add(n.Name)))
+                    Load(Assembly.Load(name));
+            }
+
+            Load(typeof(HostPlatform).Assembly);
+            return AppDomain.CurrentDomain.GetAssemblies();
+        }
 
         public string GetHash(string input) => GetMD5Hash(input);
 
