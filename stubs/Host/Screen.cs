@@ -5,6 +5,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -75,7 +76,7 @@ namespace NIRS_brineLix_Mobile.Host
                 case Label label:
                     var text = label.FormattedText?.ToString() ?? label.Text;
                     text = label.TextTransform == TextTransform.Uppercase ? text?.ToUpper() : label.TextTransform == TextTransform.Lowercase ? text?.ToLower() : text;
-                    if (tap != null)
+                    if (tap != null && !string.IsNullOrEmpty(text))
                         Add($"<{text}>", depth, tap);
                     else if (!summarized && !string.IsNullOrWhiteSpace(text))
                         Line(text, depth);
@@ -325,10 +326,11 @@ namespace NIRS_brineLix_Mobile.Host
             return taps.Count == 0 ? null : () => taps.ForEach(t => t.SendTapped(view));
         }
 
-        /// <summary>The visible texts inside an element, joined, to name a row or a tappable view.</summary>
+        /// <summary>The visible texts inside an element, joined (else its images' names), to name a row or a tappable view.</summary>
         private static string Summary(Element element)
         {
             var texts = new List<string>();
+            var images = new List<string>();
             void Collect(Element e)
             {
                 if (e is VisualElement v && !v.IsVisible)
@@ -336,17 +338,17 @@ namespace NIRS_brineLix_Mobile.Host
                 var text = e is Label l ? l.FormattedText?.ToString() ?? l.Text : e is Button b ? b.Text : null;
                 if (!string.IsNullOrWhiteSpace(text))
                     texts.Add(text.Replace('\n', ' ').Trim());
-                else if (e is Image image && texts.Count == 0)
-                    texts.Add("image " + Name(image.Source));
+                else if (e is Image image)
+                    images.Add("image " + Name(image.Source));
                 foreach (var child in ((IElementController)e).LogicalChildren)
                     Collect(child);
             }
 
             Collect(element);
-            return texts.Count == 0 ? element.GetType().Name : string.Join(" | ", texts);
+            return string.Join(" | ", texts.Count > 0 ? texts : images.Count > 0 ? images : new List<string> { element.GetType().Name });
         }
 
-        private static string Name(ImageSource source) => (source as FileImageSource)?.File ?? source?.ToString() ?? "";
+        private static string Name(ImageSource source) => Path.GetFileName((source as FileImageSource)?.File ?? "") is { Length: > 0 } file ? file : source?.ToString() ?? "";
 
         private static string Series(Series series)
         {
