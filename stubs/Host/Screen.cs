@@ -84,7 +84,7 @@ namespace NIRS_brineLix_Mobile.Host
                         Add($"<{span.Text}>", depth, enabled ? Tapper(label, span.GestureRecognizers) : null);
                     return;
                 case Button button:
-                    Add($"[{(string.IsNullOrEmpty(button.Text) ? "icon " + Name(button.ImageSource) : button.Text)}]", depth, enabled ? () => ((IButtonController)button).SendClicked() : null);
+                    Add($"[{(string.IsNullOrEmpty(button.Text) ? "icon " + (Name(button.ImageSource) is { Length: > 0 } icon ? icon : button.AutomationId) : button.Text)}]", depth, enabled ? () => ((IButtonController)button).SendClicked() : null);
                     return;
                 case ImageButton imageButton:
                     Add($"[icon {Name(imageButton.Source)}]", depth, enabled ? () => imageButton.SendClicked() : null);
@@ -257,10 +257,12 @@ namespace NIRS_brineLix_Mobile.Host
                 if (!row.IsVisible)
                     continue;
                 if (tap != null && enabled)
+                {
                     Add($"{mark}<{Summary(row)}>", depth, tap);
+                    Walk(row, depth + 1, true);
+                }
                 else
-                    Line($"- {Summary(row)}", depth);
-                Walk(row, depth + 1, true);
+                    Walk(row, depth, false);
             }
 
             Header(structured?.Footer, depth);
@@ -338,7 +340,7 @@ namespace NIRS_brineLix_Mobile.Host
                 var text = e is Label l ? l.FormattedText?.ToString() ?? l.Text : e is Button b ? b.Text : null;
                 if (!string.IsNullOrWhiteSpace(text))
                     texts.Add(text.Replace('\n', ' ').Trim());
-                else if (e is Image image)
+                else if (e is Image image && Name(image.Source).Length > 0)
                     images.Add("image " + Name(image.Source));
                 foreach (var child in ((IElementController)e).LogicalChildren)
                     Collect(child);
