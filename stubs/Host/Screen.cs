@@ -47,8 +47,8 @@ namespace NIRS_brineLix_Mobile.Host
                 Line($"-- {prompt.Title} --", 0);
                 if (!string.IsNullOrEmpty(prompt.Message))
                     Line(prompt.Message, 0);
-                foreach (var choice in prompt.Choices)
-                    Add($"[{choice.Text}]", 0, () => { }, prompt.Typed == null ? null : (Action<string>)(_ => { }));
+                for (var i = 0; i < prompt.Choices.Count; i++)
+                    Numbered(i + 1, $"[{prompt.Choices[i].Text}]", 0);
                 return _text.ToString();
             }
 
@@ -376,7 +376,10 @@ namespace NIRS_brineLix_Mobile.Host
             }
 
             Targets.Add((tap, type));
-            _text.Append($"{Targets.Count,3}  ").Append(new string(' ', depth * 2)).AppendLine(text.Replace("\n", " "));
+            Numbered(Targets.Count, text, depth);
         }
+
+        private void Numbered(int number, string text, int depth) =>
+            _text.Append($"{number,3}  ").Append(new string(' ', depth * 2)).AppendLine(text.Replace("\n", " "));
     }
 }
