@@ -110,7 +110,7 @@ namespace NIRS_brineLix_Mobile.Host
         /// <summary>No native view measures itself here: its size is estimated from its text and font size.</summary>
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint)
         {
-            var text = (view as Label)?.Text ?? (view as Button)?.Text ?? (view as InputView as Entry)?.Text ?? "";
+            var text = (view as Label)?.Text ?? (view as Button)?.Text ?? (view as InputView)?.Text ?? "";
             var fontSize = (view as IFontElement)?.FontSize ?? 14;
             var width = Math.Max(text.Length * fontSize * 0.55, 40);
             var fitted = double.IsInfinity(widthConstraint) ? width : Math.Min(width, widthConstraint);

@@ -8,8 +8,9 @@ root=$(cd "$(dirname "$0")/../.." && pwd)
 export NIRS_DATA_DIR=${NIRS_DATA_DIR:-$HOME/.nirs-brinelix}
 export NIRS_SPECTRUM_FILE=${NIRS_SPECTRUM_FILE:-$root/stubs/Spectrometer/sample_spectrum.txt}
 mkdir -p "$NIRS_DATA_DIR"
-dotnet build "$root/stubs/Backend/Backend.csproj" -nologo -v q >/dev/null
-dotnet build "$root/stubs/Host/Host.csproj" -nologo -v q >/dev/null
+build() { out=$(dotnet build "$1" -nologo -v q 2>&1) || { echo "$out" >&2; exit 1; }; }
+build "$root/stubs/Backend/Backend.csproj"
+build "$root/stubs/Host/Host.csproj"
 $([ "$(id -u)" = 0 ] || echo sudo) "$root/stubs/Backend/trust-cert.sh" >/dev/null
 dotnet "$root/stubs/Backend/bin/Debug/net10.0/NIRSbrineLix.Backend.dll" >>"$NIRS_DATA_DIR/backend.log" 2>&1 &
 backend=$!
