@@ -165,8 +165,10 @@ namespace NIRS_brineLix_Mobile.ViewModels
             }
 
             // Device I/O runs off the UI thread. The integration time is read at the moment of the
-            // call; without a valid integration time item the device's own setting is restored.
-            predefinedMetadataItems.TryGetValidIntegrationTime(out float? integrationTime);
+            // call; without a valid integration time item (or with no use case open) the device's own
+            // setting is restored.
+            float? integrationTime = null;
+            predefinedMetadataItems?.TryGetValidIntegrationTime(out integrationTime);
             await ThreadService.ExecuteInBackgroundAsync(async () => await activeSpectrometer.RequestSettingsChange(new HardwareSettingsChangeRequest(integrationTime)));
         }
 
