@@ -91,21 +91,14 @@ namespace NIRSbrineLix.Tests.Mobile
     }
 
     /// <summary>
-    /// The app's layer modules in the order 015 registers them, with a signed-in user.
+    /// The app's layer modules as 015 registers them, with a signed-in user.
     /// </summary>
     public sealed class LayerDependencies : IDependencies
     {
         public void RegisterTo(ContainerBuilder builder)
         {
-            builder
-                .Register<NIRS_brineLix_App.IoC.Dependencies>()
-                .Register<NIRS_brineLix_App.Adapter.DataScience.IoC.Dependencies>()
-                .Register<NIRS_brineLix_App.Adapter.Framework.IoC.Dependencies>()
-                .Register<NIRS_brineLix_App.Adapter.HAL.IoC.Dependencies>()
-                .Register<NIRS_brineLix_App.Platform.IoC.Dependencies>()
-                .Register<NIRS_brineLix_App.UX.IoC.Dependencies>()
-                .Register<NIRS_brineLix_Mobile.IoC.Dependencies>()
-                .RegisterSingleton<SignedInUser, IUserManager>();
+            new NIRS_brineLix_Mobile.Droid.IoC.Dependencies().RegisterTo(builder);
+            builder.RegisterSingleton<SignedInUser, IUserManager>();
         }
     }
 }
