@@ -26,7 +26,7 @@ namespace NIRSbrineLix.Backend
         {
             var builder = WebApplication.CreateBuilder(new WebApplicationOptions { Args = args, ContentRootPath = AppContext.BaseDirectory });
             var config = builder.Configuration;
-            var dataDir = Environment.GetEnvironmentVariable("NIRS_DATA_DIR") is { Length: > 0 } d ? d : Path.Combine(Path.GetTempPath(), "nirsbrinelix");
+            var dataDir = Environment.GetEnvironmentVariable("NIRS_DATA_DIR") is { Length: > 0 } d ? d : Path.Combine(Path.GetTempPath(), "nirs-brinelix");
             var port = config.GetValue("Port", 5001);
             var store = new Store(config["DataDir"] ?? Path.Combine(dataDir, "backend"), Path.Combine(AppContext.BaseDirectory, "Data"));
             var salts = config["Salt"] is { } salt ? new Dictionary<string, string> { [""] = salt } : RegionSalts(port);
