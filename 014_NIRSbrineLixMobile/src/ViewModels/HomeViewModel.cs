@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using NIRS_brineLix_App.Localization;
+using NIRS_brineLix_App.Models.Metadata.Predefined;
 using NIRS_brineLix_App.Models.UseCase;
 using NIRS_brineLix_App.Services.Thread;
+using NIRS_brineLix_App.UX.Helpers.Metadata;
 using NIRS_brineLix_App.UX.Helpers.UseCase;
 using NIRS_brineLix_App.UX.Models.Contact;
 using NIRS_brineLix_App.UX.Models.UseCase;
@@ -21,16 +23,19 @@ namespace NIRS_brineLix_Mobile.ViewModels
     public class HomeViewModel : ViewModelBase
     {
         private readonly IUseCaseManager _useCaseManager;
+        private readonly IMetadataManager _metadataManager;
 
         private IEnumerable<UseCase> _useCases;
         private bool _isLoadingUseCases;
         private IDisposable _useCasesSubscription;
         private IDisposable _useCaseLoadingSubscription;
 
-        public HomeViewModel(INavigationService navigationService, IThreadService threadService, IUseCaseManager useCaseManager)
+        public HomeViewModel(INavigationService navigationService, IThreadService threadService, IUseCaseManager useCaseManager,
+            IMetadataManager metadataManager)
             : base(navigationService, threadService)
         {
             _useCaseManager = useCaseManager;
+            _metadataManager = metadataManager;
 
             ShowHomeButton = false;
             Title = AppResources.Home;
@@ -79,6 +84,7 @@ namespace NIRS_brineLix_Mobile.ViewModels
         private Task ExecuteNavigateCommand(UseCase useCase)
         {
             _useCaseManager.SetCurrentUseCase(useCase);
+            _metadataManager.SetPredefinedMetadataTemplate(_useCaseManager.GetPredefinedMetadataTemplate(useCase) ?? PredefinedMetadataTemplate.Empty);
 
             return useCase.IsDataCollectionUseCase
                 ? _navigationService.NavigateTo<DataCollectionCampaignsViewModel>()

@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Threading.Tasks;
+using NIRS_brineLix_App.UX.Helpers.Metadata;
 using NIRS_brineLix_App.UX.Helpers.UseCase;
 using NIRS_brineLix_App.UX.Helpers.UserSettings;
 using NIRS_brineLix_Mobile.Services.Navigation;
@@ -45,6 +46,7 @@ namespace NIRSbrineLix.Tests.Mobile
             Current<HomeViewModel>().NavigateCommand.Execute(TestPlatform.UseCase);
 
             Assert.Same(TestPlatform.UseCase, ViewModelLocator.Resolve<IUseCaseManager>().CurrentUseCase.Value);
+            Assert.NotNull(ViewModelLocator.Resolve<IMetadataManager>().CurrentPredefinedMetadataItems.Value);
             // The app bar's action button measures on this screen.
             var appBar = _forms.CurrentPage.LogicalChildren.OfType<AppBarView>().Single();
             Assert.Same(Current<UseCaseResultsViewModel>().ActionCommand, appBar.FindByName<Button>("actionButton").Command);
