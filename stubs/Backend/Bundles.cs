@@ -36,7 +36,7 @@ namespace NIRSbrineLix.Backend
                 return Keep(context, store, "scoring", bundle);
             });
             app.MapPost("/api/enduser/measurement", async (HttpContext context) =>
-                Keep(context, store, "measurement", await Evaluate(context, store, evaluation)));
+                { return Keep(context, store, "measurement", await Evaluate(context, store, evaluation)); });
 
             app.MapGet("/api/enduser/nirsScoring/withSpectra", (HttpContext context, string model) =>
                 Http.Page(List(context, store, "scoring").Where(b => (string)b["NirsScoring"]["UseCaseIdentity"] == model), context.Request));

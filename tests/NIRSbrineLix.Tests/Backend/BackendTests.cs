@@ -164,6 +164,20 @@ namespace NIRSbrineLix.Tests.Backend
         }
 
         [Fact]
+        public async Task DataCollectionMeasurementComesBackWithItsSpectra()
+        {
+            var device = new SimulatedTriNirsD01(new SpectrometerSettings());
+            var measurement = new MultiMeasurementResult(0, "DataCollection", DateTimeOffset.Now, device.Settings.DeviceId, false, null, 0,
+                "Harvest 2026", true, new List<string> { Scan(device, "xsm") }, false, _registration.AppIdentity);
+
+            var stored = await new RemoteMeasurementBundleService(_api).EvaluateBundle(
+                new NirsBundle(new Sample("S1", "SampleId"), measurement, new List<ProcessedSpectrum>(), null, new List<MetadataItem>()));
+
+            Assert.True(stored.NirsMeasurement.Id > 0);
+            Assert.Single(stored.NirsSpectraList);
+        }
+
+        [Fact]
         public async Task CalibrationIsCheckedAndOneFailingTheDeviceChecksIsInvalidated()
         {
             var device = new SimulatedTriNirsD01(new SpectrometerSettings());
