@@ -46,7 +46,8 @@ namespace NIRSbrineLix.Backend
                     (sampleIdentifier == null || (string)b["NirsSample"]?["Identifier"] == sampleIdentifier)), context.Request));
 
             app.MapDelete("/api/enduser/nirsScoring/id/{id:int}", (HttpContext context, int id) => Delete(context, store, "scoring", "NirsScoring", id));
-            app.MapDelete("/api/enduser/measurement/id/{id:int}", (HttpContext context, int id) => Delete(context, store, "measurement", "NirsMeasurement", id));
+            app.MapDelete("/api/enduser/measurement/id/{id:int}", (HttpContext context, int id) => Delete(context, store,
+                List(context, store, "scoring").Any(b => (int?)b["NirsMeasurement"]?["Id"] == id) ? "scoring" : "measurement", "NirsMeasurement", id));
 
             app.MapPost("/api/enduser/calibrationData", async (HttpContext context) =>
             {

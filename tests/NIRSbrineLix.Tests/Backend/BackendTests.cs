@@ -178,6 +178,20 @@ namespace NIRSbrineLix.Tests.Backend
         }
 
         [Fact]
+        public async Task ScoringDeletedOfflineIsRemovedByItsQueuedMeasurementDelete()
+        {
+            var device = new SimulatedTriNirsD01(new SpectrometerSettings());
+            var measurement = new MultiMeasurementResult(0, "USC-P0-PLA-CRP-0", DateTimeOffset.Now, device.Settings.DeviceId, false, null, 0,
+                "NoCampaign", true, new List<string> { Scan(device, "xsm") }, false, _registration.AppIdentity);
+            var scored = await new RemoteScoringBundleService(_api).EvaluateBundle(
+                new NirsBundle(new Sample("S1", "SampleId"), measurement, new List<ProcessedSpectrum>(), null, new List<MetadataItem>()));
+
+            await new RemoteMeasurementBundleRepository(_api).DeleteBundle(RemoteBundleToDelete.CreateFor(scored));
+
+            Assert.Empty(await new RemoteScoringBundleRepository(_api).GetBundles(new NIRS_brineLix_App.Models.UseCase.UseCase("USC-P0-PLA-CRP-0", "", "", "", "", "", "1", 1, null, null, null, "", "", ""), null, null));
+        }
+
+        [Fact]
         public async Task CalibrationIsCheckedAndOneFailingTheDeviceChecksIsInvalidated()
         {
             var device = new SimulatedTriNirsD01(new SpectrometerSettings());
