@@ -19,7 +19,7 @@ namespace Spectrometer
         private const int PayloadLength = 944;
         private const int Pixels = 256;
         private const int PacketLength = 240;
-        private const float MaxAmplitude = 32768f;
+        private const float MaxAmplitude = 32768f, ReflectanceMaxAmplitude = 2f;
         private const double DarkLevel = 500, ReferenceLevel = 20000;
         private const float BatteryEmptyLevel = 5f;
 
@@ -140,7 +140,7 @@ namespace Spectrometer
                     if (argument == "0") _darkCalOk = false;
                     else _refCalOk = false;
                     break;
-                case "xsm": return Frame(word, ReadSpectrum(), SampleLevel, 0);
+                case "xsm": return Frame(word, ReadSpectrum(), Reflectance, 0, ReflectanceMaxAmplitude);
                 case "gdark": return Frame(word, ReadSpectrum(), (p, w) => DarkLevel, 0);
                 case "gref":
                 case "gref2": return Frame(word, ReadSpectrum(), (p, w) => ReferenceLevel, 0);
@@ -181,23 +181,23 @@ namespace Spectrometer
                 .OrderBy(p => p.Item1).ToList();
         }
 
-        /// <summary>The sample's signal: dark level plus its reflectance (interpolated) of the reference span.</summary>
-        private static double SampleLevel(List<(double x, double y)> points, double w)
+        /// <summary>The sample's reflectance (interpolated) against the calibration: 007 reads the measurement frame's
+        /// amplitude as code * MaxAmplitude / 65535, 1.0 for the reference.</summary>
+        private static double Reflectance(List<(double x, double y)> points, double w)
         {
             var i = points.FindIndex(p => p.x >= w);
-            var r = i < 0 ? points[points.Count - 1].y : i == 0 ? points[0].y
+            return i < 0 ? points[points.Count - 1].y : i == 0 ? points[0].y
                 : points[i - 1].y + (points[i].y - points[i - 1].y) * (w - points[i - 1].x) / (points[i].x - points[i - 1].x);
-            return DarkLevel + r * (ReferenceLevel - DarkLevel);
         }
 
         /// <summary>The echo, then the 968-byte frame in packets: header, encrypted payload, CRC-16.</summary>
-        private IEnumerable<byte[]> Frame(string echo, List<(double x, double y)> spectrum, Func<List<(double x, double y)>, double, double> amplitudeAt, uint flags)
+        private IEnumerable<byte[]> Frame(string echo, List<(double x, double y)> spectrum, Func<List<(double x, double y)>, double, double> amplitudeAt, uint flags, float maxAmplitude = MaxAmplitude)
         {
             var frame = new byte[FrameLength];
             frame[0] = 0x02;
             frame[1] = 0x1c;
             BitConverter.GetBytes((int)(_clockOffset + Uptime() / 1000)).CopyTo(frame, 8);
-            Encrypt(Payload(spectrum, amplitudeAt, flags)).CopyTo(frame, 16);
+            Encrypt(Payload(spectrum, amplitudeAt, flags, maxAmplitude)).CopyTo(frame, 16);
             BitConverter.GetBytes(Crc16(frame, FrameLength - 2)).CopyTo(frame, FrameLength - 2);
             yield return Text(echo);
             for (var i = 0; i < FrameLength; i += PacketLength)
@@ -207,7 +207,7 @@ namespace Spectrometer
         }
 
         /// <summary>The 944-byte measurement record in the layout 007 reads (MeasurementDataBrinelix2).</summary>
-        private byte[] Payload(List<(double x, double y)> spectrum, Func<List<(double x, double y)>, double, double> amplitudeAt, uint flags)
+        private byte[] Payload(List<(double x, double y)> spectrum, Func<List<(double x, double y)>, double, double> amplitudeAt, uint flags, float maxAmplitude)
         {
             var p = new byte[PayloadLength];
             void Put(int offset, byte[] bytes) => bytes.CopyTo(p, offset);
@@ -227,10 +227,10 @@ namespace Spectrometer
             var step = (spectrum[spectrum.Count - 1].x - first) / (Pixels - 1);
             Put(44, BitConverter.GetBytes((float)first));
             Put(48, BitConverter.GetBytes((float)step));
-            Put(68, BitConverter.GetBytes(MaxAmplitude));
+            Put(68, BitConverter.GetBytes(maxAmplitude));
             for (var n = 0; n < Pixels; n++)
             {
-                var code = Math.Max(0, Math.Min(65535, Math.Round(amplitudeAt(spectrum, first + n * step) * 65535 / MaxAmplitude)));
+                var code = Math.Max(0, Math.Min(65535, Math.Round(amplitudeAt(spectrum, first + n * step) * 65535 / maxAmplitude)));
                 Put(72 + n * 2, BitConverter.GetBytes((ushort)code));
             }
             Put(840, BitConverter.GetBytes((ulong)Status));

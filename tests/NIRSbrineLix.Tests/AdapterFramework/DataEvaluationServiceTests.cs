@@ -95,8 +95,8 @@ namespace NIRSbrineLix.Tests.AdapterFramework
             Assert.Equal(_simulator.Settings.DeviceId, spectrum.HardwareIdentifier);
             Assert.Equal("-log(R)", spectrum.Ylabel);
             Assert.Equal(256, spectrum.X.Count);
-            // Sample levels lie between the dark (500) and the reference (20000) amplitude.
-            Assert.All(spectrum.Y, y => Assert.InRange(y, -Math.Log10(20000), -Math.Log10(500)));
+            // The shipped sample spectrum's reflectance at 900 nm, the first pixel, is 0.42.
+            Assert.Equal(-Math.Log10(0.42), spectrum.Y[0], 3);
         }
 
         [Fact]
