@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using MessagePack;
+using NIRS_brineLix_App.Adapter.Framework.Extensions;
 using NIRS_brineLix_Framework.Exceptions;
 using NIRS_brineLix_Framework.Models.Devices;
 using NIRS_brineLix_Framework.Models.Measurements;
@@ -59,12 +60,13 @@ namespace NIRSbrineLix.Tests.Framework
         }
 
         [Fact]
-        public async Task UnknownSchemaAndBadChecksumAreRefused()
+        public async Task UnknownSchemaUnencryptedDataAndBadChecksumAreRefusedWithTheirMessages()
         {
             var unknown = await Assert.ThrowsAsync<MeasurementDataInconsistentException>(() => Factory("X99", out _).Create("dev"));
             Assert.Equal("FRA9003_CannotFindMeasurementAdapter", unknown.ErrorIdentifier);
 
-            Factory("T16", out var aux);
+            var adapter = await Factory("T16", out var aux).Create("dev");
+            var corrupt = await Assert.ThrowsAsync<MeasurementDataInconsistentException>(() => adapter.GetRawMeasurementBundle(new MultiMeasurement { Id = 7 }));
             var key = await aux.ConstructByteKey("dev");
             byte[] encrypted;
             using (var aes = System.Security.Cryptography.Aes.Create())
@@ -77,6 +79,11 @@ namespace NIRSbrineLix.Tests.Framework
             }
             var crc = await Assert.ThrowsAsync<DecryptionFailedException>(() => aux.DecryptByteArray(encrypted, "dev"));
             Assert.Equal("FRA9019_DecryptionFailedForInconsistentChecksum", crc.ErrorIdentifier);
+
+            // 003 fills each message with the values the throw site passes.
+            Assert.Equal("No measurement adapter available for X99", unknown.ConvertToDataEvaluationException().Error.ErrorMessage);
+            Assert.Equal("Cannot interpret corrupt measurement data: \"7\"", corrupt.ConvertToDataEvaluationException().Error.ErrorMessage);
+            Assert.StartsWith("Decryption failed. Inconsistent", crc.ConvertToDataEvaluationException().Error.ErrorMessage);
         }
     }
 }

@@ -231,7 +231,7 @@ namespace NIRS_brineLix_Framework.Services.Measurement
           decodedByteArray = await DecryptByteArray(decodedByteArray, multiMeasurement.DeviceId);
         }
 
-        var item = converter(decodedByteArray) ?? throw new MeasurementAdapterException("FRA9010_CouldNotGenerateRawMeasurement");
+        var item = converter(decodedByteArray) ?? throw new MeasurementAdapterException("FRA9010_CouldNotGenerateRawMeasurement", multiMeasurement.Id);
         rawMeasurementList.Add(item);
       }
 

@@ -54,7 +54,7 @@ namespace NIRS_brineLix_Framework.Services.Measurement
 
       KnownDeviceSchemata.TryGetValue(schemaId, out Type schema);
       return schema == null
-        ? throw new MeasurementDataInconsistentException("FRA9003_CannotFindMeasurementAdapter")
+        ? throw new MeasurementDataInconsistentException("FRA9003_CannotFindMeasurementAdapter", schemaId)
         : (IMeasurementAdapter)_serviceProvider.GetService(schema);
     }
   }

@@ -43,7 +43,7 @@ namespace NIRS_brineLix_Framework.Services.Measurement
       }
       if (multiMeasurement.Encrypted)
       {
-        throw new MeasurementDataInconsistentException("FRA9004_CannotInterpretCorruptMeasurementData");
+        throw new MeasurementDataInconsistentException("FRA9004_CannotInterpretCorruptMeasurementData", multiMeasurement.Id);
       }
 
       var rawMeasurementList = await _measurementAdapterAux.TranslateToRawMeasurementList(multiMeasurement, b => _measurementAdapterAux.MPackDeserializeDecodedByteArray<MeasurementDataMessagePacked>(b));

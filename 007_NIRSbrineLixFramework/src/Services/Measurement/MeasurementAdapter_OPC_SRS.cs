@@ -49,7 +49,7 @@ namespace NIRS_brineLix_Framework.Services.Measurement
             {
                 throw new MeasurementAdapterException(
                     "FRA9006_CouldNotReadSrsInformationFromDatabase",
-                    rawMeasurementBundle.DeviceId
+                    rawMeasurementBundle.DeviceId, rawMeasurementBundle.DeviceConfigIdentity
                 );
             }
 

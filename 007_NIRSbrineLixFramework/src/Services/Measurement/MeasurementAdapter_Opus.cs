@@ -63,7 +63,7 @@ namespace NIRS_brineLix_Framework.Services.Measurement
 
             // This should never happen
             if (rawMeasurement == null)
-                throw new MeasurementAdapterException("FRA9010_CouldNotGenerateRawMeasurement");
+                throw new MeasurementAdapterException("FRA9010_CouldNotGenerateRawMeasurement", multiMeasurement.Id);
 
             // write all content into an return an rawMeasurementBundle
             var rawMeasurementBundle = new RawMeasurementBundle()
@@ -326,7 +326,7 @@ namespace NIRS_brineLix_Framework.Services.Measurement
             }
             if (details.Any())
                 return details;
-            throw new ThirdPartyMeasurementException("FRA9015_MeasurementAdapterOpus_HeaderNotFound");
+            throw new ThirdPartyMeasurementException("FRA9015_MeasurementAdapterOpus_HeaderNotFound", details.ElementAtOrDefault(0), details.ElementAtOrDefault(1));
         }
 
         private Dictionary<string, List<object>> GetMatchingBlock(KeyValuePair<List<string>, Dictionary<string, List<object>>> block)

@@ -47,7 +47,7 @@ namespace NIRS_brineLix_Framework.Services.Measurement
             // input.
             if (multiMeasurement.Encrypted)
             {
-                throw new MeasurementDataInconsistentException("FRA9004_CannotInterpretCorruptMeasurementData");
+                throw new MeasurementDataInconsistentException("FRA9004_CannotInterpretCorruptMeasurementData", multiMeasurement.Id);
             }
 
             // Each raw record is converted by the callback; the resulting list is cast element by

@@ -32,7 +32,7 @@ namespace NIRS_brineLix_Framework.Services.Measurement
             // Only unencrypted input is accepted; encrypted input is reported as corrupt.
             if (multiMeasurement.Encrypted)
             {
-                throw new MeasurementDataInconsistentException("FRA9004_CannotInterpretCorruptMeasurementData");
+                throw new MeasurementDataInconsistentException("FRA9004_CannotInterpretCorruptMeasurementData", multiMeasurement.Id);
             }
 
             // Decoded bytes are read as JSON, unlike the encrypted schemas that convert decrypted

@@ -31,7 +31,7 @@ namespace NIRS_brineLix_Framework.Services.Measurement
             // Inverse of T00: unencrypted input is the one rejected as corrupt.
             if (!multiMeasurement.Encrypted)
             {
-                throw new MeasurementDataInconsistentException("FRA9004_CannotInterpretCorruptMeasurementData");
+                throw new MeasurementDataInconsistentException("FRA9004_CannotInterpretCorruptMeasurementData", multiMeasurement.Id);
             }
 
             List<IRawMeasurement> rawMeasurementList = await _measurementAdapterAux.TranslateToRawMeasurementList(

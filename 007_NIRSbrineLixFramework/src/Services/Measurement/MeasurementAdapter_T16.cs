@@ -34,7 +34,7 @@ namespace NIRS_brineLix_Framework.Services.Measurement
             // Only encrypted input is accepted.
             if (!multiMeasurement.Encrypted)
             {
-                throw new MeasurementDataInconsistentException("FRA9004_CannotInterpretCorruptMeasurementData");
+                throw new MeasurementDataInconsistentException("FRA9004_CannotInterpretCorruptMeasurementData", multiMeasurement.Id);
             }
 
             List<IRawMeasurement> rawMeasurementList = await _measurementAdapterAux.TranslateToRawMeasurementList(

@@ -28,12 +28,12 @@ namespace NIRS_brineLix_Framework.Services.Measurement
             if (x_orig.Min() > interpStartWaveNumber)
             {
                 throw new MeasurementAdapterException("FRA9011_InterpolationMinBoundaryFail",
-                    x_orig.Min(), interpStartWaveNumber);
+                    interpStartWaveNumber, x_orig.Min(), x_orig.Max());
             }
             if (x_orig.Max() < interpEndWaveNumber)
             {
                 throw new MeasurementAdapterException("FRA9012_InterpolationMaxBoundaryFail",
-                    x_orig.Max(), interpEndWaveNumber);
+                    interpEndWaveNumber, x_orig.Min(), x_orig.Max());
             }
 
             // Generate cubic spline interpolation curve

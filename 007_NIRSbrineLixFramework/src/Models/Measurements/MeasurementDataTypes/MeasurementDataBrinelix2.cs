@@ -323,7 +323,7 @@ namespace NIRS_brineLix_Framework.Models.Measurements.MeasurementDataTypes
             // wavenumber.
             if (this.WavelengthCalibration.TrueForAll(x => x == 0))
             {
-                throw new MeasurementDataInconsistentException("FRA9013_MeasurementDataBrinelix2_WavlengthCalibrationError");
+                throw new MeasurementDataInconsistentException("FRA9013_MeasurementDataBrinelix2_WavlengthCalibrationError", this.DeviceId);
             }
         }
 
