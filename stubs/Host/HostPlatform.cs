@@ -1,6 +1,7 @@
 // Stand-in for the Android head and renderer: what Forms.Init sets up on Android. Xamarin.Forms' platform
-// services run on the host's UI loop; the device is an Android phone in portrait; named sizes are Android's;
-// there is no native view, so a view's native size is estimated from its text.
+// services run on the host's UI loop; the device is an Android phone in portrait; named sizes are Android's; the
+// app's [assembly: ExportRenderer] renderers are registered and created as the Android platform does; nothing is
+// drawn, so a view's native size is estimated from its text.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,6 +14,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using Xamarin.Forms.Platform.Android;
 
 namespace NIRS_brineLix_Mobile.Host
 {
@@ -23,6 +25,9 @@ namespace NIRS_brineLix_Mobile.Host
         private static HostPlatform _current;
 
         private HostPlatform(UiLoop loop) => Loop = loop;
+
+        /// <summary>The activity, the Android context renderers are created with.</summary>
+        public static Android.Content.Context Context { get; } = new Android.App.Activity();
 
         public UiLoop Loop { get; }
 
@@ -38,9 +43,18 @@ namespace NIRS_brineLix_Mobile.Host
             Device.SetIdiom(TargetIdiom.Phone);
             Device.SetFlowDirection(FlowDirection.LeftToRight);
             DependencyService.Register<ISystemResourcesProvider, SystemResources>();
+            Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
             Xamarin.Essentials.MainThread.Dispatcher = platform.Loop.Post;
             Xamarin.Essentials.MainThread.IsMainThreadProvider = () => platform.Loop.IsCurrent;
             return _current = platform;
+        }
+
+        /// <summary>The renderer registered for the element's type, created with the activity and given the element, as the Android platform does; null where none is registered.</summary>
+        public static IVisualElementRenderer CreateRenderer(VisualElement element)
+        {
+            var renderer = Registrar.Registered.GetHandlerForObject<IVisualElementRenderer>(element, Context);
+            renderer?.SetElement(element);
+            return renderer;
         }
 
         public bool IsInvokeRequired => !Loop.IsCurrent;

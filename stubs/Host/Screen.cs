@@ -2,6 +2,8 @@
 // into what a touch on that element does (a button's click, a gesture's tap, a cell's or item's tap, a switch's
 // toggle, a picker's dialog) and typed text into what a keyboard does (an entry's text and its Completed, a
 // scan for the barcode view). Lists and collections get their rows built from their templates, as a renderer would.
+// An element shown gets the renderer the app registered for it; text typed into an entry that has one goes through
+// its native EditText (over the whole text, as typing over a selection), whose filters decide what stays.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,6 +16,7 @@ using OxyPlot.Series;
 using OxyPlot.Xamarin.Forms;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using Xamarin.Forms.Platform.Android;
 using ZXing.Net.Mobile.Forms;
 
 namespace NIRS_brineLix_Mobile.Host
@@ -24,6 +27,7 @@ namespace NIRS_brineLix_Mobile.Host
         private readonly ConditionalWeakTable<ItemsView, Dictionary<object, View>> _rows = new ConditionalWeakTable<ItemsView, Dictionary<object, View>>();
         private readonly ConditionalWeakTable<Cell, object> _appeared = new ConditionalWeakTable<Cell, object>();
         private readonly ConditionalWeakTable<WebView, WebViewSource> _loaded = new ConditionalWeakTable<WebView, WebViewSource>();
+        private readonly ConditionalWeakTable<VisualElement, IVisualElementRenderer> _renderers = new ConditionalWeakTable<VisualElement, IVisualElementRenderer>();
         private readonly Prompts _prompts;
         private StringBuilder _text;
 
@@ -66,6 +70,8 @@ namespace NIRS_brineLix_Mobile.Host
         {
             if (element is IVisualElementController controller)
                 controller.IsPlatformEnabled = true;
+            if (element is VisualElement shown && !_renderers.TryGetValue(shown, out _))
+                _renderers.Add(shown, HostPlatform.CreateRenderer(shown));
             if (element is VisualElement visual && !visual.IsVisible)
                 return;
 
@@ -311,10 +317,14 @@ namespace NIRS_brineLix_Mobile.Host
             });
         }
 
-        private static void Type(InputView input, string text, Action completed)
+        private void Type(InputView input, string text, Action completed)
         {
             Focus(input, true);
-            input.Text = input.MaxLength >= 0 && text.Length > input.MaxLength ? text.Substring(0, input.MaxLength) : text;
+            text = input.MaxLength >= 0 && text.Length > input.MaxLength ? text.Substring(0, input.MaxLength) : text;
+            if (_renderers.TryGetValue(input, out var renderer) && renderer?.View is Android.Widget.EditText native)
+                native.EditableText.Replace(0, native.EditableText.Length(), new Java.Lang.String(text));
+            else
+                input.Text = text;
             completed();
             Focus(input, false);
         }

@@ -8,6 +8,8 @@ using Xamarin.Forms.Platform.Android;
 using AppProgressBar = NIRS_brineLix_Mobile.Controls.AppProgressBar;
 using ProgressBarRenderer = Xamarin.Forms.Platform.Android.ProgressBarRenderer;
 
+[assembly: ExportRenderer(typeof(AppProgressBar), typeof(NIRS_brineLix_Mobile.Droid.Renderers.AppProgressBarRenderer))]
+
 namespace NIRS_brineLix_Mobile.Droid.Renderers
 {
     /// <summary>

@@ -6,6 +6,8 @@ using System;
 using System.Globalization;
 using static NIRS_brineLix_Mobile.Droid.Renderers.DataEntryRenderer;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(DataEntry), typeof(NIRS_brineLix_Mobile.Droid.Renderers.DataEntryRenderer))]
+
 
 namespace NIRS_brineLix_Mobile.Droid.Renderers
 {

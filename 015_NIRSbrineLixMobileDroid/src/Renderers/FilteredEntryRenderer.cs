@@ -26,6 +26,19 @@ namespace NIRS_brineLix_Mobile.Droid.Renderers
         {
         }
 
+        protected override void OnElementChanged(ElementChangedEventArgs<Xamarin.Forms.Entry> e)
+        {
+            base.OnElementChanged(e);
+            if (e.OldElement is T oldEntry)
+                oldEntry.PropertyChanged -= Entry_PropertyChanged;
+            if (e.NewElement is T entry)
+            {
+                Control.SetFilters(new IInputFilter[] { InputFilters });
+                InitializeEntry(entry);
+                entry.PropertyChanged += Entry_PropertyChanged;
+            }
+        }
+
         /// <summary>
         /// Casts the sender to T; subscribing this handler to an element of another type would
         /// throw here.

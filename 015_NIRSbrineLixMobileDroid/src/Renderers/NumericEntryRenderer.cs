@@ -7,6 +7,8 @@ using System;
 using System.Text.RegularExpressions;
 using static NIRS_brineLix_Mobile.Droid.Renderers.NumericEntryRenderer;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(NumericEntry), typeof(NIRS_brineLix_Mobile.Droid.Renderers.NumericEntryRenderer))]
+
 namespace NIRS_brineLix_Mobile.Droid.Renderers
 {
     /// <summary>

@@ -5,6 +5,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xamarin.Forms.Platform.Android.AppCompat;
 
+[assembly: ExportRenderer(typeof(Picker), typeof(NIRS_brineLix_Mobile.Droid.Renderers.PickerRenderer))]
+
 namespace NIRS_brineLix_Mobile.Droid.Renderers
 {
     /// <summary>

@@ -1,10 +1,11 @@
 // Stand-in for Android.Content.Context (Mono.Android): the app's folders, kept under the data folder that
 // NIRS_DATA_DIR names (default: nirs-brinelix in the temp folder), its resources, its system services and the
-// app's broadcast receivers (a broadcast reaches them on the sender's thread).
+// app's broadcast receivers (a broadcast reaches them on the sender's thread); the app's package is the program's name.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Android.Bluetooth;
 using Android.Content.Res;
 using Android.Locations;
@@ -26,6 +27,8 @@ namespace Android.Content
             new List<(BroadcastReceiver receiver, IntentFilter filter)>();
 
         public Resources Resources { get; } = new Resources();
+
+        public string PackageName => Assembly.GetEntryAssembly()?.GetName().Name;
 
         public Java.IO.File DataDir => Folder("");
 
