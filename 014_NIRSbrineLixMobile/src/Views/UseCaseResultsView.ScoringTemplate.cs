@@ -8,7 +8,9 @@ namespace NIRS_brineLix_Mobile.Views
     {
         /// <summary>
         /// The item template loader that InitializeComponent (.2) hands to the scorings list: one
-        /// scoring per row, opened by a tap and deleted by a swipe, with the page's commands.
+        /// scoring per row, opened by a tap and deleted by a swipe, with the page's commands. The
+        /// template's Values (the display template's list provider) go to the ScoringList, as
+        /// Xamarin.Forms sets them only on the root it gets back, the SwipeView.
         /// </summary>
         private sealed class z
         {
@@ -18,6 +20,8 @@ namespace NIRS_brineLix_Mobile.Views
             public object LoadDataTemplate()
             {
                 var scoringList = new ScoringList();
+                foreach (var value in ((DataTemplate)parentValues[0]).Values)
+                    scoringList.SetValue(value.Key, value.Value);
                 scoringList.SetBinding(ScoringList.BundleProperty, new Binding("."));
                 scoringList.SetBinding(ScoringList.CommandProperty, new Binding("BindingContext.NavigateToDetailsCommand", source: root));
 

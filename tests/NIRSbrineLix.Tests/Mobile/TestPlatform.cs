@@ -9,7 +9,13 @@ using System.Threading.Tasks;
 using NIRS_brineLix_App.IoC;
 using NIRS_brineLix_App.Models.Backend;
 using NIRS_brineLix_App.Models.UseCase;
+using NIRS_brineLix_App.Factories.Scorer;
 using NIRS_brineLix_App.Repositories.BackendSettings;
+using NIRS_brineLix_App.Repositories.Bundle;
+using NIRS_brineLix_App.Repositories.DisplayTemplate;
+using NIRS_brineLix_App.Repositories.UseCase;
+using NIRS_brineLix_App.Services.Bundle;
+using NIRS_brineLix_App.Services.DataEvaluation;
 using NIRS_brineLix_App.UX.Helpers.Backend;
 using NIRS_brineLix_Mobile.ViewModels.Base;
 using NIRS_brineLix_App.UX.Helpers.User;
@@ -52,6 +58,9 @@ namespace NIRSbrineLix.Tests.Mobile
             }
         }
 
+        /// <summary>The back end the app reaches, and the phone's data evaluation and scorer factory (UX/UxApp.cs).</summary>
+        public static readonly UX.Backend Backend = new UX.Backend();
+
         public static readonly UseCase UseCase = new UseCase("USC-T.0-TST.0", "Test use case", "Test", "", "", "", "1", 1, null, null, null, "", "", "");
 
         public bool IsInvokeRequired => false;
@@ -91,14 +100,20 @@ namespace NIRSbrineLix.Tests.Mobile
     }
 
     /// <summary>
-    /// The app's layer modules as 015 registers them, with a signed-in user.
+    /// The app's layer modules as 015 registers them, with a signed-in user and the back end's double.
     /// </summary>
     public sealed class LayerDependencies : IDependencies
     {
         public void RegisterTo(ContainerBuilder builder)
         {
             new NIRS_brineLix_Mobile.Droid.IoC.Dependencies().RegisterTo(builder);
-            builder.RegisterSingleton<SignedInUser, IUserManager>();
+            builder.RegisterSingleton<SignedInUser, IUserManager>()
+                .RegisterInstance<UX.Backend, IRemoteUseCaseRepository>(TestPlatform.Backend)
+                .RegisterInstance<UX.Backend, IRemoteDisplayTemplateRepository>(TestPlatform.Backend)
+                .RegisterInstance<UX.Backend, IRemoteScoringBundleService>(TestPlatform.Backend)
+                .RegisterInstance<UX.Backend, IRemoteScoringBundleRepository>(TestPlatform.Backend)
+                .RegisterInstance<UX.Backend, IDataEvaluationService>(TestPlatform.Backend)
+                .RegisterInstance<UX.Backend, IScorerFactory>(TestPlatform.Backend);
         }
     }
 }

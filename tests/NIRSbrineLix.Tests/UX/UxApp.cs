@@ -17,6 +17,8 @@ using NIRS_brineLix_App.Models.DeviceConnectivity;
 using NIRS_brineLix_App.Models.DisplayTemplate.Raw;
 using NIRS_brineLix_App.Models.Feedback;
 using NIRS_brineLix_App.Models.Measurement;
+using NIRS_brineLix_App.Models.Metadata;
+using NIRS_brineLix_App.Models.Collections;
 using NIRS_brineLix_App.Models.Metadata.Predefined.Raw;
 using NIRS_brineLix_App.Models.Observable;
 using NIRS_brineLix_App.Models.Scorer;
@@ -28,6 +30,7 @@ using NIRS_brineLix_App.Models.UseCase;
 using NIRS_brineLix_App.Models.User;
 using NIRS_brineLix_App.Models.Validation;
 using NIRS_brineLix_App.Repositories.AppRegistration;
+using NIRS_brineLix_App.Repositories.Bundle;
 using NIRS_brineLix_App.Repositories.DisplayTemplate;
 using NIRS_brineLix_App.Repositories.Metadata;
 using NIRS_brineLix_App.Repositories.Scorer;
@@ -172,7 +175,7 @@ namespace NIRSbrineLix.Tests.UX
     internal sealed class Backend : IApiAvailability, IUserService, IRemoteUseCaseRepository, IRemoteDisplayTemplateRepository,
         IRemoteRawPredefinedMetadataTemplateRepository, IRemoteScorerManifestRepository, IRemoteUseCasePictureRepository,
         IRemoteScoringBundleService, IRemoteMeasurementBundleService, IRemoteCalibrationService, IRemoteFeedbackService,
-        IDataEvaluationService, IScorerFactory
+        IRemoteScoringBundleRepository, IDataEvaluationService, IScorerFactory
     {
         private readonly CryptographyService _crypto = new CryptographyService();
         private readonly StateSubject<Availability> _availability = new StateSubject<Availability>(Availability.Available);
@@ -180,10 +183,12 @@ namespace NIRSbrineLix.Tests.UX
         public AppRegistrationWithPrivateKey Keys;
         public (DateTimeOffset CreatedAt, DateTimeOffset ExpiresAt) TokenRange;
         public readonly List<UseCaseModel> UseCases = new List<UseCaseModel>();
+        public readonly List<RawDisplayTemplate> DisplayTemplates = new List<RawDisplayTemplate>();
         public readonly List<NirsBundle> Bundles = new List<NirsBundle>();
         public readonly List<CalibrationData> Calibrations = new List<CalibrationData>();
         public readonly List<Feedback> Feedback = new List<Feedback>();
         public readonly List<string> ScorersBuilt = new List<string>();
+        private int _lastScoringId;
 
         public bool Offline
         {
@@ -210,7 +215,7 @@ namespace NIRSbrineLix.Tests.UX
 
         public Task<List<UseCaseModel>> GetUseCases(UserModel user) => Task.FromResult(Answer(() => new List<UseCaseModel>(UseCases)));
         public Task<List<UseCaseModel>> GetUseCases(NIRS_brineLix_App.Models.Spectrometer.Spectrometer spectrometer, UserModel user) => GetUseCases(user);
-        public Task<List<RawDisplayTemplate>> GetRawDisplayTemplates() => Task.FromResult(Answer(() => new List<RawDisplayTemplate>()));
+        public Task<List<RawDisplayTemplate>> GetRawDisplayTemplates() => Task.FromResult(Answer(() => new List<RawDisplayTemplate>(DisplayTemplates)));
         public Task<RawPredefinedMetadataTemplate> GetRawPredefinedMetadataTemplate(string identity) => throw new NotSupportedException();
         public Task<UseCasePicture> GetUseCasePicture(UseCaseModel useCase) => throw new NotSupportedException();
 
@@ -225,11 +230,22 @@ namespace NIRSbrineLix.Tests.UX
                 _crypto.EncryptAsym(key, Keys.PublicKey) + _crypto.EncryptSym("{\"Version\":\"v1\"}", key, Salt));
         }));
 
+        /// <summary>The bundle is kept as answered: scored with a new scoring id.</summary>
         public Task<NirsBundle> EvaluateBundle(NirsBundle bundle) => Task.FromResult(Answer(() =>
         {
-            Bundles.Add(bundle);
-            return bundle.With(new List<ProcessedSpectrum>(), Scoring.CreateLocal(bundle.NirsMeasurement.UseCaseIdentity, new List<ScoringResult> { new ScoringResult(1, "Remote", "Float", "2", "%") }));
+            var stored = bundle.With(new List<ProcessedSpectrum>(), new Scoring(++_lastScoringId, DateTimeOffset.Now, bundle.NirsMeasurement.UseCaseIdentity,
+                new List<ScoringResult> { new ScoringResult(1, "Remote", "Float", "2", "%") }));
+            Bundles.Add(stored);
+            return stored;
         }));
+
+        public Task<IncompleteList<NirsBundle>> GetBundles(UseCaseModel useCase, Campaign campaign, Sample sample) => Task.FromResult(Answer(() =>
+        {
+            var bundles = Bundles.FindAll(bundle => bundle.BelongsToUseCase(useCase));
+            return new IncompleteList<NirsBundle>(bundles, bundles.Count);
+        }));
+
+        public Task DeleteBundle(NirsBundle bundle) => Task.FromResult(Answer(() => Bundles.RemoveAll(stored => stored.NirsScoring.Id == bundle.NirsScoring.Id)));
 
         public Task<CalibrationData> EvaluateCalibrationData(CalibrationData calibrationData) => Task.FromResult(Answer(() =>
         {

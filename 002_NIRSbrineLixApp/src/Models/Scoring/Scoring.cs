@@ -34,7 +34,7 @@ namespace NIRS_brineLix_App.Models.Scoring
         }
         
         /// <summary>
-        /// LiteDB uses this constructor and fills the properties through their init setters.
+        /// LiteDB uses this constructor and fills the properties through their setters.
         /// </summary>
         [BsonCtor]
         private Scoring() {}
@@ -42,7 +42,7 @@ namespace NIRS_brineLix_App.Models.Scoring
 
         [BsonField(nameof(Id))]
         [JsonProperty(nameof(Id))]
-        public int Id { get; private init; }
+        public int Id { get; private set; }
 
         [BsonField(nameof(Timestamp))]
         [JsonProperty(nameof(Timestamp))]
@@ -83,5 +83,10 @@ namespace NIRS_brineLix_App.Models.Scoring
         [JsonIgnore]
         public string AlienDescription =>
             ScoringResultList?.Find(scoringResult => scoringResult.HasAlienDescription)?.Value;
+
+        /// <summary>
+        /// A local scoring takes the id the backend gave it on upload, so it can be deleted there.
+        /// </summary>
+        public void SetBackendId(int id) => Id = id;
     }
 }

@@ -80,7 +80,8 @@ namespace NIRS_brineLix_App.UX.Services.Bundle
 
 			try
 			{
-				await _bundleService.EvaluateBundle(bundle);
+				var storedBundle = await _bundleService.EvaluateBundle(bundle);
+				bundle.Bundle.NirsScoring.SetBackendId(storedBundle.NirsScoring.Id);
 				// The local copy is removed only once the backend evaluation succeeds.
 				_localBundleRepository.RemoveEntry(bundle);
 			}
