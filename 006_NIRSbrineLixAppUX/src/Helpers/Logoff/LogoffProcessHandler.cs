@@ -41,16 +41,17 @@ namespace NIRS_brineLix_App.UX.Helpers.Logoff
 
         /// <summary>
         /// Sync is stopped before its data is removed. Each step awaits the previous one, so an
-        /// exception skips all the steps after it.
+        /// exception skips all the steps after it. Spectrometers are disconnected last: the
+        /// use-case reload that follows then finds no user and loads nothing.
         /// </summary>
         public async Task ExecuteSilentLogoff()
         {
-            _connectedSpectrometerManager.DisconnectAllSpectrometers();
             await _syncService.Stop();
             await _syncService.RemoveAllSyncData();
             await _authenticator.ClearTokenCache();
             _userAppSettingsManager.RevokeSettings();
             _userManager.ResetUser();
+            _connectedSpectrometerManager.DisconnectAllSpectrometers();
         }
 
         public async Task<bool> ExecuteInteractiveLogoff()

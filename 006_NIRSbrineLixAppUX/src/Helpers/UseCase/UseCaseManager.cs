@@ -118,16 +118,16 @@ namespace NIRS_brineLix_App.UX.Helpers.UseCase
         /// </summary>
         public async Task LoadCompatibleUseCases(UseCaseDataLoadingOptions options)
         {
-            // The context is captured before waiting on the lock. A queued load therefore uses the
-            // device, user and region from the moment it was called.
-            UseCaseDataLoadingContext context = GetContext();
-            
             // Without a user nothing is loaded and no loading event is raised, so the lists keep
-            // their previous values.
-            if (context.User == null)
+            // their previous values. Checked before the context is built, which refuses a null user.
+            if (_userManager.CurrentUser == null)
             {
                 return;
             }
+
+            // The context is captured before waiting on the lock. A queued load therefore uses the
+            // device, user and region from the moment it was called.
+            UseCaseDataLoadingContext context = GetContext();
 
             // Serializes loads, because device-change reloads can overlap with explicit calls and
             // would otherwise race on _useCaseData and the lists.
