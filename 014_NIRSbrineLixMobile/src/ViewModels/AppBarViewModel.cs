@@ -159,16 +159,16 @@ namespace NIRS_brineLix_Mobile.ViewModels
 
         private async Task SetIntegrationTime(ConnectedSpectrometer activeSpectrometer, IPredefinedMetadataItems predefinedMetadataItems)
         {
-            if (activeSpectrometer == null)
+            // Without metadata (no use case opened yet, or the user signed out and the device is
+            // being disconnected) the device is left as it is.
+            if (activeSpectrometer == null || predefinedMetadataItems == null)
             {
                 return;
             }
 
             // Device I/O runs off the UI thread. The integration time is read at the moment of the
-            // call; without a valid integration time item (or with no use case open) the device's own
-            // setting is restored.
-            float? integrationTime = null;
-            predefinedMetadataItems?.TryGetValidIntegrationTime(out integrationTime);
+            // call; without a valid integration time item the device's own setting is restored.
+            predefinedMetadataItems.TryGetValidIntegrationTime(out float? integrationTime);
             await ThreadService.ExecuteInBackgroundAsync(async () => await activeSpectrometer.RequestSettingsChange(new HardwareSettingsChangeRequest(integrationTime)));
         }
 
