@@ -4,13 +4,11 @@
 using System;
 using Android.Content;
 using Android.Text;
-using Java.Lang;
 
 namespace Android.Widget
 {
     public class EditText : Android.Views.View
     {
-        private static readonly ISpanned Empty = new SpannableStringBuilder("");
         private IInputFilter[] _filters = new IInputFilter[0];
 
         public EditText(Context context) : base(context)
@@ -29,11 +27,8 @@ namespace Android.Widget
             get => EditableText.ToString();
             set
             {
-                ICharSequence text = new Java.Lang.String(value ?? "");
-                foreach (var filter in _filters)
-                    text = filter.FilterFormatted(text, 0, text.Length(), Empty, 0, 0) ?? text;
-                EditableText = Editable(text.ToString());
-                TextChanged?.Invoke(this, EventArgs.Empty);
+                EditableText = Editable("");
+                EditableText.Replace(0, 0, new Java.Lang.String(value ?? ""));
             }
         }
 
