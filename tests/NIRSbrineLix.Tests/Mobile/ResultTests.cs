@@ -16,6 +16,7 @@ using NIRS_brineLix_App.UX.Helpers.Bundle;
 using NIRS_brineLix_App.UX.Helpers.Scorer;
 using NIRS_brineLix_App.UX.Helpers.UseCase;
 using NIRS_brineLix_App.UX.Models.UseCase;
+using NIRS_brineLix_App.UX.Services.Sync;
 using NIRS_brineLix_Mobile.Services.Page;
 using NIRS_brineLix_Mobile.ViewModels;
 using NIRS_brineLix_Mobile.ViewModels.Base;
@@ -85,6 +86,24 @@ namespace NIRSbrineLix.Tests.Mobile
             await bundles.LoadBundles(Carpets);
 
             Assert.True(scored.NirsScoring.IsLocalScoring);
+            Assert.Equal(0, bundles.CurrentBundles.Count);
+            Assert.DoesNotContain(TestPlatform.Backend.Bundles, bundle => bundle.BelongsToUseCase(Carpets));
+        }
+
+        [Fact]
+        public async Task CarpetsResultDeletedWhileTheBackEndIsUnreachableStaysDeletedOnceItIsBack()
+        {
+            await ViewModelLocator.Resolve<IScorerProvider>().Register(Carpets.UseCaseIdentity, new ScorerManifest("SCR-PLA-CRP-0", "1.0.0", "{}"));
+            var bundles = ViewModelLocator.Resolve<IBundleHelper>();
+            await bundles.LoadBundles(Carpets);
+            ViewModelLocator.Resolve<ISyncService>().Start();
+
+            var scored = await ViewModelLocator.Resolve<IBundleFactory>().GetBundleService(Carpets).EvaluateBundle(Bundle(Carpets));
+            TestPlatform.Backend.Offline = true;
+            await bundles.DeleteBundles(Carpets, scored);
+            TestPlatform.Backend.Offline = false;
+            await bundles.LoadBundles(Carpets);
+
             Assert.Equal(0, bundles.CurrentBundles.Count);
             Assert.DoesNotContain(TestPlatform.Backend.Bundles, bundle => bundle.BelongsToUseCase(Carpets));
         }

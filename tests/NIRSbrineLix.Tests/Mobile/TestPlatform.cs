@@ -14,6 +14,7 @@ using NIRS_brineLix_App.Repositories.BackendSettings;
 using NIRS_brineLix_App.Repositories.Bundle;
 using NIRS_brineLix_App.Repositories.DisplayTemplate;
 using NIRS_brineLix_App.Repositories.UseCase;
+using NIRS_brineLix_App.Services.Api;
 using NIRS_brineLix_App.Services.Bundle;
 using NIRS_brineLix_App.Services.DataEvaluation;
 using NIRS_brineLix_App.UX.Helpers.Backend;
@@ -112,6 +113,8 @@ namespace NIRSbrineLix.Tests.Mobile
                 .RegisterInstance<UX.Backend, IRemoteDisplayTemplateRepository>(TestPlatform.Backend)
                 .RegisterInstance<UX.Backend, IRemoteScoringBundleService>(TestPlatform.Backend)
                 .RegisterInstance<UX.Backend, IRemoteScoringBundleRepository>(TestPlatform.Backend)
+                .RegisterInstance<UX.Backend, IRemoteBundleDeletion>(TestPlatform.Backend)
+                .RegisterInstance<UX.Backend, IApiAvailability>(TestPlatform.Backend)
                 .RegisterInstance<UX.Backend, IDataEvaluationService>(TestPlatform.Backend)
                 .RegisterInstance<UX.Backend, IScorerFactory>(TestPlatform.Backend);
         }

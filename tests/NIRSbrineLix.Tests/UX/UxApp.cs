@@ -175,7 +175,7 @@ namespace NIRSbrineLix.Tests.UX
     internal sealed class Backend : IApiAvailability, IUserService, IRemoteUseCaseRepository, IRemoteDisplayTemplateRepository,
         IRemoteRawPredefinedMetadataTemplateRepository, IRemoteScorerManifestRepository, IRemoteUseCasePictureRepository,
         IRemoteScoringBundleService, IRemoteMeasurementBundleService, IRemoteCalibrationService, IRemoteFeedbackService,
-        IRemoteScoringBundleRepository, IDataEvaluationService, IScorerFactory
+        IRemoteScoringBundleRepository, IRemoteBundleDeletion, IDataEvaluationService, IScorerFactory
     {
         private readonly CryptographyService _crypto = new CryptographyService();
         private readonly StateSubject<Availability> _availability = new StateSubject<Availability>(Availability.Available);
@@ -189,6 +189,7 @@ namespace NIRSbrineLix.Tests.UX
         public readonly List<Feedback> Feedback = new List<Feedback>();
         public readonly List<string> ScorersBuilt = new List<string>();
         private int _lastScoringId;
+        private int _lastMeasurementId;
 
         public bool Offline
         {
@@ -230,11 +231,14 @@ namespace NIRSbrineLix.Tests.UX
                 _crypto.EncryptAsym(key, Keys.PublicKey) + _crypto.EncryptSym("{\"Version\":\"v1\"}", key, Salt));
         }));
 
-        /// <summary>The bundle is kept as answered: scored with a new scoring id.</summary>
+        /// <summary>The bundle is kept as answered: its measurement and scoring with new ids.</summary>
         public Task<NirsBundle> EvaluateBundle(NirsBundle bundle) => Task.FromResult(Answer(() =>
         {
-            var stored = bundle.With(new List<ProcessedSpectrum>(), new Scoring(++_lastScoringId, DateTimeOffset.Now, bundle.NirsMeasurement.UseCaseIdentity,
-                new List<ScoringResult> { new ScoringResult(1, "Remote", "Float", "2", "%") }));
+            var m = bundle.NirsMeasurement;
+            var stored = new NirsBundle(bundle.NirsSample, new MultiMeasurementResult(++_lastMeasurementId, m.UseCaseIdentity, m.Timestamp, m.HardwareIdentifier,
+                    m.IsLinkedToOfflineCalibration, m.OfflineCalibrationIdentifier, m.CalibrationDataId, m.CampaignName, m.Encrypted, m.EncodedDataList, m.WasTakenOffline, m.AppIdentity),
+                new List<ProcessedSpectrum>(), new Scoring(++_lastScoringId, DateTimeOffset.Now, m.UseCaseIdentity,
+                new List<ScoringResult> { new ScoringResult(1, "Remote", "Float", "2", "%") }), bundle.NirsMetadataList);
             Bundles.Add(stored);
             return stored;
         }));
@@ -246,6 +250,9 @@ namespace NIRSbrineLix.Tests.UX
         }));
 
         public Task DeleteBundle(NirsBundle bundle) => Task.FromResult(Answer(() => Bundles.RemoveAll(stored => stored.NirsScoring.Id == bundle.NirsScoring.Id)));
+
+        /// <summary>Deleting a measurement deletes its scoring too.</summary>
+        public Task DeleteBundle(RemoteBundleToDelete bundle) => Task.FromResult(Answer(() => Bundles.RemoveAll(stored => stored.NirsMeasurement.Id == bundle.MeasurementId)));
 
         public Task<CalibrationData> EvaluateCalibrationData(CalibrationData calibrationData) => Task.FromResult(Answer(() =>
         {

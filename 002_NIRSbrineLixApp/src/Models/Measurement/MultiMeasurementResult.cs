@@ -59,7 +59,7 @@ namespace NIRS_brineLix_App.Models.Measurement
 
         [BsonField("Id")]
         [JsonProperty("Id")]
-        public int Id { get; private init; }
+        public int Id { get; private set; }
 
         [BsonField("UseCaseIdentity")]
         [JsonProperty("UseCaseIdentity")]
@@ -111,6 +111,12 @@ namespace NIRS_brineLix_App.Models.Measurement
         [BsonField("AppIdentity")]
         [JsonProperty("AppIdentity")]
         public Guid? AppIdentity { get; private init; }
+
+        /// <summary>
+        /// A measurement scored on the phone takes the id the backend gave it on upload, so a
+        /// delete queued while offline names it there.
+        /// </summary>
+        public void SetBackendId(int id) => Id = id;
 
         /// <summary>
         /// IsOfflineMeasurement is local-only, and WasTakenOffline is also sent to the backend.

@@ -82,6 +82,7 @@ namespace NIRS_brineLix_App.UX.Services.Bundle
 			{
 				var storedBundle = await _bundleService.EvaluateBundle(bundle);
 				bundle.Bundle.NirsScoring.SetBackendId(storedBundle.NirsScoring.Id);
+				bundle.Bundle.NirsMeasurement.SetBackendId(storedBundle.NirsMeasurement.Id);
 				// The local copy is removed only once the backend evaluation succeeds.
 				_localBundleRepository.RemoveEntry(bundle);
 			}
