@@ -19,13 +19,13 @@ namespace DataScience_DotNet.Helper {
 
 		[SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "0", Justification = "<Pending>")]
 		public static bool IsEqual<E>(this IEnumerable<E> self, IEnumerable<E> other) where E: IEquatable<E> {
-			// Zip stops at the shorter sequence, so only the common prefix is compared.
-			return self.Zip(other, (ll, rl) => ll.Equals(rl)).All();
+			// Zip stops at the shorter sequence, so the lengths are compared first.
+			return self.Count() == other.Count() && self.Zip(other, (ll, rl) => ll.Equals(rl)).All();
 		}
 
 		[SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "0", Justification = "<Pending>")]
 		public static bool IsEqual<E>(this IEnumerable<IEnumerable<E>> self, IEnumerable<IEnumerable<E>> other) where E: IEquatable<E> {
-			return self.Zip(other, (ll, rl) => ll.IsEqual<E>(rl)).All();
+			return self.Count() == other.Count() && self.Zip(other, (ll, rl) => ll.IsEqual<E>(rl)).All();
 		}
 
 		public static IEnumerable<R> Zip<E, R>(this IEnumerable<List<E>> self, Func<IEnumerable<E>, R> handler) {
@@ -56,9 +56,8 @@ namespace DataScience_DotNet.Helper {
 
 		[SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "0", Justification = "<Pending>")]
 		public static bool Matches<K, V>(this Dictionary<K, V> self, Dictionary<K, V> other) where V: IEquatable<V> {
-			// SequenceEqual compares keys in enumeration order, so equal key sets listed in a
-			// different order count as different.
-			if (!self.Keys.SequenceEqual(other.Keys)) {
+			// Key sets are compared regardless of enumeration order.
+			if (self.Count != other.Count || !self.Keys.All(other.ContainsKey)) {
 				return false;
 			}
 			foreach (var key in self.Keys) {
