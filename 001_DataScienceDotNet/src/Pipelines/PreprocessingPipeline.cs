@@ -59,6 +59,7 @@ namespace DataScience_DotNet.Pipelines
                     (transformerPipeline) => 
                         transformerPipeline ?? TransformerPipeline.GetEmpty()
                     ).ToList();
+            InitOutlierPipelines(_OutlierPipelines);
         }
 
         private void InitOutlierPipelines(List<OutlierPipeline> outlierPipelines)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using DataScience_DotNet.Models;
 using DataScience_DotNet.Scorers;
 using DataScience_DotNet.Scorers.IO.Json;
@@ -67,6 +68,8 @@ namespace NIRSbrineLix.Tests.DataScience
             // Crop keeps 1100..1300, SNV gives middle values 0, -0.577, 1, so the median is 0 + 2;
             // the tree votes B, A, B on the first channel.
             Assert.Equal(new[] { "value=2 Float %", "class=B String" }, Score(Json()));
+            // Preprocessing that names no outlier pipelines gets an empty one per transformer pipeline.
+            Assert.Equal(new[] { "value=2 Float %", "class=B String" }, Score(Regex.Replace(Json(), @",\s*""OutlierPipelines"": null", "")));
         }
 
         [Fact]
