@@ -53,6 +53,8 @@ namespace DataScience_DotNet.Processors.Derivatives
                 throw new ArgumentException($"{nameof(SavitzkyGolayConfig)}.{nameof(PolyOrder)}  Polynomial order should be greater or equal to order of derivative.");
             if (Deriv < 0)
                 throw new ArgumentException($"{nameof(SavitzkyGolayConfig)}.{nameof(Deriv)}  Order of derivative must be a non-negative integer.");
+            if (Deriv > 0 && Delta == 0)
+                throw new ArgumentException($"{nameof(SavitzkyGolayConfig)}.{nameof(Delta)}  Sample spacing must be non-zero when order of derivative is positive.");
 
         }
 
