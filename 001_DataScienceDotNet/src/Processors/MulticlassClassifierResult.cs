@@ -34,7 +34,7 @@ namespace DataScience_DotNet.Processors
         }
 
         /// <inheritdoc />
-        public override IEnumerable<double> Predict() => Predictions.EnumerateRows().Select(row => (double)row.AbsoluteMaximumIndex());
+        public override IEnumerable<double> Predict() => Predictions.EnumerateRows().Select(row => (double)row.MaximumIndex());
 
         /// <inheritdoc />
         public override IEnumerable<double> PredictScores() => Predict().Select((j, i) => Predictions[i,(int)j]);
