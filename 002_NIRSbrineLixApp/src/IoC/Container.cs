@@ -12,16 +12,14 @@ public class Container : IContainer {
     }
 
     public T Resolve<T>() where T : class {
-        // The scope is disposed on return, along with any disposable transient it created.
+        // Instances are resolved from the root container, which owns any disposable it creates.
         // Singletons belong to the root container and stay alive.
-        using var scope = _container.BeginLifetimeScope();
-        return scope.Resolve<T>();
+        return _container.Resolve<T>();
     }
 
     public object Resolve(Type type) {
         Preconditions.ThrowIfNull(type, nameof(type));
-        using var scope = _container.BeginLifetimeScope();
-        return scope.Resolve(type);
+        return _container.Resolve(type);
     }
 }
 }
