@@ -49,7 +49,7 @@ namespace NIRS_brineLix_App.Models.Metadata.Predefined
                 return this;
             }
 
-            public PredefinedMetadataTemplate Build() => new PredefinedMetadataTemplate(_collection);
+            public PredefinedMetadataTemplate Build() => new PredefinedMetadataTemplate(_collection.ToArray());
         }
     }
 }
