@@ -241,6 +241,7 @@ namespace NIRS_brineLix_App.Models.Spectrometer.Calibration
             {
                 _status.SetValue(CalibratorStatus.Finished);
             }
+            DeregisterEventListeners();
             _status.Complete();
         }
 
