@@ -199,20 +199,37 @@ namespace NIRS_brineLix_App.Models.Spectrometer
             // throws instead of initializing twice.
             CheckAndSetStatus(SpectrometerStatus.Initializing, SpectrometerStatus.NotInitialized);
 
-            var initializationResult = await _hardwareHandler.InitializeDevice();
+            try
+            {
+                var initializationResult = await _hardwareHandler.InitializeDevice();
 
-            // Replaces HardwareInfo with what the device reported. Equality and GetHashCode depend
-            // on it, so hashed collections must not hold this instance across initialization.
-            HardwareInfo = _hardwareHandler.HardwareInfo;
-            _batteryStatus.SetValue(Models.Spectrometer.Status.BatteryStatus.FromHardwareStatus(_hardwareHandler.HardwareStatus.Value));
-            _hardwareStatus.SetValue(_hardwareHandler.HardwareStatus.Value);
-            _hardwareSettings.SetValue(_hardwareHandler.HardwareSettings.Value);
+                // Replaces HardwareInfo with what the device reported. Equality and GetHashCode depend
+                // on it, so hashed collections must not hold this instance across initialization.
+                HardwareInfo = _hardwareHandler.HardwareInfo;
+                _batteryStatus.SetValue(Models.Spectrometer.Status.BatteryStatus.FromHardwareStatus(_hardwareHandler.HardwareStatus.Value));
+                _hardwareStatus.SetValue(_hardwareHandler.HardwareStatus.Value);
+                _hardwareSettings.SetValue(_hardwareHandler.HardwareSettings.Value);
 
-            // Initialization never ends in Ready. Calibration, or a firmware update first, is
-            // always needed.
-            _status.SetValue(initializationResult.FirmwareUpdateRequired
-                ? SpectrometerStatus.FirmwareUpdateRequired
-                : SpectrometerStatus.NotCalibrated);
+                // Initialization never ends in Ready. Calibration, or a firmware update first, is
+                // always needed.
+                _status.SetValue(initializationResult.FirmwareUpdateRequired
+                    ? SpectrometerStatus.FirmwareUpdateRequired
+                    : SpectrometerStatus.NotCalibrated);
+            }
+            catch (Exception)
+            {
+                // A failed initialization returns to NotInitialized so it can be retried, unless
+                // the device disconnected meanwhile.
+                lock (_statusLock)
+                {
+                    if (Status.Value == SpectrometerStatus.Initializing)
+                    {
+                        _status.SetValue(SpectrometerStatus.NotInitialized);
+                    }
+                }
+
+                throw;
+            }
         }
 
         public override async Task RequestSettingsChange(HardwareSettingsChangeRequest changeRequest)
