@@ -140,7 +140,8 @@ public class UnmonitoredApiService : IUnmonitoredApiService
     }
 
     /// <summary>
-    /// Keeps requesting pages until the number of collected items reaches the server's total count.
+    /// Keeps requesting pages until the number of collected items reaches the server's total count,
+    /// or until a page comes back empty.
     /// For example, a total of 45 with a page size of 20 takes three requests: 20, 40, then 45
     /// items.
     /// </summary>
@@ -156,6 +157,8 @@ public class UnmonitoredApiService : IUnmonitoredApiService
         {
             var metadata = await Execute_NoData_Result<ResponseMetadata<TResult>>(HttpMethod.Get, GetRequestUri(uriBuilder), authenticationMode, GetTimeout(timeout, Timeouts.GetTimeout), cancellationToken);
 
+            var previousCount = items.Count;
+
             items.AddRange(metadata.Data);
 
             // This changes the caller's builder. After the method returns, the builder points one
@@ -164,6 +167,11 @@ public class UnmonitoredApiService : IUnmonitoredApiService
 
             // The total is re-read on every page, so the loop follows the server's latest count.
             totalCount = metadata.TotalCount;
+
+            if (items.Count == previousCount)
+            {
+                break;
+            }
         } while (items.Count < totalCount);
         
         return items;
