@@ -13,6 +13,7 @@ namespace NIRS_brineLix_App.Services.Automation
     {
         private readonly Timer _timer;
         private int _privateCounter;
+        private readonly object _countLock = new object();
 
         public Action OnFinished { get; }
 
@@ -54,11 +55,16 @@ namespace NIRS_brineLix_App.Services.Automation
 
                 await Execute();
 
-                PerformedNumberOfExecutions++;
+                bool reachedTarget;
+                lock (_countLock)
+                {
+                    PerformedNumberOfExecutions++;
+                    reachedTarget = !ExecutionsRemaining;
+                }
 
                 // Reaching the target disposes the timer and reports completion from inside the
                 // last callback.
-                if (!ExecutionsRemaining)
+                if (reachedTarget)
                 {
                     Abort();
                     return;
