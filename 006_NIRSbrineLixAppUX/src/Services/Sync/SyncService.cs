@@ -163,6 +163,16 @@ namespace NIRS_brineLix_App.UX.Services.Sync
                     IsSyncRunning = false;
                 }
             }
+            catch (Exception ex)
+            {
+                lock (_lockSyncStop)
+                {
+                    if (cancellationToken.IsCancellationRequested)
+                        _tcs.TrySetResult(new object());
+                    IsSyncRunning = false;
+                }
+                _syncFailedCallback?.Invoke(ex, "Sync");
+            }
         }
 
         private async Task SyncCalibrationData(CancellationToken cancellationToken)
