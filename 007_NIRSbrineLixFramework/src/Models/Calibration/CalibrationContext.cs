@@ -71,6 +71,12 @@ namespace NIRS_brineLix_Framework.Models.Calibration
                 reference1.PixelFlags,
                 reference2.PixelFlags);
 
+            if (validIndices.Count == 0)
+            {
+                CalibrationDataCanBeValidated = false;
+                return this;
+            }
+
             BackgroundNoise = MaskWithValidPixel(background.GetCorrectedAmplitudes(), validIndices);
             Reference2 = MaskWithValidPixel(reference2.GetCorrectedAmplitudes(), validIndices);
             Reference1 = MaskWithValidPixel(reference1.GetCorrectedAmplitudes(), validIndices);
