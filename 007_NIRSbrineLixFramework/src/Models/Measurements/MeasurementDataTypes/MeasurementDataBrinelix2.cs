@@ -175,9 +175,9 @@ namespace NIRS_brineLix_Framework.Models.Measurements.MeasurementDataTypes
             this.Reserved1.AddRange(byteArray.Skip(4).Take(6).Select(x => x).ToList());
             // Each byte becomes one char, so padding bytes stay in the id string.
             this.DeviceId = new string(byteArray.Skip(10).Take(10).Select(x => (char)x).ToArray());
-            // Read as signed so that -32000 keeps its sign, while Humidity is read unsigned.
+            // Read as signed so that -32000 keeps its sign.
             this.Temperature = BitConverter.ToInt16(byteArray, 20);
-            this.Humidity = (int)BitConverter.ToUInt16(byteArray, 22);
+            this.Humidity = BitConverter.ToInt16(byteArray, 22);
             this.SamplingFrequency = (int)BitConverter.ToUInt16(byteArray, 24);
             this.ModulationFrequency = (int)BitConverter.ToUInt16(byteArray, 26);
             this.DftLength = (int)BitConverter.ToUInt16(byteArray, 28);
