@@ -55,7 +55,7 @@ namespace NIRS_brineLix_Framework.Services.Measurement
 
             /* Perform OPC */
 
-            _opcService.PerformOpc(rawMeasurementBundle).Wait();
+            await _opcService.PerformOpc(rawMeasurementBundle);
         
 
             /* perform spectral resolution standardization */
