@@ -232,7 +232,8 @@ namespace NIRS_brineLix_Framework.Services.Measurement
                             break;
                         }
                     }
-                    break;
+                    if (!string.IsNullOrEmpty(spectrum.Ylabel))
+                        break;
                 }
             }
 
@@ -294,7 +295,7 @@ namespace NIRS_brineLix_Framework.Services.Measurement
                         {
                             if (subTypeName.Equals(BlockNamesEnum.History.ToString(), StringComparison.InvariantCulture))
                             {
-                                var dataset = ReadHistoryBlock(byteArray, dataBlockPosition, (int)dataBlockLength);
+                                var dataset = ReadHistoryBlock(byteArray, dataBlockPosition, (int)Math.Min(dataBlockLength * 4L, byteArray.Length));
                                 values.Add(subTypeName, dataset);
                             }
                             newBlockNameParts[0] = newBlockNameParts[1];
