@@ -113,8 +113,6 @@ namespace NIRS_brineLix_Framework.Services.OPC
         _logService.TrackActionFailure("OpenPortCalibrationCheck", deviceId, latestCalibrationDataForBlob.Validity.Reason);
       }
 
-      latestCalibrationDataForBlob.Validity.Ok = true;
-
       return medians;
     }
 
