@@ -79,6 +79,7 @@ namespace NIRS_brinelix_HAL.Android
 
         public bool ScanForDevicesStop()
         {
+            _mHandler.RemoveCallbacksAndMessages(null);
             _bluetoothAdapter.CancelDiscovery();
             try
             {
