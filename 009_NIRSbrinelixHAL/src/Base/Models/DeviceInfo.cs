@@ -26,6 +26,10 @@ namespace NIRS_brinelix_HAL.Base.Models
       {
         jObject["DeviceType"] = (string)jObject["DeviceType"]["Name"];
       }
+      else if (DeviceType != null)
+      {
+        jObject["DeviceType"] = jObject["DeviceType"].ToString(Newtonsoft.Json.Formatting.None);
+      }
       return jObject.ToObject<Dictionary<string, string>>();
     }
   }
