@@ -584,10 +584,16 @@ namespace NIRS_brinelix_HAL.Devices
             _timerSDAlive.Stop();
             await WaitForSemaphore();
 
-            await ResetCalibration();
+            try
+            {
+                await ResetCalibration();
 
-            _timerSDAlive.Start();
-            _semaphore.Release();
+                _timerSDAlive.Start();
+            }
+            finally
+            {
+                _semaphore.Release();
+            }
         }
 
 
@@ -699,7 +705,17 @@ namespace NIRS_brinelix_HAL.Devices
             }
             catch (ResponseMismatchException rme)
             {
-                if (await CheckForSkimmingErrorInStatus())
+                bool skimmingFailed;
+                try
+                {
+                    skimmingFailed = await CheckForSkimmingErrorInStatus();
+                }
+                catch (Exception)
+                {
+                    _semaphore.Release();
+                    throw;
+                }
+                if (skimmingFailed)
                 {
                     var ex = new SkimmingFailedException("SkimmingFailed");
                     LogError(ex, new Dictionary<string, string>()
@@ -1739,7 +1755,7 @@ namespace NIRS_brinelix_HAL.Devices
             {
                 if (AutoReconnect)
                 {
-                    Reconnect(e);
+                    await Reconnect(e);
                 }
                 throw;
             }
@@ -2151,7 +2167,7 @@ namespace NIRS_brinelix_HAL.Devices
             catch (Exception)
             {
                 _semaphore.Release();
-                return returnResponse;
+                throw;
             }
 
             _semaphore.Release();
@@ -2331,7 +2347,7 @@ namespace NIRS_brinelix_HAL.Devices
             LogDeviceMonitoringData();
 
 
-            _cancellationTokenSource.Cancel();
+            _cancellationTokenSource?.Cancel();
             _timerSDAlive.Stop();
             _closing = true;
             // This waits 500 ms so that a pending measurement can finish sending before the
