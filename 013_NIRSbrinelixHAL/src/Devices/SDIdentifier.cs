@@ -111,6 +111,7 @@ namespace NIRS_brinelix_HAL.Devices
             {
                 Logger.Instance.LogDebug("Reading from " + sdConnection.DeviceAddress + " failed.", null, nameof(CheckTriNIRSD0X));
                 sdConnection.DataReceived -= CheckDevice_DataReceived;
+                sdConnection.Disconnect();
                 Logger.Instance.LogError(exception);
                 return null;
             }
