@@ -98,7 +98,7 @@ namespace NIRS_brineLix_Mobile.Controls
             }
 
             // CommandParameter is the one inherited from RefreshView.
-            _command.Execute(CommandParameter);
+            _command?.Execute(CommandParameter);
         }
 
         #endregion
