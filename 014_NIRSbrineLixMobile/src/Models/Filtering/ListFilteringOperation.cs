@@ -31,9 +31,9 @@ namespace NIRS_brineLix_Mobile.Models.Filtering
             {
                 Status = FilteringOperationStatus.Started;
 
-                // The sleep blocks a pool thread for the whole delay. Cancelling only stops a run
-                // that has not begun, so a sleep already underway still runs to the end.
-                await (Task.Factory.StartNew(() => System.Threading.Thread.Sleep(delay), _cts.Token)
+                // The delay holds no pool thread. Cancelling ends it early, whether or not it has
+                // already begun.
+                await (Task.Delay(delay, _cts.Token)
                 .ContinueWith(OnFilteringFinished)
                 .ContinueWith(CleanupResources));
             }
