@@ -34,8 +34,8 @@ namespace NIRS_brineLix_Mobile.ViewModels
             NavigateHomeCommand = new AppCommand(async () => { await ExecuteNavigateHomeCommand(); });
             
             // The value is read once at construction; bundles loaded later are not reflected here.
-            // An empty but non-null collection would throw on index 0.
-            if(_bundleHelper.CurrentBundles != null)
+            // An empty collection leaves the value unset.
+            if(_bundleHelper.CurrentBundles != null && _bundleHelper.CurrentBundles.Count > 0)
             {
                 MoistureValue = GetLipidsValue(_bundleHelper.CurrentBundles[0]);
             }
