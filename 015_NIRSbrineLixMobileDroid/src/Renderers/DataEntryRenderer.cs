@@ -52,6 +52,8 @@ namespace NIRS_brineLix_Mobile.Droid.Renderers
             if (dataInputType is DataInputType.FloatInputType || dataInputType is DataInputType.IntegerInputType)
             {
                 Control.InputType = global::Android.Text.InputTypes.ClassNumber;
+                if (dataInputType is DataInputType.FloatInputType)
+                    Control.InputType |= global::Android.Text.InputTypes.NumberFlagDecimal | global::Android.Text.InputTypes.NumberFlagSigned;
             }
             else
             {

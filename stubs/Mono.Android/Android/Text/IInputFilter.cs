@@ -20,5 +20,7 @@ namespace Android.Text
     {
         ClassText = 1,
         ClassNumber = 2,
+        NumberFlagSigned = 4096,
+        NumberFlagDecimal = 8192,
     }
 }
