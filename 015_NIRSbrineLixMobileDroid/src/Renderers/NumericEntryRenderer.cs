@@ -79,8 +79,9 @@ namespace NIRS_brineLix_Mobile.Droid.Renderers
             {
                 var data = StringManipulator.Replace(source, start, end, dest, dstart, dend);
                 // Empty text passes so the box can be cleared; otherwise the whole resulting text
-                // must fall in range.
-                var beBlocked = !data.IsNullOrEmptyOrIntInRange(Min, Max);
+                // must fall in range, but one with fewer digits than Min may still grow into it.
+                var min = data.Length < Min.ToString().Length ? System.Math.Min(Min, 0) : Min;
+                var beBlocked = !data.IsNullOrEmptyOrIntInRange(min, Max);
 
                 // Typing that would give, for example, "150" when Max is 100 is discarded and the
                 // text stays as before.
