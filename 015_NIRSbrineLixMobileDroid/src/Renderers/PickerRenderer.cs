@@ -16,6 +16,7 @@ namespace NIRS_brineLix_Mobile.Droid.Renderers
     {
         private const string dropDownIcon = "chevron_down_solid";
         private const int textIconSpacing = 30;
+        private bool dropDownIconAdded;
 
         public PickerRenderer(Context context) : base(context)
         {
@@ -25,11 +26,12 @@ namespace NIRS_brineLix_Mobile.Droid.Renderers
         {
             base.OnElementChanged(e);
 
-            if (e.NewElement != null)
+            if (e.NewElement != null && !dropDownIconAdded)
             {
-                // The icon is added only when a new element is attached, so the old background is
+                // The icon is added only once, when the first element is attached, so the old background is
                 // layered rather than replaced.
                 AddDropDownIcon();
+                dropDownIconAdded = true;
             }
         }
 
