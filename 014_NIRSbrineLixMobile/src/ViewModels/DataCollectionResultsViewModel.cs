@@ -238,8 +238,8 @@ namespace NIRS_brineLix_Mobile.ViewModels {
         }
 
         private void MeasurementHelper_MultiMeasurementProcessProceeded(object sender, NIRS_brineLix_App.UX.Events.Measurement.MultiMeasurementProcessEventArgs e) {
-            // During a multi-measurement, actions stay locked until the whole process reports
-            // Finished, not after each step.
+            // Between the steps of a multi-measurement the next measurement is allowed; after the
+            // last step actions stay locked until the bundle is created.
             IsSpectrometerActionAllowed = !e.MultiMeasurementProcess.Finished;
         }
 
