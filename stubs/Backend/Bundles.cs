@@ -67,7 +67,7 @@ namespace NIRSbrineLix.Backend
             });
         }
 
-        /// <summary>The posted bundle with an id for its measurement and the spectra 007 computes from it.</summary>
+        /// <summary>The posted bundle with an id for its measurement and the spectra NIRS_brineLix_Framework computes from it.</summary>
         private static async Task<JObject> Evaluate(HttpContext context, Store store, Evaluation evaluation)
         {
             var bundle = await Http.Body(context.Request);

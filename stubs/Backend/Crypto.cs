@@ -1,4 +1,4 @@
-// Stands in for the app's backend: encrypts values for one registered app, the way 002's decryption services read them.
+// Stands in for the app's backend: encrypts values for one registered app, the way NIRS_brineLix_App's decryption services read them.
 using System;
 using System.Collections.Generic;
 using Microsoft.AspNetCore.Http;

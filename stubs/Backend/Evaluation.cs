@@ -1,4 +1,4 @@
-// Stands in for the app's backend: decodes measurements and checks calibrations with the project's 007 code.
+// Stands in for the app's backend: decodes measurements and checks calibrations with the project's NIRS_brineLix_Framework code.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Stands in for the app's backend: scores spectra with the use case's scorer definition through the project's 001 code.
+// Stands in for the app's backend: scores spectra with the use case's scorer definition through the project's DataScience_DotNet code.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;

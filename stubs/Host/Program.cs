@@ -1,4 +1,4 @@
-// Stand-in for the Android head (MainActivity): sets up the platform as Forms.Init does, registers 015's IoC
+// Stand-in for the Android head (MainActivity): sets up the platform as Forms.Init does, registers NIRS_brineLix_Mobile.Droid's IoC
 // composition as the IDependencies the app's ViewModelLocator asks DependencyService for, loads and starts the
 // App, and passes typed lines on.
 using System;

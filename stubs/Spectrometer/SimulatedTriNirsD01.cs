@@ -181,7 +181,7 @@ namespace Spectrometer
                 .OrderBy(p => p.Item1).ToList();
         }
 
-        /// <summary>The sample's reflectance (interpolated) against the calibration: 007 reads the measurement frame's
+        /// <summary>The sample's reflectance (interpolated) against the calibration: NIRS_brineLix_Framework reads the measurement frame's
         /// amplitude as code * MaxAmplitude / 65535, 1.0 for the reference.</summary>
         private static double Reflectance(List<(double x, double y)> points, double w)
         {
@@ -206,7 +206,7 @@ namespace Spectrometer
             }
         }
 
-        /// <summary>The 944-byte measurement record in the layout 007 reads (MeasurementDataBrinelix2).</summary>
+        /// <summary>The 944-byte measurement record in the layout NIRS_brineLix_Framework reads (MeasurementDataBrinelix2).</summary>
         private byte[] Payload(List<(double x, double y)> spectrum, Func<List<(double x, double y)>, double, double> amplitudeAt, uint flags, float maxAmplitude)
         {
             var p = new byte[PayloadLength];

@@ -33,7 +33,7 @@ using ConnectionType = NIRS_brinelix_HAL.Base.ConnectionType;
 namespace NIRSbrineLix.Tests.AdapterFramework
 {
     /// <summary>
-    /// The container is built as the app builds it (002 and 003 modules, an IServiceProvider over the container);
+    /// The container is built as the app builds it (NIRS_brineLix_App and NIRS_brineLix_App.Adapter.Framework modules, an IServiceProvider over the container);
     /// only the phone's storage and the backend's token (here encrypted as the backend does) are replaced.
     /// </summary>
     public class DataEvaluationServiceTests : IHardwareRepository, IAppRegistrationRepository, IBackendSettingsRepository, IFileSystemInfo, IDisposable

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace NIRSbrineLix.Tests.Droid
 {
-    /// <summary>015's entry renderers as its [assembly: ExportRenderer] lines register them, created as the host does and typed into key by key.</summary>
+    /// <summary>NIRS_brineLix_Mobile.Droid's entry renderers as its [assembly: ExportRenderer] lines register them, created as the host does and typed into key by key.</summary>
     [Collection("Mobile")]
     public class RendererTests
     {

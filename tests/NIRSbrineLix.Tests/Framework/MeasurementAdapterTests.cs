@@ -80,7 +80,7 @@ namespace NIRSbrineLix.Tests.Framework
             var crc = await Assert.ThrowsAsync<DecryptionFailedException>(() => aux.DecryptByteArray(encrypted, "dev"));
             Assert.Equal("FRA9019_DecryptionFailedForInconsistentChecksum", crc.ErrorIdentifier);
 
-            // 003 fills each message with the values the throw site passes.
+            // NIRS_brineLix_App.Adapter.Framework fills each message with the values the throw site passes.
             Assert.Equal("No measurement adapter available for X99", unknown.ConvertToDataEvaluationException().Error.ErrorMessage);
             Assert.Equal("Cannot interpret corrupt measurement data: \"7\"", corrupt.ConvertToDataEvaluationException().Error.ErrorMessage);
             Assert.StartsWith("Decryption failed. Inconsistent", crc.ConvertToDataEvaluationException().Error.ErrorMessage);

@@ -19,7 +19,7 @@ using AppSpectrometer = NIRS_brineLix_App.Models.Spectrometer.Spectrometer;
 
 namespace NIRSbrineLix.Tests.HalAdapter
 {
-    /// <summary>The app's spectrometer jobs through 004 as its IoC module joins it, over 008's BLE code on the Android stand-in.</summary>
+    /// <summary>The app's spectrometer jobs through NIRS_brineLix_App.Adapter.HAL as its IoC module joins it, over NIRS_brinelix_HAL.Android's BLE code on the Android stand-in.</summary>
     public class HalAdapterTests : IDisposable
     {
         private static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);

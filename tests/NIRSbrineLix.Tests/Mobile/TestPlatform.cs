@@ -101,7 +101,7 @@ namespace NIRSbrineLix.Tests.Mobile
     }
 
     /// <summary>
-    /// The app's layer modules as 015 registers them, with a signed-in user and the back end's double.
+    /// The app's layer modules as NIRS_brineLix_Mobile.Droid registers them, with a signed-in user and the back end's double.
     /// </summary>
     public sealed class LayerDependencies : IDependencies
     {

@@ -60,7 +60,7 @@ using UserModel = NIRS_brineLix_App.Models.User.User;
 namespace NIRSbrineLix.Tests.UX
 {
     /// <summary>
-    /// 002 and 006 as their IoC modules join them; the phone, the back end, 003's data evaluation and the
+    /// NIRS_brineLix_App and NIRS_brineLix_App.UX as their IoC modules join them; the phone, the back end, NIRS_brineLix_App.Adapter.Framework's data evaluation and the
     /// DataScience scorer factory are doubles.
     /// </summary>
     internal sealed class UxApp : IDisposable

@@ -9,7 +9,7 @@ namespace NIRS_brineLix_App.Models.Backend
         Quality = 1,
         Quality2 = 2,
         Development = 3,
-        // The names 014's stage label converter uses.
+        // The names NIRS_brineLix_Mobile's stage label converter uses.
         qual = Quality,
         qsys = Quality2,
         dev = Development

@@ -8,7 +8,7 @@ namespace NIRS_brineLix_App.Models.Metadata.Predefined
         Missing,
         Invalid,
         Valid,
-        // The names 014's metadata input uses.
+        // The names NIRS_brineLix_Mobile's metadata input uses.
         MissingRequiredMetadata = Missing,
         FormatIsWrong = Invalid
     }
