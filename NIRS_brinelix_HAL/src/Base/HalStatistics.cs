@@ -57,16 +57,14 @@ namespace NIRS_brinelix_HAL.Base
       var avg = _data.Mean();
       // Sum of squares of residues
       var vr = _data.Select(val => (val - avg) * (val - avg)).Sum();
-      // upper holds the 25th percentile and lower holds the 75th, and the keys below follow those
-      // values.
-      var upper = SortedArrayStatistics.QuantileCustom(_data, 0.25, QuantileDefinition.Excel);
-      var lower = SortedArrayStatistics.QuantileCustom(_data, 0.75, QuantileDefinition.Excel);
+      var quantile25 = SortedArrayStatistics.QuantileCustom(_data, 0.25, QuantileDefinition.Excel);
+      var quantile75 = SortedArrayStatistics.QuantileCustom(_data, 0.75, QuantileDefinition.Excel);
 
       // Example: quartiles 2 and 6 give an iqr of 4 and whiskers at -4 and 12. Values beyond the
       // whiskers are counted as outliers.
-      var iqr = lower - upper;
-      var maxWhisker = lower + 1.5 * iqr;
-      var minWhisker = upper - 1.5 * iqr;
+      var iqr = quantile75 - quantile25;
+      var maxWhisker = quantile75 + 1.5 * iqr;
+      var minWhisker = quantile25 - 1.5 * iqr;
 
       var maxOutliers = _data.Where(n => n > maxWhisker).Count();
       var minOutliers = _data.Where(n => n < minWhisker).Count();
@@ -86,8 +84,8 @@ namespace NIRS_brinelix_HAL.Base
       
       var stat2 = new Dictionary<string, string>
       {
-	{"Quantile25", upper.ToString("F2")},
-	{"Quantile75", lower.ToString("F2")},
+	{"Quantile25", quantile25.ToString("F2")},
+	{"Quantile75", quantile75.ToString("F2")},
 	{"SumOfSquaresOfResidues", vr.ToString("F4")}
       };
       
