@@ -2189,8 +2189,8 @@ namespace NIRS_brinelix_HAL.Devices
 
         public static bool NearlyEqual(float a, float b, float epsilon)
         {
-            float versorA = Math.Abs(a);
-            float versorB = Math.Abs(b);
+            float absA = Math.Abs(a);
+            float absB = Math.Abs(b);
             float diff = Math.Abs(a - b);
 
 
@@ -2199,7 +2199,7 @@ namespace NIRS_brinelix_HAL.Devices
             { // if both are 0.0f or -0.0f
                 return true;
             }
-            else if (a == 0 || b == 0 || versorA + versorB < float.MinValue)   // used for values near 0
+            else if (a == 0 || b == 0 || absA + absB < float.MinValue)   // used for values near 0
             { // a or b is zero or both are extremely close to it
               // relative error is less meaningful here
                 return diff < (epsilon * float.MinValue);
@@ -2208,7 +2208,7 @@ namespace NIRS_brinelix_HAL.Devices
             {// use relative error
                 // The difference is taken relative to the sum of magnitudes. For example, 1.0 and
                 // 1.00001 give about 5e-6, which is below 1e-5.
-                return diff / (versorA + versorB) < epsilon;
+                return diff / (absA + absB) < epsilon;
             }
         }
 
