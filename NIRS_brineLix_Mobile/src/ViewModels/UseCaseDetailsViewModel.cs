@@ -221,10 +221,10 @@ namespace NIRS_brineLix_Mobile.ViewModels
             // when a single spectrum is replaced, search for the same spectrum in the bundle that was replaced
             if (e.Action == NotifyCollectionChangedAction.Replace)
             {
-                var scourings = e.NewItems?.Cast<NirsBundle>();
-                if (scourings == null) return;
+                var scorings = e.NewItems?.Cast<NirsBundle>();
+                if (scorings == null) return;
 
-                foreach (var scoring in scourings)
+                foreach (var scoring in scorings)
                 {
                     if (scoring.BelongsToUseCase(UseCase) && SelectedScoring?.NirsMeasurement.Timestamp == scoring.NirsMeasurement.Timestamp)
                     {
