@@ -169,8 +169,8 @@ namespace NIRS_brineLix_Framework.Models.Measurements.MeasurementDataTypes
             }
 
             // header
-            this.MessageId = (int)BitConverter.ToUInt16(byteArray, 0);
-            this.Length = (int)BitConverter.ToUInt16(byteArray, 2);
+            this.MessageId = BitConverter.ToUInt16(byteArray, 0);
+            this.Length = BitConverter.ToUInt16(byteArray, 2);
 
             this.Reserved1.AddRange(byteArray.Skip(4).Take(6).Select(x => x).ToList());
             // Each byte becomes one char, so padding bytes stay in the id string.
@@ -178,9 +178,9 @@ namespace NIRS_brineLix_Framework.Models.Measurements.MeasurementDataTypes
             // Read as signed so that -32000 keeps its sign.
             this.Temperature = BitConverter.ToInt16(byteArray, 20);
             this.Humidity = BitConverter.ToInt16(byteArray, 22);
-            this.SamplingFrequency = (int)BitConverter.ToUInt16(byteArray, 24);
-            this.ModulationFrequency = (int)BitConverter.ToUInt16(byteArray, 26);
-            this.DftLength = (int)BitConverter.ToUInt16(byteArray, 28);
+            this.SamplingFrequency = BitConverter.ToUInt16(byteArray, 24);
+            this.ModulationFrequency = BitConverter.ToUInt16(byteArray, 26);
+            this.DftLength = BitConverter.ToUInt16(byteArray, 28);
             this.TecTemperature = BitConverter.ToInt16(byteArray, 30);
             this.Flags = BitConverter.ToUInt32(byteArray, 32);
             this.Timestamp = (int)BitConverter.ToUInt32(byteArray, 36);
@@ -200,7 +200,7 @@ namespace NIRS_brineLix_Framework.Models.Measurements.MeasurementDataTypes
             {
                 // Values range from 0 to 65535, and 256 * 2 bytes end at offset 584, where the
                 // pixel flags start.
-                this.Amplitudes.Add((int)BitConverter.ToUInt16(byteArray, 72 + (i * 2)));
+                this.Amplitudes.Add(BitConverter.ToUInt16(byteArray, 72 + (i * 2)));
             }
 
             // 256 pixelflags
