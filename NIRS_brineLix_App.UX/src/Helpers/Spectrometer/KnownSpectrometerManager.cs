@@ -36,10 +36,10 @@ namespace NIRS_brineLix_App.UX.Helpers.Spectrometer
             // Reads from the repository on each access, so the value follows the current user and
             // is never cached here.
             get =>
-                _spectrometerRepository.GetHardwareIdentifierOfDefaultSpectrometer((NIRS_brineLix_App.Models.User.User) _userManager.CurrentUser);
+                _spectrometerRepository.GetHardwareIdentifierOfDefaultSpectrometer(_userManager.CurrentUser);
             set =>
                 _spectrometerRepository.SetHardwareIdentifierOfDefaultSpectromter(value,
-                    (NIRS_brineLix_App.Models.User.User) _userManager.CurrentUser);
+                    _userManager.CurrentUser);
         }
 
         /// <summary>
@@ -55,7 +55,7 @@ namespace NIRS_brineLix_App.UX.Helpers.Spectrometer
             // the caller.
             try
             {
-                return _spectrometerRepository.IsKnownSpectrometer(spectrometer, (NIRS_brineLix_App.Models.User.User) _userManager.CurrentUser);
+                return _spectrometerRepository.IsKnownSpectrometer(spectrometer, _userManager.CurrentUser);
             }
             catch (System.Exception exception)
             {
@@ -75,11 +75,11 @@ namespace NIRS_brineLix_App.UX.Helpers.Spectrometer
         }
 
         public List<KnownSpectrometer> GetKnownSpectrometers() =>
-            _spectrometerRepository.GetKnownSpectrometers((NIRS_brineLix_App.Models.User.User) _userManager.CurrentUser);
+            _spectrometerRepository.GetKnownSpectrometers(_userManager.CurrentUser);
 
         public void UpdateKnownSpectrometers(KnownSpectrometer knownSpectrometer) =>
             _spectrometerRepository.AddOrUpdateKnownSpectrometer(knownSpectrometer,
-                (NIRS_brineLix_App.Models.User.User) _userManager.CurrentUser);
+                _userManager.CurrentUser);
 
         public async Task DeleteKnownSpectrometer(KnownSpectrometer knownSpectrometer)
         {
@@ -88,9 +88,9 @@ namespace NIRS_brineLix_App.UX.Helpers.Spectrometer
                 // The spectrometer is removed before its calibration reference identifier. If the
                 // first call throws, the second is skipped and the failure is shown to the user
                 // instead of being thrown.
-                _spectrometerRepository.DeleteKnownSpectrometer(knownSpectrometer, (NIRS_brineLix_App.Models.User.User) _userManager.CurrentUser);
+                _spectrometerRepository.DeleteKnownSpectrometer(knownSpectrometer, _userManager.CurrentUser);
                 _calibrationReferenceRepository.DeleteCalibrationReferenceIdentifier(knownSpectrometer,
-                    (NIRS_brineLix_App.Models.User.User) _userManager.CurrentUser);
+                    _userManager.CurrentUser);
             }
             catch (System.Exception e)
             {
