@@ -97,7 +97,7 @@ namespace NIRS_brineLix_App.Adapter.HAL.Hardware {
             _device.ButtonPressed += Device_ButtonPressed;
             _device.GenericError += Device_GenericError;
             _device.DeviceDisconnected += Device_DeviceDisconnected;
-            ((ICalibrationAsync)_device).CalibrationRequested += Device_CalibrationRequested;
+            _device.CalibrationRequested += Device_CalibrationRequested;
 
             // Every status the device pushes is converted and republished through _hardwareStatus.
             _deviceStatusSubscription = _device.DeviceStatusSubject.Subscribe(PublishHardwareStatus);
@@ -114,7 +114,7 @@ namespace NIRS_brineLix_App.Adapter.HAL.Hardware {
             _device.ButtonPressed -= Device_ButtonPressed;
             _device.GenericError -= Device_GenericError;
             _device.DeviceDisconnected -= Device_DeviceDisconnected;
-            ((ICalibrationAsync)_device).CalibrationRequested -= Device_CalibrationRequested;
+            _device.CalibrationRequested -= Device_CalibrationRequested;
 
             _deviceStatusSubscription.Dispose();
 
@@ -261,7 +261,7 @@ namespace NIRS_brineLix_App.Adapter.HAL.Hardware {
         public CalibrationProcess GetCalibrationProcess() {
             try {
                 _loggingService.LogDebug("HAL method invoked", LogUtils.HardwareAdapterProperties, nameof(GetCalibrationProcess));
-                var result = ((ICalibrationAsync)_device).GetCalibrationProcess();
+                var result = _device.GetCalibrationProcess();
                 _loggingService.LogDebug("HAL method returned", LogUtils.HardwareAdapterProperties, nameof(GetCalibrationProcess));
                 // The reset happens before the conversion, so an exception from the converter is
                 // still wrapped as CalibrationProcessFailed.
@@ -291,7 +291,7 @@ namespace NIRS_brineLix_App.Adapter.HAL.Hardware {
                 _loggingService.LogDebug("HAL method invoked", LogUtils.HardwareAdapterProperties, nameof(ProceedCalibrationStepAsync));
                 //Task must be explicit started, because ProceedCalibrationStepAsync isn't running async in HardwareManager...
                 var result = await Task.Run(async () => {
-                    return await ((ICalibrationAsync)_device).ProceedCalibrationStepAsync(calibrationStepId);
+                    return await _device.ProceedCalibrationStepAsync(calibrationStepId);
                 });
                 _loggingService.LogDebug("HAL method returned", LogUtils.HardwareAdapterProperties, nameof(ProceedCalibrationStepAsync));
                 return result;
