@@ -82,7 +82,7 @@ namespace NIRS_brineLix_Mobile.Views
                         formattedString.Spans.Add(new Span
                         {
                             Style = (Style)Application.Current.Resources["Style_Span_Transparent-Bold-Micro-Black"],
-                            Text = ((NIRS_brineLix_App.Models.Spectrometer.Spectrometer)info.ConnectedSpectrometer).HardwareInfo.HardwareName
+                            Text = info.ConnectedSpectrometer.HardwareInfo.HardwareName
                         });
                         break;
 
