@@ -117,7 +117,7 @@ namespace DataScience_DotNet.Processors.Median
                     if (nwdist == 0) {
                         r = 0;
                     } else {
-                        r = (double)num_zero_dist / nwdist;
+                        r = num_zero_dist / nwdist;
                     }
                     median_new = (Math.Max(0, 1 - r) * weight) + (Math.Min(1, r) * init_median);
                     median_new.CopyTo(total_weight);
