@@ -96,9 +96,8 @@ namespace DataScience_DotNet.Processors.Ensemble
             var probs = Matrix<double>.Build.Dense(nclass, ntest, output.Countts).Transpose();
             // Dividing each row by its sum turns vote counts into shares; with 10 trees and votes
             // 7/3 the row becomes 0.7/0.3.
-            var ress = probs.PointwiseDivide(probs.RowSums());
+            var predictions = probs.PointwiseDivide(probs.RowSums());
 
-            var predictions = ress;
             return new MulticlassClassifierResult
             {
                 Predictions = predictions,
