@@ -445,8 +445,7 @@ namespace NIRS_brinelix_HAL.Devices
             }
 
             string hexPairs = ExtractFirstThreeHexpairsFromString(s);
-            bool b = SDHelper.ListBleVendorID.Contains(hexPairs);
-            return b;
+            return SDHelper.ListBleVendorID.Contains(hexPairs);
         }
     }
 }
