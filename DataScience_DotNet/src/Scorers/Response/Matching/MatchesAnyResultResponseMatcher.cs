@@ -15,8 +15,7 @@ namespace DataScience_DotNet.Scorers.Response.Matching
         {
             // The hash depends only on the inner matcher's config. ResultMatcher must be non-null,
             // because no Validate guards it.
-            int hash = ResultMatcher.Config.GetHashCode();
-            return hash;
+            return ResultMatcher.Config.GetHashCode();
         }
 
         public bool Equals(MatchesAnyResultResponseMatcherConfig other)
