@@ -124,8 +124,7 @@ namespace DataScience_DotNet.Processors.Derivatives
         /// <returns></returns>
         protected Vector<double> GetCoeffs()
         {
-            var v = CreateFilter();
-            return v;
+            return CreateFilter();
 
         }
         /// <summary>
