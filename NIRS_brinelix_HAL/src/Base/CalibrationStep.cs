@@ -75,8 +75,7 @@ namespace NIRS_brinelix_HAL.Base
                 var calibrationInstructionString = CalibrationInstructions[CalibrationInstructionId];
                 // The dictionary value is a resource key, not the displayed text. A key absent
                 // from the resources gives a null result.
-                var result = CalibrationStrings.ResourceManager.GetString(calibrationInstructionString);
-                return result;
+                return CalibrationStrings.ResourceManager.GetString(calibrationInstructionString);
             }
         }
 
@@ -96,8 +95,7 @@ namespace NIRS_brinelix_HAL.Base
                 // Titles use the same resource key with "Title" appended, for example
                 // "WaitForData" becomes "WaitForDataTitle".
                 var calibrationInstructionString = CalibrationInstructions[CalibrationInstructionId]+"Title";
-                var result = CalibrationStrings.ResourceManager.GetString(calibrationInstructionString);
-                return result;
+                return CalibrationStrings.ResourceManager.GetString(calibrationInstructionString);
             }
         }
 
