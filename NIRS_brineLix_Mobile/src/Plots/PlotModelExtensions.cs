@@ -183,9 +183,7 @@ namespace NIRS_brineLix_Mobile.Plots
             // Example: a maximum of 0.876 rounds to 0.88, plus 0.01 gives 0.89, unless the axis
             // maximum is already larger.
             double maximum = Math.Round(yValues.Max(), 2) + 0.01;
-            double roundedMaximum = Math.Max(plotModel.Maximum, maximum);
-
-            return roundedMaximum;
+            return Math.Max(plotModel.Maximum, maximum);
         }
 
         private static double CalculateMajorStep(Axis plotModel, int stepCount, double minStepSize)
