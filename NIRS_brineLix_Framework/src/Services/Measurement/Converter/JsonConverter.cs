@@ -57,8 +57,7 @@ namespace NIRS_brineLix_Framework.Services.Measurement.Converter
                     convertedData.Add(keyName, tmp);    
                 }
             }
-            var result =  JsonConvert.SerializeObject(convertedData);
-            return result;
+            return JsonConvert.SerializeObject(convertedData);
         }
 
         /// <summary>
@@ -68,8 +67,7 @@ namespace NIRS_brineLix_Framework.Services.Measurement.Converter
         private static string JsonEscape(string text)
         {
             // Escape new lines, tabs and carriage returns, because they are not formatted well in notepad
-            string converted = text.Replace("\n", @"\n").Replace("\r", @"\r").Replace("\t", @"\t");
-            return converted;
+            return text.Replace("\n", @"\n").Replace("\r", @"\r").Replace("\t", @"\t");
         }
 
         /// <summary>
