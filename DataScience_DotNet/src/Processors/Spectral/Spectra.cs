@@ -55,8 +55,6 @@ namespace DataScience_DotNet.Processors.Spectral
 
         public override AlignedSpectra Transform(AlignedSpectra spectra)
         {
-            var freqUnit = spectra.FreqUnit;
-            var specUnit = spectra.SpecUnit;
             // The cumulative-sum spline needs ascending knots, so a descending axis is flipped
             // together with X to keep channels paired with frequencies. At least two frequencies
             // are assumed.
@@ -66,8 +64,6 @@ namespace DataScience_DotNet.Processors.Spectral
                 spectra.Freq.Flip();
                 spectra.X.Flip();
             }
-            int numrows = spectra.X.RowCount;
-            int numchannels = spectra.X.ColumnCount;
             Matrix<double> spectype = Matrix<double>.Build.Dense(spectra.X.RowCount, _TargetFreq.Count());
             // Bin edges sit halfway between grid points, and the outer edges extend half a step
             // past the ends, giving Count + 1 edges.
