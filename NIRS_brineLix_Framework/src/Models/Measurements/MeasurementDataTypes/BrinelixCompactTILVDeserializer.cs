@@ -48,7 +48,7 @@ namespace NIRS_brineLix_Framework.Models.Measurements.MeasurementDataTypes
                 // check if we are not at the end of TILV!
                 if (type == (int)BrinelixTILV.TYPE.End_Marker || i + TIL_SIZE + len > data.Count) { break; }
                 
-                var payload = data.Skip(i + 2).Take(len).ToArray(); // skip 2 bytes for header
+                var payload = data.Skip(i + TIL_SIZE).Take(len).ToArray(); // skip 2 bytes for header
                 var tilv = new BrinelixTILV(type, id, len, payload);
                 results.Add(tilv);
                 i = i + TIL_SIZE + len;
