@@ -443,7 +443,7 @@ namespace NIRS_brineLix_Framework.Services.Measurement
                     fullFormat += valueBytes;
 
                 fullFormat += format;
-                beginning += 8;
+                beginning += OpusConstants.KeyFormatByteLength;
                 if (!key.Contains(KeyNamesEnum.END.ToString()))
                 {
                     var value = RemoveZeroBytes(
