@@ -64,7 +64,7 @@ namespace DataScience_DotNet.Processors.Spectral
                 spectra.Freq.Flip();
                 spectra.X.Flip();
             }
-            Matrix<double> spectype = Matrix<double>.Build.Dense(spectra.X.RowCount, _TargetFreq.Count());
+            Matrix<double> rebinnedX = Matrix<double>.Build.Dense(spectra.X.RowCount, _TargetFreq.Count());
             // Bin edges sit halfway between grid points, and the outer edges extend half a step
             // past the ends, giving Count + 1 edges.
             Vector<double> targetBoundaries = getTargetBoundaries(_TargetFreq);
@@ -74,9 +74,9 @@ namespace DataScience_DotNet.Processors.Spectral
                 var newIntensities = Inner_rebin(x, spectra.Freq, targetBoundaries);
                 // Dividing the integrated area by the bin width turns it back into an intensity
                 // per unit frequency.
-                spectype.SetRow(i, newIntensities.PointwiseDivide(dTarget));
+                rebinnedX.SetRow(i, newIntensities.PointwiseDivide(dTarget));
             }
-            var modified = (AlignedSpectra)Transformed(spectra).WithUpdatedFreq(_TargetFreq).WithUpdatedX(spectype);
+            var modified = (AlignedSpectra)Transformed(spectra).WithUpdatedFreq(_TargetFreq).WithUpdatedX(rebinnedX);
             return modified;
         }
 
