@@ -157,8 +157,6 @@ public class UnmonitoredApiService : IUnmonitoredApiService
         {
             var metadata = await Execute_NoData_Result<ResponseMetadata<TResult>>(HttpMethod.Get, GetRequestUri(uriBuilder), authenticationMode, GetTimeout(timeout, Timeouts.GetTimeout), cancellationToken);
 
-            var previousCount = items.Count;
-
             items.AddRange(metadata.Data);
 
             // This changes the caller's builder. After the method returns, the builder points one
@@ -168,7 +166,7 @@ public class UnmonitoredApiService : IUnmonitoredApiService
             // The total is re-read on every page, so the loop follows the server's latest count.
             totalCount = metadata.TotalCount;
 
-            if (items.Count == previousCount)
+            if (metadata.Data.Count == 0)
             {
                 break;
             }
