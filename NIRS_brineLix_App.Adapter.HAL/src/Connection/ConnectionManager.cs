@@ -126,9 +126,9 @@ namespace NIRS_brineLix_App.Adapter.HAL.Connection
             try
             {
                 
-                var halConnecitonType = _appToHalConverter.ConvertToConnectionType(connectionType);
+                var halConnectionType = _appToHalConverter.ConvertToConnectionType(connectionType);
                 _loggingService.LogDebug("HAL method invoked", LogUtils.HardwareAdapterProperties, nameof(StartSpectrometerSearch));
-                _sdManager.GetDeviceList(halConnecitonType);
+                _sdManager.GetDeviceList(halConnectionType);
                 _loggingService.LogDebug("HAL method returned", LogUtils.HardwareAdapterProperties, nameof(StartSpectrometerSearch));
 
                 // The handler is reset only after the hardware call returns normally. On failure
