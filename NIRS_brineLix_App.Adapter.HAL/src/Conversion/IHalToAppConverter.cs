@@ -2,8 +2,8 @@ using NIRS_brineLix_App.Models.Calibration;
 using NIRS_brineLix_App.Models.Hardware;
 using NIRS_brineLix_App.Models.Logging;
 using NIRS_brineLix_App.Models.Measurement;
-using HalCalDataItem = NIRS_brinelix_HAL.Base.Models.CalibrationData;
-using AppCalDataItem = NIRS_brineLix_App.Models.Calibration.CalibrationData;
+using HalCalibrationData = NIRS_brinelix_HAL.Base.Models.CalibrationData;
+using AppCalibrationData = NIRS_brineLix_App.Models.Calibration.CalibrationData;
 using AppMeasurementResult = NIRS_brineLix_App.Models.Measurement.MeasurementResult;
 using HalMeasurementResult = NIRS_brinelix_HAL.Base.Models.Measurement;
 
@@ -67,7 +67,7 @@ namespace NIRS_brineLix_App.Adapter.HAL.Conversion
         /// Both sides name this type CalibrationData, so the aliases keep the HAL and app versions
         /// apart.
         /// </summary>
-        AppCalDataItem ConvertToCalibrationData(HalCalDataItem result);
+        AppCalibrationData ConvertToCalibrationData(HalCalibrationData result);
 
         /// <summary>
         /// Maps the HAL's error handling instructions onto the app's instruction model.
