@@ -32,12 +32,12 @@ namespace DataScience_DotNet.Scorers
         /// </summary>
         public override int GetHashCode()
         {
-            var scoringResultList = ScoringResultList.First().GetHashCode();
+            var hash = ScoringResultList.First().GetHashCode();
             foreach(var x in ScoringResultList)
             {
-                scoringResultList ^= x.GetHashCode();
+                hash ^= x.GetHashCode();
             }
-            return scoringResultList;
+            return hash;
         }
 
         /// <summary>
