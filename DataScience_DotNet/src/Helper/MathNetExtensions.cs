@@ -83,17 +83,17 @@ namespace DataScience_DotNet.Helper
         /// </summary>
         public static Vector<double> ColumnWiseApply(this Matrix<double> self, Func<Vector<double>, double> f)
         {
-            return Vector<double>.Build.DenseOfEnumerable(self.EnumerateColumns().Select(row => f(row)));
+            return Vector<double>.Build.DenseOfEnumerable(self.EnumerateColumns().Select(column => f(column)));
         }
 
         public static Vector<double> ColumnWiseMean(this Matrix<double> self)
         {
-            return self.ColumnWiseApply(row => Statistics.Mean(row));
+            return self.ColumnWiseApply(column => Statistics.Mean(column));
         }
 
         public static Vector<double> ColumnWiseStdDev(this Matrix<double> self)
         {
-            return self.ColumnWiseApply(row => Statistics.StandardDeviation(row));
+            return self.ColumnWiseApply(column => Statistics.StandardDeviation(column));
         }
 
         /// <summary>
@@ -125,7 +125,7 @@ namespace DataScience_DotNet.Helper
 
         public static Matrix<double> ColumnWiseMap(this Matrix<double> self, Func<Vector<double>, Vector<double>> f)
         {
-            return Matrix<double>.Build.DenseOfColumnVectors(self.EnumerateColumns().Select(row => f(row)));
+            return Matrix<double>.Build.DenseOfColumnVectors(self.EnumerateColumns().Select(column => f(column)));
         }
 
         /// <summary>
@@ -463,7 +463,7 @@ namespace DataScience_DotNet.Helper
 
         public static Vector<double> ColumnWiseMedian(this Matrix<double> self)
         {
-            return self.ColumnWiseApply(row => Statistics.Median(row));
+            return self.ColumnWiseApply(column => Statistics.Median(column));
         }
 
         /// <summary>
