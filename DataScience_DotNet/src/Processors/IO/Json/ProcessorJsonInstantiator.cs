@@ -13,8 +13,8 @@ namespace DataScience_DotNet.Processors.IO.Json
         {
             var processType = ProcessorRegistry.Instance.Processors[typename];
             var configType = ProcessorRegistry.Instance.Configs[typename];
-            var configer = new JsonFileReader();
-            var dynamicConfig = configer.FromString(config, configType);
+            var reader = new JsonFileReader();
+            var dynamicConfig = reader.FromString(config, configType);
             // The processor type needs a public constructor that takes its config type as its only
             // argument.
             var processorObject = System.Activator.CreateInstance(processType, dynamicConfig);
