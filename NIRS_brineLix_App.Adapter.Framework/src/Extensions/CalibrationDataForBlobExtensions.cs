@@ -18,14 +18,14 @@ using NIRS_brineLix_Framework.Services.Measurement;
              Preconditions.ThrowIfNull(@this, nameof(@this));
              // All items must share exactly one device id; an empty list or mixed ids both give a
              // count other than one.
-             var enumerable = @this.CalibrationDataList.Select(c => c.EncodedMeasurement.DeviceId).Distinct();
-             if (enumerable.Count() != 1)
+             var deviceIds = @this.CalibrationDataList.Select(c => c.EncodedMeasurement.DeviceId).Distinct();
+             if (deviceIds.Count() != 1)
              {
                  // Zero or several distinct ids are rejected as InvalidDeviceId.
                  throw new CalibrationDataInvalidException(ErrorIdentifier.InvalidDeviceId);
              }
 
-             return enumerable.First();
+             return deviceIds.First();
          }
          
          /// <summary>
