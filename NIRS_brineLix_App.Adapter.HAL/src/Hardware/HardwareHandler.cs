@@ -106,7 +106,7 @@ namespace NIRS_brineLix_App.Adapter.HAL.Hardware {
             // DeregisterEventHandlers uses the same type check, so it detaches exactly what was
             // attached here.
             if (_device is IFirmwareUpdateAsync updatableDevice) {
-                updatableDevice.FirmWareUpdateProgress += UpdatebleDevice_FirmWareUpdateProgress;
+                updatableDevice.FirmWareUpdateProgress += UpdatableDevice_FirmWareUpdateProgress;
             }
         }
 
@@ -119,7 +119,7 @@ namespace NIRS_brineLix_App.Adapter.HAL.Hardware {
             _deviceStatusSubscription.Dispose();
 
             if (_device is IFirmwareUpdateAsync updatableDevice) {
-                updatableDevice.FirmWareUpdateProgress -= UpdatebleDevice_FirmWareUpdateProgress;
+                updatableDevice.FirmWareUpdateProgress -= UpdatableDevice_FirmWareUpdateProgress;
             }
         }
 
@@ -156,9 +156,9 @@ namespace NIRS_brineLix_App.Adapter.HAL.Hardware {
             _hardwareStatus.SetValue(hardwareStatus);
         }
 
-        private void UpdatebleDevice_FirmWareUpdateProgress(object sender, FirmWareUpdateProgessEventArgs e) {
+        private void UpdatableDevice_FirmWareUpdateProgress(object sender, FirmWareUpdateProgessEventArgs e) {
             Preconditions.ThrowIfNull(e, nameof(e));
-            _loggingService.LogDebug("HAL event triggered", LogUtils.HardwareAdapterProperties, nameof(UpdatebleDevice_FirmWareUpdateProgress));
+            _loggingService.LogDebug("HAL event triggered", LogUtils.HardwareAdapterProperties, nameof(UpdatableDevice_FirmWareUpdateProgress));
             // Passes the raw counts, for example 12 packages transferred out of 48 in total.
             var eventArgs = new FirmwareUpdateProceededEventArgs(new FirmwareUpdateProgress(e.PackagesTransfered, e.TotalPackages));
             FirmwareUpdateProceeded?.Invoke(this, eventArgs);
