@@ -95,7 +95,7 @@ namespace DataScience_DotNet.Processors.Derivatives
     }
 
     /// <summary>
-    /// Phython's savgol_filter.
+    /// Python's savgol_filter.
     /// </summary>
     public class SavitzkyGolay : Transformer<SavitzkyGolayConfig, SavitzkyGolay>
     {
