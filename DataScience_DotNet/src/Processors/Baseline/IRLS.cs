@@ -135,7 +135,7 @@ namespace DataScience_DotNet.Processors.Baseline
             var zold = Vector<double>.Build.Dense(n, n);
             // The threshold is the standard deviation of the first smooth, computed once, compared
             // against the sum of squared changes between iterations.
-            var std = Statistics.StandardDeviation((IEnumerable<double>)Xhat);
+            var std = Statistics.StandardDeviation(Xhat);
             for (var i = 0; i < Maxit; i++)
             {
                 var convergence = Xhat - zold;
