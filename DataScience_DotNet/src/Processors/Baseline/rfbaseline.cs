@@ -118,7 +118,7 @@ namespace DataScience_DotNet.Processors.Baseline
                     yy = (y - yb).PointwiseMultiply(w.PointwiseSqrt());
                     // Median absolute residual divided by 0.6745 estimates a normal standard
                     // deviation; a zero scale would divide by zero below, so it throws instead.
-                    sigma = MathNet.Numerics.Statistics.Statistics.Median((IEnumerable<double>)yy.PointwiseAbs()) / .6745;
+                    sigma = MathNet.Numerics.Statistics.Statistics.Median(yy.PointwiseAbs()) / .6745;
                     if(sigma == 0)
                     {
                         throw new DataException("could not compute scale of residuals for iteration = i");
