@@ -26,7 +26,7 @@ namespace DataScience_DotNet.Scorers.Response.Transformation
             if (other == null) return false;
             // Zip stops at the shorter list, so chains of different lengths compare equal when
             // their common prefix matches. Both lists must be non-null here.
-            return Transformers.Zip(other.Transformers, (t1, t2) => t1.Config.Equals((object)t2.Config)).All();
+            return Transformers.Zip(other.Transformers, (t1, t2) => t1.Config.Equals(t2.Config)).All();
         }
 
         public override bool Equals(ProcessorConfig other)
