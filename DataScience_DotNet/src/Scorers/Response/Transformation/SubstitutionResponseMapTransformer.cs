@@ -31,7 +31,7 @@ namespace DataScience_DotNet.Scorers.Response.Transformation
             if (other == null) return false;
             // Substitutions are compared through the helper's Matches, not by reference.
             return ResponseKey == other.ResponseKey &&
-                ResultMatcher.Config.Equals((object)other.ResultMatcher.Config) &&
+                ResultMatcher.Config.Equals(other.ResultMatcher.Config) &&
                 Substitutions.Matches(other.Substitutions);
         }
 
