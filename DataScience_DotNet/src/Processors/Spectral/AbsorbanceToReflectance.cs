@@ -28,7 +28,7 @@ namespace DataScience_DotNet.Processors.Spectral
 
             var o = other as AbsorbanceToReflectanceConfig;
 
-            return o == null ? false : this.Equals(o as AbsorbanceToReflectanceConfig);
+            return o == null ? false : this.Equals(o);
         }
     }
 
