@@ -33,7 +33,7 @@ namespace DataScience_DotNet.Processors.Spectral
 
             var o = other as CropConfig;
 
-            return o == null ? false : this.Equals(o as CropConfig);
+            return o == null ? false : this.Equals(o);
         }
     }
 
