@@ -30,7 +30,7 @@ namespace DataScience_DotNet.Processors.Spectral
 
             var o = other as FeatureSelectByIndexConfig;
 
-            return o == null ? false : this.Equals(o as FeatureSelectByIndexConfig);
+            return o == null ? false : this.Equals(o);
         }
     }
 
