@@ -37,7 +37,7 @@ namespace DataScience_DotNet.Processors.Spectral
 
             var o = other as InterpolateConfig;
 
-            return o == null ? false : this.Equals(o as InterpolateConfig);
+            return o == null ? false : this.Equals(o);
         }
     }
 
