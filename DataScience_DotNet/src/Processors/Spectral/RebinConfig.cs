@@ -39,7 +39,7 @@ namespace DataScience_DotNet.Processors.Spectral
 
             var o = other as RebinConfig;
 
-            return o == null ? false : this.Equals(o as RebinConfig);
+            return o == null ? false : this.Equals(o);
         }
 
         public override void Validate()
