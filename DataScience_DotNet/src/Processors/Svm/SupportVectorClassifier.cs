@@ -109,7 +109,7 @@ namespace DataScience_DotNet.Processors.Svm
 
             var o = other as SupportVectorClassifierConfig;
 
-            return o == null ? false : Equals(o as SupportVectorClassifierConfig);
+            return o == null ? false : Equals(o);
         }
     }
 
