@@ -43,7 +43,7 @@ namespace DataScience_DotNet.Processors.DimensionReduction
                 return false;
             }
 
-            return (other as PCAConfig) is PCAConfig typed &&
+            return other is PCAConfig typed &&
                 Equals(typed);
         }
     }
