@@ -59,7 +59,7 @@ namespace DataScience_DotNet.Processors.Derivatives
                 return false;
             }
 
-            return (other as NorrisConfig) is NorrisConfig typed &&
+            return other is NorrisConfig typed &&
                 Equals(typed);
         }
     }
