@@ -55,7 +55,7 @@ namespace DataScience_DotNet.Processors.Ensemble
             }
 
             // Any config of a different type compares as not equal.
-            return (other as RandomForestRegressorConfig) is RandomForestRegressorConfig typed &&
+            return other is RandomForestRegressorConfig typed &&
                 Equals(typed);
         }
     }
