@@ -42,7 +42,7 @@ namespace DataScience_DotNet.Processors.Ensemble
                 return false;
             }
 
-            return (other as SklearnRandomForestClassifierConfig) is SklearnRandomForestClassifierConfig typed &&
+            return other is SklearnRandomForestClassifierConfig typed &&
                 Equals(typed);
         }
     }
