@@ -368,8 +368,7 @@ namespace DataScience_DotNet.Helper
         public static Vector<double> Stack(Vector<double> first, Vector<double> second)
         {
             var retMat = first.ToColumnMatrix().Stack(second.ToColumnMatrix());
-            var retVector = retMat.Column(0);
-            return retVector;
+            return retMat.Column(0);
         }
 
         /// <summary>
