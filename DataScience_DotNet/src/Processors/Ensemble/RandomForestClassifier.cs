@@ -197,8 +197,7 @@ namespace DataScience_DotNet.Processors.Ensemble
                 }
             }
 
-            var output_v = new RFClassTree(countts, jts, jet, node);
-            return output_v;
+            return new RFClassTree(countts, jts, jet, node);
         }
 
         /// <summary>
