@@ -111,8 +111,7 @@ namespace DataScience_DotNet.Processors.Spectral.Outliers
         {
             // -1 is the sentinel for "expel on a single bad channel": with 200 features the ratio
             // becomes 0.005.
-            bool v1 = (ExpellRatio == -1);
-            if (v1 == false)
+            if (ExpellRatio != -1)
                 return ExpellRatio;
             else
                 return 1d / numFeatures;
