@@ -362,8 +362,7 @@ namespace DataScience_DotNet.Processors.Spectral.Outliers
             // rows above the threshold remain. With true, only the low-variance rows are returned.
             var retainedIndex = absStdDevs.SelectIndices((d) => d <= Thresh == GetOutlier).ToArray();
             var resultingMatrix = X.MatrixSub(retainedIndex.ToArray(), Enumerable.Range(0, numColumns).ToArray());
-            var modified = (AlignedSpectra)Transformed(spectra).WithUpdatedX(resultingMatrix);
-            return modified;
+            return (AlignedSpectra)Transformed(spectra).WithUpdatedX(resultingMatrix);
         }
 
         protected static Vector<double> GetRelativeStdFromUnitScaler(AlignedSpectra spectra)
