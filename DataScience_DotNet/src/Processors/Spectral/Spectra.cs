@@ -76,8 +76,7 @@ namespace DataScience_DotNet.Processors.Spectral
                 // per unit frequency.
                 rebinnedX.SetRow(i, newIntensities.PointwiseDivide(dTarget));
             }
-            var modified = (AlignedSpectra)Transformed(spectra).WithUpdatedFreq(_TargetFreq).WithUpdatedX(rebinnedX);
-            return modified;
+            return (AlignedSpectra)Transformed(spectra).WithUpdatedFreq(_TargetFreq).WithUpdatedX(rebinnedX);
         }
 
         private Vector<double> getTargetBoundaries(Vector<double> target)
