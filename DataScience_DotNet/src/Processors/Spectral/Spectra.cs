@@ -272,8 +272,7 @@ namespace DataScience_DotNet.Processors.Spectral
             // 5000. A zero frequency yields infinity.
             var tmp = 1e7 / spectra.Freq;
             var unit = spectra.FreqUnit == FrequencyUnit.Wavelength ? FrequencyUnit.Wavenumber : FrequencyUnit.Wavelength;
-            var modified = (AlignedSpectra)Transformed(spectra).WithUpdatedFreq(tmp).WithUpdatedFrequencyUnit(unit);
-            return modified;
+            return (AlignedSpectra)Transformed(spectra).WithUpdatedFreq(tmp).WithUpdatedFrequencyUnit(unit);
         }
     }
 
