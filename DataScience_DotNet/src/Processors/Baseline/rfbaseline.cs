@@ -83,9 +83,8 @@ namespace DataScience_DotNet.Processors.Baseline
             }
 
             Matrix<double> NewData = spectra.X.Subtract(BaselineCorrections);
-            AlignedSpectra newSpectra = new AlignedSpectra(NewData, spectra.Freq, spectra.FreqUnit, spectra.SpecUnit);
 
-            return newSpectra;
+            return new AlignedSpectra(NewData, spectra.Freq, spectra.FreqUnit, spectra.SpecUnit);
         
 
             
