@@ -175,7 +175,6 @@ namespace DataScience_DotNet.Processors.Baseline
         /// </summary>
         protected static Vector<double> LwReg(Vector<double> x, Vector<double> y, int n, double f, Vector<double> ow, double d)
         {
-            Vector<double> output;
             double a = 0.0, b, c, B, k, A, P, denominat;
             int ll;
             int j1;
@@ -183,8 +182,7 @@ namespace DataScience_DotNet.Processors.Baseline
             if (n < 2)
             {
                 // With fewer than two points the fit is the single input value.
-                output = Vector<double>.Build.DenseOfArray(new double[] { y[0] });
-                return output;
+                return Vector<double>.Build.DenseOfArray(new double[] { y[0] });
             }
             else
             {
