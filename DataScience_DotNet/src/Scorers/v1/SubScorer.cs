@@ -89,8 +89,7 @@ namespace DataScience_DotNet.Scorers.v1
 
         public override async Task<ScoringResponse> ScoreAsync(ScoringRequest scoringRequest)
         {
-            var result = await Task.Run(() => Score(scoringRequest as SpectrumBundle));
-            return result;
+            return await Task.Run(() => Score(scoringRequest as SpectrumBundle));
         }
     }
 }
