@@ -329,7 +329,7 @@ public class UnmonitoredApiService : IUnmonitoredApiService
     /// Data is serialized only when it is non-null, so GET and DELETE requests carry no body. The
     /// serialized text is kept with the request so exceptions can report what was sent.
     /// </summary>
-    private async Task<HttpRequest> CreateRequest<TData>(TData? data, HttpMethod httpMethod, Uri requestUri, AuthenticationMode authenticationMode, CancellationToken combinedCancellationToken)
+    private async Task<HttpRequest> CreateRequest<TData>(TData? data, HttpMethod httpMethod, Uri requestUri, AuthenticationMode authenticationMode, CancellationToken cancellationToken)
     {
         var requestMessage = new HttpRequestMessage(httpMethod, requestUri);
 
@@ -342,12 +342,12 @@ public class UnmonitoredApiService : IUnmonitoredApiService
             requestMessage.Content = new StringContent(requestContent, Encoding.UTF8, "application/json");
         }
 
-        await AddHeaders(requestMessage, authenticationMode, combinedCancellationToken);
+        await AddHeaders(requestMessage, authenticationMode, cancellationToken);
 
         return new HttpRequest(requestMessage, requestContent);
     }
 
-    private async Task AddHeaders(HttpRequestMessage requestMessage, AuthenticationMode authenticationMode, CancellationToken combinedCancellationToken)
+    private async Task AddHeaders(HttpRequestMessage requestMessage, AuthenticationMode authenticationMode, CancellationToken cancellationToken)
     {
         // Each request gets a fresh traceparent header, so every call can be correlated on its
         // own.
@@ -359,7 +359,7 @@ public class UnmonitoredApiService : IUnmonitoredApiService
         // may fail or wait before anything is sent.
         if (authenticationMode != AuthenticationMode.NoAuth)
         {
-            var token = await _authenticator.GetToken(authenticationMode, combinedCancellationToken);
+            var token = await _authenticator.GetToken(authenticationMode, cancellationToken);
             requestMessage.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
         }
     }
