@@ -9,7 +9,7 @@ namespace NIRS_brineLix_App.Models.Resilience
         /// </summary>
         private void OnHalfOpen()
         {
-            _loggingService.LogDebug(circuitHalfOpended);
+            _loggingService.LogDebug(circuitHalfOpened);
             _recoveryCheck?.Dispose();
             _recoveryCheck = _exceptionCausingBreak is null ? null : _resetStrategy.StartRecoveryCheck(_exceptionCausingBreak, Reset);
         }

@@ -48,7 +48,7 @@ namespace NIRS_brineLix_App.Models.Resilience
         #region DebugMessages
         private const String circuitBroken = "Circuit broken";
         private const String circuitReset = "Circuit reset";
-        private const String circuitHalfOpended = "Circuit half opened";
+        private const String circuitHalfOpened = "Circuit half opened";
         private const String isolatingCircuit = "Isolating circuit";
         private const String resettingCircuit = "Resetting circuit";
         #endregion
