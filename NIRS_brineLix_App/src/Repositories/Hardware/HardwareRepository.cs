@@ -21,12 +21,8 @@ namespace NIRS_brineLix_App.Repositories.Hardware
     /// </summary>
     public class HardwareRepository : IHardwareRepository
     {
-        /// <summary>
-        /// The constant name is misspelt, but the stored collection name is what must stay
-        /// unchanged.
-        /// </summary>
         private const string
-            collectionNameExtenalHardwareInfo =
+            collectionNameExternalHardwareInfo =
                 "ExternalHardwareInfo"; // Do not change! Changing will cause stored data not to be available anymore.
 
         private const string
@@ -57,7 +53,7 @@ namespace NIRS_brineLix_App.Repositories.Hardware
             // Returns null when no info is cached for this hardware identifier.
             return _commonLiteDbService.ReadWithFilter<ExternalHardwareInfo>(
                     ExternalHardwareInfo.InfoBelongsToHardwareIdentifierExpression(hardwareIdentifier),
-                    collectionNameExtenalHardwareInfo)
+                    collectionNameExternalHardwareInfo)
                 .FirstOrDefault();
         }
 
@@ -70,7 +66,7 @@ namespace NIRS_brineLix_App.Repositories.Hardware
             _commonLiteDbService.Replace(externalHardwareInfo,
                 ExternalHardwareInfo.InfoBelongsToHardwareIdentifierExpression(
                     externalHardwareInfo.HardwareIdentifier),
-                collectionNameExtenalHardwareInfo);
+                collectionNameExternalHardwareInfo);
         }
 
         /// <summary>
