@@ -11,9 +11,9 @@ namespace NIRS_brineLix_App.Models.DisplayTemplate.ResultCharacteristics
     {
         private readonly Dictionary<string, IResultCharacteristics> _characteristicsByKey;
 
-        private ResultCharacteristicsByKey(Dictionary<string, IResultCharacteristics> providersByKey)
+        private ResultCharacteristicsByKey(Dictionary<string, IResultCharacteristics> characteristicsByKey)
         {
-            _characteristicsByKey = providersByKey;
+            _characteristicsByKey = characteristicsByKey;
         }
 
         public static ResultCharacteristicsByKey Empty => new ResultCharacteristicsByKey(new Dictionary<string, IResultCharacteristics>());
