@@ -12,14 +12,14 @@ namespace NIRS_brineLix_App.Repositories.DisplayTemplate
 
     public interface ILocalRawDisplayTemplateRepository
     {
-        void StoreList(List<RawDisplayTemplate> listCampaigns);
+        void StoreList(List<RawDisplayTemplate> listRawDisplayTemplates);
 
         List<RawDisplayTemplate> Read();
 
         /// <summary>
         /// ReplaceList swaps the whole stored list, whereas StoreList adds to it.
         /// </summary>
-        void ReplaceList(List<RawDisplayTemplate> listCampaigns);
+        void ReplaceList(List<RawDisplayTemplate> listRawDisplayTemplates);
 
         void RemoveAll();
     }
