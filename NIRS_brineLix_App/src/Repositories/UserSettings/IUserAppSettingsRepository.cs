@@ -19,7 +19,7 @@ namespace NIRS_brineLix_App.Repositories.UserSettings
 
         bool IsGeolocatorActive(Models.User.User user, bool defaultValue);
 
-        void SetIsGeolocatorActive(bool show, Models.User.User user);
+        void SetIsGeolocatorActive(bool isActive, Models.User.User user);
 
         bool IsAutoAcquisitionEnabled(Models.User.User user, bool defaultValue);
 

@@ -51,10 +51,10 @@ namespace NIRS_brineLix_App.Repositories.UserSettings
             return _preferences.Load("IsGeolocatorActive", defaultValue, user);
         }
 
-        public void SetIsGeolocatorActive(bool show, User user)
+        public void SetIsGeolocatorActive(bool isActive, User user)
         {
             Preconditions.ThrowIfNull(user, nameof(user));
-            _preferences.Store("IsGeolocatorActive", show, user);
+            _preferences.Store("IsGeolocatorActive", isActive, user);
         }
 
         public bool IsAutoAcquisitionEnabled(User user, bool defaultValue)
