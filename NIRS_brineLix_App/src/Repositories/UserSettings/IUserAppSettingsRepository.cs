@@ -62,7 +62,7 @@ namespace NIRS_brineLix_App.Repositories.UserSettings
 
         bool GetCloseAfterTimePopUp(Models.User.User user, bool defaultValue);
 
-        void SetCloseAfterTimePopUp(bool closeClickOutside, Models.User.User user);
+        void SetCloseAfterTimePopUp(bool closeAfterTime, Models.User.User user);
 
         /// <summary>
         /// Used only while closing pop-ups after a delay is turned on.

@@ -192,10 +192,10 @@ namespace NIRS_brineLix_App.Repositories.UserSettings
             return _preferences.Load("ShouldCloseAfterTime", defaultValue, user);
         }
 
-        public void SetCloseAfterTimePopUp(bool closeClickOutside, User user)
+        public void SetCloseAfterTimePopUp(bool closeAfterTime, User user)
         {
             Preconditions.ThrowIfNull(user, nameof(user));
-            _preferences.Store("ShouldCloseAfterTime", closeClickOutside, user);
+            _preferences.Store("ShouldCloseAfterTime", closeAfterTime, user);
         }
 
         public TimeSpan GetTimeAfterPopUpCloses(User user, TimeSpan defaultValue)
