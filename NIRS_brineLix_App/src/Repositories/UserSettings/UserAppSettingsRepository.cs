@@ -160,12 +160,12 @@ namespace NIRS_brineLix_App.Repositories.UserSettings
             _preferences.Store("ApiTimeouts", settingsJson, user);
         }
 
-        public Hours GetCalibrationRecommendationTimeSpan(User user, Hours timeSpan)
+        public Hours GetCalibrationRecommendationTimeSpan(User user, Hours defaultValue)
         {
             Preconditions.ThrowIfNull(user, nameof(user));
             // Only the numeric value is persisted and rewrapped in Hours, so the stored number
             // must stay in the unit Hours expects.
-            return new Hours(_preferences.Load("CalibrationRecommendationTimeSpan", timeSpan.Value, user));
+            return new Hours(_preferences.Load("CalibrationRecommendationTimeSpan", defaultValue.Value, user));
         }
 
         public void SetCalibrationRecommendationTimeSpan(Hours timeSpan, User user)
