@@ -15,7 +15,7 @@ namespace NIRS_brineLix_App.Services.Logging
     /// </summary>
     public class LoggingService : ILoggingService
     {
-        private readonly HashSet<ILoggingService> _logger;
+        private readonly HashSet<ILoggingService> _loggers;
         /// <summary>
         /// Holds the level's default value until LogLevel is first set.
         /// </summary>
@@ -29,7 +29,7 @@ namespace NIRS_brineLix_App.Services.Logging
 
             // A HashSet is used, so if two of the injected loggers are the same instance, that
             // logger is called only once.
-            _logger = new HashSet<ILoggingService>
+            _loggers = new HashSet<ILoggingService>
             {
                 appCenterLogger,
                 debugLogger,
@@ -44,13 +44,13 @@ namespace NIRS_brineLix_App.Services.Logging
             {
                 _logLevel = value;
                 // The setter pushes the level to every logger, and each applies it in its own way.
-                _logger.ForEach(logger => logger.LogLevel = value);
+                _loggers.ForEach(logger => logger.LogLevel = value);
             }
         }
 
         public void SetUser(User user)
         {
-             _logger.ForEach(logger => logger.SetUser(user));
+             _loggers.ForEach(logger => logger.SetUser(user));
         }
 
         public void LogDebug(string message, LogProperties properties = null, [CallerMemberName] string caller = "")
@@ -58,7 +58,7 @@ namespace NIRS_brineLix_App.Services.Logging
             // Blank messages are dropped for all loggers.
             if (!string.IsNullOrWhiteSpace(message) && LogLevel >= LogLevel.Debug)
             {
-                _logger.ForEach(logger => logger.LogDebug(message, properties, caller));
+                _loggers.ForEach(logger => logger.LogDebug(message, properties, caller));
             }
         }
 
@@ -66,7 +66,7 @@ namespace NIRS_brineLix_App.Services.Logging
         {
             if (!string.IsNullOrWhiteSpace(message) && LogLevel >= LogLevel.Info)
             {
-                _logger.ForEach(logger => logger.LogInfo(message, properties, caller));
+                _loggers.ForEach(logger => logger.LogInfo(message, properties, caller));
             }
         }
 
@@ -76,7 +76,7 @@ namespace NIRS_brineLix_App.Services.Logging
             // checks the other methods use.
             if (ex != null && LogLevel > LogLevel.Error)
             {
-                _logger.ForEach(logger => logger.LogDeviceMonitoring(ex, properties, caller));
+                _loggers.ForEach(logger => logger.LogDeviceMonitoring(ex, properties, caller));
             }
         }
 
@@ -84,7 +84,7 @@ namespace NIRS_brineLix_App.Services.Logging
         {
             if (!string.IsNullOrWhiteSpace(message) && LogLevel >= LogLevel.Warning)
             {
-                _logger.ForEach(logger => logger.LogWarning(message, properties, caller));
+                _loggers.ForEach(logger => logger.LogWarning(message, properties, caller));
             }
         }
 
@@ -92,7 +92,7 @@ namespace NIRS_brineLix_App.Services.Logging
         {
             if (ex != null && LogLevel >= LogLevel.Error)
             {
-                _logger.ForEach(logger => logger.LogError(ex, properties, caller, attachments));
+                _loggers.ForEach(logger => logger.LogError(ex, properties, caller, attachments));
             }
         }
 
@@ -100,7 +100,7 @@ namespace NIRS_brineLix_App.Services.Logging
         {
             if (ex != null && LogLevel >= LogLevel.Fatal)
             {
-                _logger.ForEach(logger => logger.LogFatal(ex));
+                _loggers.ForEach(logger => logger.LogFatal(ex));
             }
         }
     }
