@@ -12,7 +12,7 @@ namespace NIRS_brineLix_App.Services.Automation
     public abstract class AutomationExecutor : IAutomationExecutor
     {
         private readonly Timer _timer;
-        private int _privateCounter;
+        private int _tickCount;
         private readonly object _countLock = new object();
 
         public Action OnFinished { get; }
@@ -48,7 +48,7 @@ namespace NIRS_brineLix_App.Services.Automation
             {
                 // Timer callbacks can overlap, so this counter is incremented atomically to stop
                 // ticks beyond the target from running Execute.
-                if (!Settings.IsInfinite && Interlocked.Increment(ref _privateCounter) > TargetNumberOfExecutions)
+                if (!Settings.IsInfinite && Interlocked.Increment(ref _tickCount) > TargetNumberOfExecutions)
                 {
                     return;
                 }
