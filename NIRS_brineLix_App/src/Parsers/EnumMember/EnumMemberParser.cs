@@ -46,13 +46,13 @@ namespace NIRS_brineLix_App.Parsers.EnumMember
         public bool TryParseOrdinalIgnoreCase<TEnum>([NotNullWhen(true)] string? value, out TEnum result)
             where TEnum : struct
         {
-            var tmp = ParseOrdinalIgnoreCaseOrNull<TEnum>(value);
+            var parsed = ParseOrdinalIgnoreCaseOrNull<TEnum>(value);
 
             // On failure result is the enum's default value, which may equal a real member, so
             // callers must check the return value.
-            result = tmp.GetValueOrDefault();
+            result = parsed.GetValueOrDefault();
 
-            return tmp.HasValue;
+            return parsed.HasValue;
         }
     }
 }
