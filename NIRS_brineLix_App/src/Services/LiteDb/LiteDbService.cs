@@ -324,9 +324,9 @@ namespace NIRS_brineLix_App.Services.LiteDb
             if (string.IsNullOrEmpty(_alternativeFilePath))
             {
                 var liteDbPath = _fileSystemService.BuildFilePath(_databaseName, Folder.None, Models.FileSystem.Directory.Data);
-                var assetPath = new Models.FileSystem.FilePath(_fileSystemInfo, liteDbPath);
+                var databaseFilePath = new Models.FileSystem.FilePath(_fileSystemInfo, liteDbPath);
                 
-                _fileSystemService.DeleteFile(assetPath);
+                _fileSystemService.DeleteFile(databaseFilePath);
             }
             else
             {
