@@ -134,7 +134,7 @@ namespace NIRSbrineLix.Tests.AdapterFramework
         public ExternalHardwareInfo ReadExternalHardwareInfo(string hardwareIdentifier) =>
             new ExternalHardwareInfo(hardwareIdentifier, "config", "R16", null, new FirmwareUpdateInfo(false, null, null));
         public void StoreExternalHardwareInfo(ExternalHardwareInfo externalHardwareInfo) { }
-        public Task StoreBackendRegionCtsHardwareTokenPair(BackendRegionCtsHardwareTokenPair ctsHardwareToken) => Task.CompletedTask;
+        public Task StoreBackendRegionCtsHardwareTokenPair(BackendRegionCtsHardwareTokenPair backendRegionCtsHardwareTokenPair) => Task.CompletedTask;
         public Task<BackendRegionCtsHardwareTokenPair> ReadBackendRegionCtsHardwareTokenPair(string hardwareIdentifier)
         {
             var crypto = new CryptographyService();

@@ -15,6 +15,6 @@ namespace NIRS_brineLix_App.Repositories.Hardware
         /// </summary>
         Task<BackendRegionCtsHardwareTokenPair> ReadBackendRegionCtsHardwareTokenPair(string hardwareIdentifier);
 
-        Task StoreBackendRegionCtsHardwareTokenPair(BackendRegionCtsHardwareTokenPair ctsHardwareToken);
+        Task StoreBackendRegionCtsHardwareTokenPair(BackendRegionCtsHardwareTokenPair backendRegionCtsHardwareTokenPair);
     }
 }
