@@ -9,7 +9,7 @@ namespace NIRS_brineLix_App.Extensions
         /// Returns null for an invalid attachment or an unknown subtype, so callers must skip nulls
         /// before handing them to App Center.
         /// </summary>
-        public static ErrorAttachmentLog ToErrorAttachementLog(this LogAttachment @this)
+        public static ErrorAttachmentLog ToErrorAttachmentLog(this LogAttachment @this)
         {
             Preconditions.ThrowIfNull(@this, nameof(@this));
             if (!@this.IsValid())

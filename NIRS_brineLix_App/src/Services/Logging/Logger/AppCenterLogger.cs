@@ -130,7 +130,7 @@ namespace NIRS_brineLix_App.Services.Logging.Logger
                 dictionary[callerKey] = caller ?? "";
                 // Null attachments, and attachments that fail to convert, are skipped. A null
                 // array becomes an empty array.
-                var errorAttachmentLogs = attachments?.Select(attachment => attachment?.ToErrorAttachementLog()).WhereNotNull().ToArray() ?? new ErrorAttachmentLog[0];
+                var errorAttachmentLogs = attachments?.Select(attachment => attachment?.ToErrorAttachmentLog()).WhereNotNull().ToArray() ?? new ErrorAttachmentLog[0];
                 Crashes.TrackError(ex, dictionary, errorAttachmentLogs);
             }
         }
