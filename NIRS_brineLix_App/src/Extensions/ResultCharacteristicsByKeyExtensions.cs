@@ -10,7 +10,7 @@ namespace NIRS_brineLix_App.Extensions
         /// Converts a <see cref="ResultCharacteristicsByKey"/> collection into a <see cref="ResultDisplayItemProvidersByKey"/>.
         /// The result style is the same for all values.
         /// </summary>
-        public static ResultDisplayItemProvidersByKey ToResultStyleConditionsSetsByKey(
+        public static ResultDisplayItemProvidersByKey ToResultDisplayItemProvidersByKey(
             this ResultCharacteristicsByKey @this)
         {
             Preconditions.ThrowIfNull(@this, nameof(@this));

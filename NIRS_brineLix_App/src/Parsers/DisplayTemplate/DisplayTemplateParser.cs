@@ -263,7 +263,7 @@ namespace NIRS_brineLix_App.Parsers.DisplayTemplate
 			{
 				// With no placeholders listed, the items come from the characteristics map itself
 				// rather than being empty.
-				return resultCharacteristicsByKey.ToResultStyleConditionsSetsByKey();
+				return resultCharacteristicsByKey.ToResultDisplayItemProvidersByKey();
 			}
 
 			var resultDisplayItemProvidersByKeyBuilder = new ResultDisplayItemProvidersByKey.Builder();
