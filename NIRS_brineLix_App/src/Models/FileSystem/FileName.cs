@@ -9,6 +9,6 @@ namespace NIRS_brineLix_App.Models.FileSystem
 
         public static string KnownSpectrometers = "KnownSpectrometers";
 
-        public static string UseCasesRealtions = "UseCasesRelations";
+        public static string UseCasesRelations = "UseCasesRelations";
     }
 }
