@@ -38,7 +38,7 @@ namespace NIRS_brineLix_App.Services.Preferences {
         /// <summary>
         /// Same as above: the value on disk is DefaultSpectrometerId.
         /// </summary>
-        public const string HardwareIdentiferOfDefaultSpectrometer = "DefaultSpectrometerId";
+        public const string HardwareIdentifierOfDefaultSpectrometer = "DefaultSpectrometerId";
     }
 
 }
