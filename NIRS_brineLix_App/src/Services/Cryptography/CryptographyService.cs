@@ -34,9 +34,7 @@ namespace NIRS_brineLix_App.Services.Cryptography
             using var csp = GetRSACryptoServiceProvider(parameters);
 
             var byteArrayToBeEncrypted = Encoding.UTF8.GetBytes(s);
-            var byteArrayToBeEncryptedAsBase64String = Convert.ToBase64String(csp.Encrypt(byteArrayToBeEncrypted, false));
-
-            return byteArrayToBeEncryptedAsBase64String;
+            return Convert.ToBase64String(csp.Encrypt(byteArrayToBeEncrypted, false));
         }
 
         public string DecryptAsym(string s, RSAParameters parameters)
@@ -47,9 +45,7 @@ namespace NIRS_brineLix_App.Services.Cryptography
 
             var byteArrayToBeDecrypted = Convert.FromBase64String(s);
             var byteArrayDecrypted = csp.Decrypt(byteArrayToBeDecrypted, false);
-            var decryptedString = Encoding.UTF8.GetString(byteArrayDecrypted);
-
-            return decryptedString;
+            return Encoding.UTF8.GetString(byteArrayDecrypted);
         }
 
         private static RSACryptoServiceProvider GetRSACryptoServiceProvider(RSAParameters parameters)
