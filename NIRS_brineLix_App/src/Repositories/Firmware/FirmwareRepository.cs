@@ -38,9 +38,7 @@ namespace NIRS_brineLix_App.Repositories.Firmware
             // Returns the raw binary bytes rather than deserialized JSON.
             byte[] responseBytes = await _apiService.Get(apiUriBuilder, AuthenticationMode.Silent);
 
-            var firmware = new Models.Firmware.Firmware(firmwareInfo, responseBytes);
-
-            return firmware;
+            return new Models.Firmware.Firmware(firmwareInfo, responseBytes);
         }
     }
 }
