@@ -40,9 +40,7 @@ namespace NIRS_brineLix_App.Repositories.Metadata
 
             // The template takes the requested identity, since the response body carries only the
             // parameter list.
-            var rawTemplate = new RawPredefinedMetadataTemplate(identity, remoteRawPredefinedMetadataTemplate.Parameters);
-
-            return rawTemplate;
+            return new RawPredefinedMetadataTemplate(identity, remoteRawPredefinedMetadataTemplate.Parameters);
         }
 
         /// <summary>
