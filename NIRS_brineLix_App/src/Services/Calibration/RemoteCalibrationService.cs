@@ -30,9 +30,7 @@ namespace NIRS_brineLix_App.Services.Calibration
             try
             {
                 // The server's evaluated copy is returned, not the object that was sent.
-                CalibrationData response = await _apiService.Post<CalibrationData, CalibrationData>(calibrationData, new ApiUriBuilder("enduser/calibrationData"), AuthenticationMode.Silent);
-
-                return response;
+                return await _apiService.Post<CalibrationData, CalibrationData>(calibrationData, new ApiUriBuilder("enduser/calibrationData"), AuthenticationMode.Silent);
             }
             catch (Exceptions.Api.ApiUnsuccessfulResponseException ex) when (ex.Response.Message.StatusCode == HttpStatusCode.NotAcceptable)
             {
