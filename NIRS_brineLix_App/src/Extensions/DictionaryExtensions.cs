@@ -16,8 +16,7 @@ namespace NIRS_brineLix_App.Extensions
 
             if (@this.ContainsKey(key))
             {
-                string newValue = @this[key] + ", " + value;
-                @this[key] = newValue;
+                @this[key] = @this[key] + ", " + value;
                 return;
             }
 
