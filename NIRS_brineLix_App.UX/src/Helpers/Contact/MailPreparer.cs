@@ -62,8 +62,8 @@ namespace NIRS_brineLix_App.UX.Helpers.Contact
             OrderedDictionary metadata = await _contactMetadataBuilder.BuildExtended();
             var supportMessage = new Message(ContactCategory.CustomerSupport.BuildFeedbackTopic(_deviceInfo),
                 BuildSupportContentFromMetadata(metadata));
-            string supportMailAdress = _backendHelper.CurrentBackendConfiguration.ContactInfo.SupportMailAddress;
-            await PrepareMail(supportMessage, supportMailAdress);
+            string supportMailAddress = _backendHelper.CurrentBackendConfiguration.ContactInfo.SupportMailAddress;
+            await PrepareMail(supportMessage, supportMailAddress);
         }
 
         /// <summary>
