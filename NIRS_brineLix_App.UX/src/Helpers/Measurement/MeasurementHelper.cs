@@ -55,7 +55,7 @@ namespace NIRS_brineLix_App.UX.Helpers.Measurement
 
         public MeasurementHelper(IAutomationService automationService,
                                  IBundleHelper bundleHelper,
-                                 IConnectedSpectrometerManager connectedSpectrometerManger,
+                                 IConnectedSpectrometerManager connectedSpectrometerManager,
                                  IDeviceDisplay deviceDisplay,
                                  IDevicePlatformHelper devicePlatformHelper,
                                  IExceptionHelper exceptionHelper,
@@ -66,7 +66,7 @@ namespace NIRS_brineLix_App.UX.Helpers.Measurement
         {
             _automationService = automationService;
             _bundleHelper = bundleHelper;
-            _connectedSpectrometerManager = connectedSpectrometerManger;
+            _connectedSpectrometerManager = connectedSpectrometerManager;
             _deviceDisplay = deviceDisplay;
             _devicePlatformHelper = devicePlatformHelper;
             _exceptionHelper = exceptionHelper;
