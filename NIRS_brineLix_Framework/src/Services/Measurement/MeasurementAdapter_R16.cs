@@ -44,16 +44,16 @@ namespace NIRS_brineLix_Framework.Services.Measurement
         /// </summary>
         public override async Task ProcessCalibrationData(CalibrationDataForBlob calibrationDataForBlob)
         {
-            string schemeId = calibrationDataForBlob?.CalibrationDataList.FirstOrDefault()?.EncodedMeasurement
+            string deviceId = calibrationDataForBlob?.CalibrationDataList.FirstOrDefault()?.EncodedMeasurement
                 ?.DeviceId;
-            if (schemeId == null)
+            if (deviceId == null)
             {
                 throw new ArgumentNullException("DeviceId not set in calibrationData.");
             }
 
             // Validity is added before the optical data; both calls mutate the same blob in order.
-            await _calibrationSanityService.CheckAndAddValidityToCalibrationData(schemeId, calibrationDataForBlob);
-            await _opcService.AddOpcInformationToCalibrationData(schemeId, calibrationDataForBlob);
+            await _calibrationSanityService.CheckAndAddValidityToCalibrationData(deviceId, calibrationDataForBlob);
+            await _opcService.AddOpcInformationToCalibrationData(deviceId, calibrationDataForBlob);
         }
     }
 }
