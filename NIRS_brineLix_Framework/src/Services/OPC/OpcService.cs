@@ -36,10 +36,10 @@ namespace NIRS_brineLix_Framework.Services.OPC
     /// from the latest 10 (or max) entries in the store.
     /// </summary>
     /// <param name="calibrationDataForBlob">The device's calibration measurement data.</param>
-    /// <param name="last10MeadianAmplitudes">The medians of the latest 10 (or max) corrected amplitudes</param>
+    /// <param name="last10MedianAmplitudes">The medians of the latest 10 (or max) corrected amplitudes</param>
     /// <param name="last10OpenPortCorrections ">The last open port corrections used to obtain the if their medians.</param>
     /// <returns>An OpenPortCalibration or null.</returns>
-    public OpcCalibration UpdateCorrectedOpenPortAmplitude(CalibrationDataForBlob calibrationDataForBlob, List<double> last10MeadianAmplitudes, List<OpcCalibration> last10OpenPortCorrections)
+    public OpcCalibration UpdateCorrectedOpenPortAmplitude(CalibrationDataForBlob calibrationDataForBlob, List<double> last10MedianAmplitudes, List<OpcCalibration> last10OpenPortCorrections)
     {
       var opcCalibration = new OpcCalibration();
       calibrationDataForBlob.CalibrationDataList.ForEach(c =>
@@ -51,7 +51,7 @@ namespace NIRS_brineLix_Framework.Services.OPC
             switch (c.MeasurementType)
             {
               case "OpenPortMeasurement":
-                rawMeasurement.Latest10MedianAmplitudes = last10MeadianAmplitudes;
+                rawMeasurement.Latest10MedianAmplitudes = last10MedianAmplitudes;
                 rawMeasurement.LastCalibrationIds = last10OpenPortCorrections.Select(opc => opc.CalibrationId).ToList();
                 opcCalibration.OpenPortMeasurement = rawMeasurement;
                 opcCalibration.CalibrationId = calibrationDataForBlob.Id;
@@ -100,11 +100,10 @@ namespace NIRS_brineLix_Framework.Services.OPC
       for (var i = 0; i < amplitudeLists[0].Count; i++)
       {
         // For each pixel, we verify whether the values are valid with respect to the tollerance, and correct amplitudes are availalbe and not out of bounds.
-        var ampsOffSinglePixel = amplitudeLists.Select(amplitudes => amplitudes[i]);
+        var ampsOfSinglePixel = amplitudeLists.Select(amplitudes => amplitudes[i]);
 
         // Aggregate the validity of the ampls per pixel for a check if 80% of the pixels are valid overall.
-        var amp = opcCheck.ValidateAmplitudesAndGetMedian(ampsOffSinglePixel);
-        medians.Add(amp);
+        medians.Add(opcCheck.ValidateAmplitudesAndGetMedian(ampsOfSinglePixel));
       }
 
       latestCalibrationDataForBlob.Validity = opcCheck.Validate();
