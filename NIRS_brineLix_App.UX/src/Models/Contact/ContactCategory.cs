@@ -43,13 +43,13 @@ namespace NIRS_brineLix_App.UX.Models.Contact
         /// The second argument is kept as the resource key for the localized name, not as shown
         /// text.
         /// </summary>
-        private ContactCategory(string feedbackTopic, string displayString)
+        private ContactCategory(string feedbackTopic, string resourceKey)
         {
             Preconditions.ThrowIfStringIsNullOrWhiteSpace(feedbackTopic, nameof(feedbackTopic));
-            Preconditions.ThrowIfStringIsNullOrWhiteSpace(displayString, nameof(displayString));
+            Preconditions.ThrowIfStringIsNullOrWhiteSpace(resourceKey, nameof(resourceKey));
 
             _feedbackTopic = feedbackTopic;
-            _resourceKey = displayString;
+            _resourceKey = resourceKey;
         }
 
         /// <summary>
