@@ -43,7 +43,7 @@ namespace NIRS_brineLix_App.UX.Helpers.UseCase
             // failure partway through leaves the earlier steps already stored.
             StoreUseCases(result.Data.UseCases, result.Context);
             StoreRawDisplayTemplates(result.Additions.RawDisplayTemplates);
-            StoreRawPredefinedParameterTemplates(result.Additions.RawPredefinedMetadataTemplates);
+            StoreRawPredefinedMetadataTemplates(result.Additions.RawPredefinedMetadataTemplates);
             StoreCtsScorerManifests(result.Additions.CtsScorerManifests);
         }
 
@@ -72,7 +72,7 @@ namespace NIRS_brineLix_App.UX.Helpers.UseCase
             }
         }
 
-        void StoreRawPredefinedParameterTemplates(List<RawPredefinedMetadataTemplate> rawPredefinedMetadataTemplates)
+        void StoreRawPredefinedMetadataTemplates(List<RawPredefinedMetadataTemplate> rawPredefinedMetadataTemplates)
         {
             // There is no null check here, unlike display templates, so a null list throws.
             // Templates are replaced one by one, and stored templates not in the list remain.
