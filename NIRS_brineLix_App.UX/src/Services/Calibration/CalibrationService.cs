@@ -13,23 +13,23 @@ namespace NIRS_brineLix_App.UX.Services.Calibration
         private readonly IDataEvaluationService _dataEvaluationService;
         private readonly ILocalCalibrationRepository _localCalibrationRepository;
         private readonly IOfflineProcessingChecker _offlineProcessingChecker;
-        private readonly IRemoteCalibrationService _remoteCalibrationRepository;
+        private readonly IRemoteCalibrationService _remoteCalibrationService;
 
         public CalibrationService(
             IDataEvaluationService dataEvaluationService,
             ILocalCalibrationRepository localCalibrationRepository,
             IOfflineProcessingChecker offlineProcessingChecker,
-            IRemoteCalibrationService remoteCalibrationRepository)
+            IRemoteCalibrationService remoteCalibrationService)
         {
             Preconditions.ThrowIfNull(dataEvaluationService, nameof(dataEvaluationService));
             Preconditions.ThrowIfNull(localCalibrationRepository, nameof(localCalibrationRepository));
             Preconditions.ThrowIfNull(offlineProcessingChecker, nameof(offlineProcessingChecker));
-            Preconditions.ThrowIfNull(remoteCalibrationRepository, nameof(remoteCalibrationRepository));
+            Preconditions.ThrowIfNull(remoteCalibrationService, nameof(remoteCalibrationService));
 
             _dataEvaluationService = dataEvaluationService;
             _localCalibrationRepository = localCalibrationRepository;
             _offlineProcessingChecker = offlineProcessingChecker;
-            _remoteCalibrationRepository = remoteCalibrationRepository;
+            _remoteCalibrationService = remoteCalibrationService;
         }
 
         /// <summary>
@@ -40,7 +40,7 @@ namespace NIRS_brineLix_App.UX.Services.Calibration
         {
             try
             {
-                return await _remoteCalibrationRepository.EvaluateCalibrationData(calibrationData);
+                return await _remoteCalibrationService.EvaluateCalibrationData(calibrationData);
             }
             catch (Exception ex)
             {
