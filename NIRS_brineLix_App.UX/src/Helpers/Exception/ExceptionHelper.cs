@@ -16,7 +16,7 @@ namespace NIRS_brineLix_App.UX.Helpers.Exception
     /// </summary>
     public class ExceptionHelper : IExceptionHelper
     {
-        private readonly IErrorMessageCreator _errorDialogCreator;
+        private readonly IErrorMessageCreator _errorMessageCreator;
         private readonly ILoggingService _loggingService;
         private readonly IUserInteractionService _userInteractionService;
 
@@ -26,7 +26,7 @@ namespace NIRS_brineLix_App.UX.Helpers.Exception
             Preconditions.ThrowIfNull(loggingService, nameof(loggingService));
             Preconditions.ThrowIfNull(userInteractionService, nameof(userInteractionService));
 
-            _errorDialogCreator = errorMessageCreator;
+            _errorMessageCreator = errorMessageCreator;
             _loggingService = loggingService;
             _userInteractionService = userInteractionService;
         }
@@ -77,7 +77,7 @@ namespace NIRS_brineLix_App.UX.Helpers.Exception
             // answers.
             LogException(ex, caller);
 
-            var errorMessage = _errorDialogCreator.CreateWithEnrichedMessage(ex);
+            var errorMessage = _errorMessageCreator.CreateWithEnrichedMessage(ex);
             // SendFeedback is the first option, so true means the user wants to send feedback.
             var userAgreement = await _userInteractionService.ShowDecision(errorMessage, UserOption.SendFeedback, UserOption.Continue);
             if (userAgreement)
@@ -97,7 +97,7 @@ namespace NIRS_brineLix_App.UX.Helpers.Exception
         {
             Preconditions.ThrowIfNull(ex, nameof(ex));
 
-            var errorMessage = _errorDialogCreator.CreateWithEnrichedMessage(ex);
+            var errorMessage = _errorMessageCreator.CreateWithEnrichedMessage(ex);
             return _userInteractionService.ShowMessage(errorMessage, UserOption.Continue);
         }
 
@@ -114,7 +114,7 @@ namespace NIRS_brineLix_App.UX.Helpers.Exception
 
             LogException(ex, caller);
 
-            var errorMessage = _errorDialogCreator.CreateWithEnrichedMessage(ex);
+            var errorMessage = _errorMessageCreator.CreateWithEnrichedMessage(ex);
             return _userInteractionService.ShowDecision(errorMessage, acceptOption, cancelOption);
         }
     }
