@@ -21,22 +21,22 @@ namespace NIRS_brineLix_App.UX.Helpers.Spectrometer
         private readonly IConnectedSpectrometerManager _connectedSpectrometerManager;
         private readonly IExceptionHelper _exceptionHelper;
         private readonly IExternalHardwareInfoFetcher _externalHardwareInfoFetcher;
-        private readonly IKnownSpectrometerManager _knownSpectrometersAdministrator;
+        private readonly IKnownSpectrometerManager _knownSpectrometerManager;
         private readonly ISpectrometerConnector _spectrometerConnector;
         private readonly ISpectrometerSearcher _spectrometerSearcher;
         private readonly IUserInteractionService _userInteractionService;
 
         public SpectrometerConnectionProcessHandler(
-            IConnectedSpectrometerManager connectedSpectrometersAdministrator,
+            IConnectedSpectrometerManager connectedSpectrometerManager,
             IUserInteractionService userInteractionService, IExceptionHelper exceptionHelper,
-            IExternalHardwareInfoFetcher externalHardwareInfoFetcher, IKnownSpectrometerManager knownSpectrometersAdministrator,
+            IExternalHardwareInfoFetcher externalHardwareInfoFetcher, IKnownSpectrometerManager knownSpectrometerManager,
             ISpectrometerConnector spectrometerConnector, ISpectrometerSearcher spectrometerSearcher)
         {
-            _connectedSpectrometerManager = connectedSpectrometersAdministrator;
+            _connectedSpectrometerManager = connectedSpectrometerManager;
             _userInteractionService = userInteractionService;
             _exceptionHelper = exceptionHelper;
             _externalHardwareInfoFetcher = externalHardwareInfoFetcher;
-            _knownSpectrometersAdministrator = knownSpectrometersAdministrator;
+            _knownSpectrometerManager = knownSpectrometerManager;
             _spectrometerConnector = spectrometerConnector;
             _spectrometerSearcher = spectrometerSearcher;
         }
@@ -52,7 +52,7 @@ namespace NIRS_brineLix_App.UX.Helpers.Spectrometer
 
         public Task ConnectDefaultSpectrometer()
         {
-            var knownSpectrometer = _knownSpectrometersAdministrator.GetDefaultSpectrometer();
+            var knownSpectrometer = _knownSpectrometerManager.GetDefaultSpectrometer();
             // Does nothing when no default is set or it is already connected, and raises no start
             // or finish events in that case.
             if (knownSpectrometer == null || knownSpectrometer.IsConnected(_connectedSpectrometerManager))
@@ -135,7 +135,7 @@ namespace NIRS_brineLix_App.UX.Helpers.Spectrometer
             await _connectedSpectrometerManager.Add(connectedSpectrometer);
             _connectedSpectrometerManager.SetActive(connectedSpectrometer);
 
-            _knownSpectrometersAdministrator.UpdateKnownSpectrometers(connectedSpectrometer);
+            _knownSpectrometerManager.UpdateKnownSpectrometers(connectedSpectrometer);
         }
 
         private void InformAboutSpectrometerConnectionFinish()
