@@ -57,7 +57,7 @@ namespace NIRS_brineLix_Framework.Models.Calibration
         /// </summary>
         public CalibrationDataForBlob PrepareForBlob()
         {
-            var updatedDataItem = new CalibrationDataForBlob
+            var calibrationDataForBlob = new CalibrationDataForBlob
             {
                 Id = Id,
                 BlobRepresentationVersion = "Brinelix calibration 2.0",
@@ -72,7 +72,7 @@ namespace NIRS_brineLix_Framework.Models.Calibration
             {
                 // Only these three fields are carried over, so database-specific data on the items
                 // stays behind.
-                updatedDataItem.CalibrationDataList.Add(new CalibrationDataItem
+                calibrationDataForBlob.CalibrationDataList.Add(new CalibrationDataItem
                 {
                     EncodedMeasurement = calibrationDataItem.EncodedMeasurement,
                     MeasurementType = calibrationDataItem.MeasurementType,
@@ -82,14 +82,14 @@ namespace NIRS_brineLix_Framework.Models.Calibration
 
             // Status must not be null here or this throws; the new instance keeps the blob from
             // sharing the live object.
-            updatedDataItem.Status = new HealthStatus
+            calibrationDataForBlob.Status = new HealthStatus
             {
                 CalibrationFailed = Status.CalibrationFailed,
                 InterpretedHealthStatus = Status.InterpretedHealthStatus,
                 RawHealthStatus = Status.RawHealthStatus
             };
 
-            return updatedDataItem;
+            return calibrationDataForBlob;
         }
 
         public void UpdateUserId(int userId)
