@@ -94,14 +94,14 @@ namespace NIRS_brineLix_App.UX.Helpers.UserSettings
         {
             get
             {
-                AutoMeasurementSettings sets = _userAppSettingsRepository.GetAutoAcquisitionSettings(_userManager.CurrentUser, Presets.AutoAcquisitionSettingsPreset);
+                AutoMeasurementSettings settings = _userAppSettingsRepository.GetAutoAcquisitionSettings(_userManager.CurrentUser, Presets.AutoAcquisitionSettingsPreset);
                 // Stored or preset intervals under 6 seconds are raised to 6 on read, e.g. a
                 // stored 2 gives 6. The stored value itself is left as it was.
-                if (sets.MeasurementIntervalInSeconds < 6)
+                if (settings.MeasurementIntervalInSeconds < Settings.AutoAcquisitionMeasurementIntervalLowerThresholdInSeconds)
                 {
-                    sets.MeasurementIntervalInSeconds = 6;
+                    settings.MeasurementIntervalInSeconds = Settings.AutoAcquisitionMeasurementIntervalLowerThresholdInSeconds;
                 }
-                return sets;
+                return settings;
             }
             set => _userAppSettingsRepository.SetAutoAcquisitionSettings(value, _userManager.CurrentUser);
         }
