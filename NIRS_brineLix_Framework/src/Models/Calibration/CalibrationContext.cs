@@ -99,8 +99,7 @@ namespace NIRS_brineLix_Framework.Models.Calibration
             }
 
             var valuesSubset = indices.Select(index => values[index]);
-            var newValues = Vector<double>.Build.DenseOfEnumerable(valuesSubset);
-            return newValues;
+            return Vector<double>.Build.DenseOfEnumerable(valuesSubset);
         }
 
         protected List<int> AggregateValidPixel(
