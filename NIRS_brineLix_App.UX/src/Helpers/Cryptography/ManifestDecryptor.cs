@@ -42,8 +42,7 @@ namespace NIRS_brineLix_App.UX.Helpers.Cryptography
             // propagate to the caller.
             var privateKey = await _appRegistrationRepository.GetPrivateKey(backendRegion);
             var saltForKeyDerivation = backendRegion.GetConfiguration(_backendSettingsRepository).Salt;
-            var decryptedManifest = _manifestDecryptionService.Decrypt(ctsScorerManifest, privateKey, saltForKeyDerivation);
-            return decryptedManifest;
+            return _manifestDecryptionService.Decrypt(ctsScorerManifest, privateKey, saltForKeyDerivation);
         }
     }
 }
