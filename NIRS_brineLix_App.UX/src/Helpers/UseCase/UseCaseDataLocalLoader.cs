@@ -83,8 +83,7 @@ namespace NIRS_brineLix_App.UX.Helpers.UseCase
             // propagates out of Load, and no partial result is returned.
             var scorerManifests = await GetScorerManifests(useCases, context.BackendRegion);
             var data = new UseCaseData(useCases, pictureFilePaths, displayTemplates, predefinedMetadataTemplates, scorerManifests);
-            var result = new UseCaseDataLocalLoadingResult(context, data);
-            return result;
+            return new UseCaseDataLocalLoadingResult(context, data);
         }
 
         List<UC> GetUseCases(Spectrometer spectrometer, User user)
@@ -126,8 +125,7 @@ namespace NIRS_brineLix_App.UX.Helpers.UseCase
         Dictionary<string, DT> GetDisplayTemplates()
         {
             var rawDisplayTemplates = _localRawDisplayTemplateRepository.Read();
-            var displayTemplates = _rawDisplayTemplatesParser.Parse(rawDisplayTemplates);
-            return displayTemplates;
+            return _rawDisplayTemplatesParser.Parse(rawDisplayTemplates);
         }
 
         Dictionary<string, IPredefinedMetadataTemplate> GetPredefinedMetadataTemplates(List<UC> useCases)
