@@ -276,8 +276,7 @@ namespace NIRS_brineLix_Framework.Models.Measurements.MeasurementDataTypes
             var poly = new MathNet.Numerics.Polynomial(this.WavelengthCalibration);
             for (int n = 0; n < 256; ++n)
             {
-                var wavelength = poly.Evaluate(n);
-                yield return wavelength;
+                yield return poly.Evaluate(n);
             }
         }
 
