@@ -107,8 +107,7 @@ namespace NIRS_brineLix_App.UX.Helpers.User
             await _userRepository.StoreLatestUser(user);
             await _userRepository.StoreCtsUserToken(ctsUserToken);
 
-            var tokenizedUser = new NIRS_brineLix_App.Models.User.TokenizedUser(user, userToken);
-            CurrentUser = tokenizedUser;
+            CurrentUser = new NIRS_brineLix_App.Models.User.TokenizedUser(user, userToken);
         }
 
         public void ResetUser()
