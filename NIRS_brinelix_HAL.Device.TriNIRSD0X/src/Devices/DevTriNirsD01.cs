@@ -430,10 +430,10 @@ namespace NIRS_brinelix_HAL.Devices
             await SendAndReceiveStringAsync(DeviceCommandsHelper.SetButtonModePassive);
 
             await SendAndReceiveStringAsync(DeviceCommandsHelper.SetAcknowledgementEnable);
-            string response2 = await SendAndReceiveStringAsync(DeviceCommandsHelper.GetMtu);
+            string mtuResponse = await SendAndReceiveStringAsync(DeviceCommandsHelper.GetMtu);
             // This parses the text after the first space. If the response has no space, IndexOf
             // returns -1 and Substring throws.
-            int.TryParse(response2.Substring(response2.IndexOf(" ")), out _bleReceiveMtu);
+            int.TryParse(mtuResponse.Substring(mtuResponse.IndexOf(" ")), out _bleReceiveMtu);
 
             await ResetCalibration();
 
@@ -899,12 +899,12 @@ namespace NIRS_brinelix_HAL.Devices
             {
                 // Only a "BD\n" response causes a status query. Skimming is reported only if the
                 // status confirms it, and otherwise the original mismatch is rethrown.
-                var skimmmingDetected = (rme.Response == System.Text.Encoding.ASCII.GetString(_byteArrBD));
-                if (skimmmingDetected)
+                var skimmingDetected = (rme.Response == System.Text.Encoding.ASCII.GetString(_byteArrBD));
+                if (skimmingDetected)
                 {
-                    skimmmingDetected = await CheckForSkimmingErrorInStatus();
+                    skimmingDetected = await CheckForSkimmingErrorInStatus();
                 }
-                if (skimmmingDetected)
+                if (skimmingDetected)
                 {
                     throw new SkimmingFailedException("SkimmingFailed");
                 }
@@ -1008,9 +1008,9 @@ namespace NIRS_brinelix_HAL.Devices
                             // payload.
                             while (_byteArrxbp.SequenceEqual(compareByteArray))
                             {
-                                byte[] newMessageDataRow = new byte[messageDataRaw.Length - 4];
-                                Array.Copy(messageDataRaw, 4, newMessageDataRow, 0, newMessageDataRow.Length);
-                                messageDataRaw = newMessageDataRow;
+                                byte[] newMessageDataRaw = new byte[messageDataRaw.Length - 4];
+                                Array.Copy(messageDataRaw, 4, newMessageDataRaw, 0, newMessageDataRaw.Length);
+                                messageDataRaw = newMessageDataRaw;
                                 if (messageDataRaw.Length < 4)
                                 {
                                     break;
@@ -1246,9 +1246,9 @@ namespace NIRS_brinelix_HAL.Devices
                 {
                     response += System.Text.Encoding.ASCII.GetString(i);
                 });
-                var x = new CommunicationException("BufferNotEmpty", HalError.HalErrorCode.HAL4030_BufferNotEmpty);
+                var exception = new CommunicationException("BufferNotEmpty", HalError.HalErrorCode.HAL4030_BufferNotEmpty);
                 var attachment = new TextErrorAttachement(_messagesList.GetMessages(false), "MessageLog.txt");
-                LogError(x, new Dictionary<string, string>()
+                LogError(exception, new Dictionary<string, string>()
                 {
                 { "Caller", $"{nameof(ClearConnectionBufferQueue)}()"}, { "Response", response }}, attachment);
             }
