@@ -19,7 +19,7 @@ namespace NIRS_brinelix_HAL.Android
         private readonly BluetoothAdapter _bluetoothAdapter;
         private readonly BluetoothManager _bluetoothManager;
         private readonly Context _context;
-        private readonly IntentFilter _indentFilter;
+        private readonly IntentFilter _intentFilter;
         private readonly Handler _mHandler;
         /// <summary>
         /// Addresses are added once per discovery broadcast, so the same device can appear more
@@ -41,7 +41,7 @@ namespace NIRS_brinelix_HAL.Android
             _bluetoothManager = (BluetoothManager)_context.GetSystemService("bluetooth");
             _bluetoothAdapter = _bluetoothManager.Adapter;
             _bleBroadcastReceiver = new BluetoothLEBroadcastReceiver(this);
-            _indentFilter = new IntentFilter("android.bluetooth.device.action.FOUND");
+            _intentFilter = new IntentFilter("android.bluetooth.device.action.FOUND");
         }
 
         public ConnectionType GetConnectionType()
@@ -72,7 +72,7 @@ namespace NIRS_brinelix_HAL.Android
             }, SCAN_PERIOD);
             // Registers the receiver on every start; a second start without a stop registers it
             // twice.
-            _context.RegisterReceiver(_bleBroadcastReceiver, _indentFilter);
+            _context.RegisterReceiver(_bleBroadcastReceiver, _intentFilter);
             _bluetoothAdapter.StartDiscovery();
             return true;
         }
