@@ -177,29 +177,29 @@ namespace NIRS_brinelix_HAL.Android
         /// </summary>
         protected void ReadBleName()
         {
-            BluetoothGattService bluetoothGattService1 = null;
-            int num = 0;
-            while (bluetoothGattService1 == null && num < 100)
+            BluetoothGattService genericAccessService = null;
+            int attempt = 0;
+            while (genericAccessService == null && attempt < 100)
             {
-                ++num;
+                ++attempt;
                 try
                 {
-                    if (num > 1)
+                    if (attempt > 1)
                         Thread.Sleep(50);
                     if (_bleGatt.Services.Count > 0)
                     {
-                        using (bluetoothGattService1 = _bleGatt.Services.FirstOrDefault(s => s.Uuid.ToString().Equals(GattProperties.Generic.BluetoothGenericAccessService)))
+                        using (genericAccessService = _bleGatt.Services.FirstOrDefault(s => s.Uuid.ToString().Equals(GattProperties.Generic.BluetoothGenericAccessService)))
                         {
                             // The service is still null, so the loop condition holds and polling
                             // continues.
-                            if (bluetoothGattService1 == null)
+                            if (genericAccessService == null)
                                 continue;
-                            if (bluetoothGattService1.Characteristics.Count == 0)
+                            if (genericAccessService.Characteristics.Count == 0)
                             {
                                 Logger.Instance.LogDebug("DeviceAddress: " + DeviceAddress + " 'Generic Access' Service not found", null);
                                 return;
                             }
-                            using (BluetoothGattCharacteristic gattCharacteristic = bluetoothGattService1.Characteristics.FirstOrDefault(s => s.Uuid.ToString().Equals(GattProperties.Generic.BluetoothDeviceName)))
+                            using (BluetoothGattCharacteristic gattCharacteristic = genericAccessService.Characteristics.FirstOrDefault(s => s.Uuid.ToString().Equals(GattProperties.Generic.BluetoothDeviceName)))
                             {
                                 if (gattCharacteristic == null)
                                 {
@@ -220,7 +220,7 @@ namespace NIRS_brinelix_HAL.Android
                     Logger.Instance.LogError(ex, null);
                 }
             }
-            Log.Info("AndroidBle", string.Format("ReadBleName Counter: {0}", num));
+            Log.Info("AndroidBle", string.Format("ReadBleName Counter: {0}", attempt));
         }
 
         /// <summary>
@@ -234,13 +234,12 @@ namespace NIRS_brinelix_HAL.Android
             {
                 while (enumerator.MoveNext())
                 {
-                    BluetoothGattService current1 = enumerator.Current;
-                    string str = current1.Uuid.ToString();
-                    ComInfo.AddNewService(str);
-                    foreach (BluetoothGattCharacteristic characteristic in current1.Characteristics)
+                    BluetoothGattService service = enumerator.Current;
+                    string serviceUuid = service.Uuid.ToString();
+                    ComInfo.AddNewService(serviceUuid);
+                    foreach (BluetoothGattCharacteristic characteristic in service.Characteristics)
                     {
-                        BluetoothGattCharacteristic current2 = characteristic;
-                        ComInfo.AddToService(str, current2.Uuid.ToString());
+                        ComInfo.AddToService(serviceUuid, characteristic.Uuid.ToString());
                     }
                 }
             }
@@ -434,13 +433,13 @@ namespace NIRS_brinelix_HAL.Android
                 if (!ManualResetEventWaitForRead.IsSet)
                     throw new TimeoutException($"No answer received within {ReadTimeout}");
             }
-            byte[] numArray;
+            byte[] packet;
             lock (BufferList)
             {
-                numArray = BufferList.Dequeue();
+                packet = BufferList.Dequeue();
             }
-            MessageList.AddMessage(true, numArray);
-            return numArray;
+            MessageList.AddMessage(true, packet);
+            return packet;
         }
 
         public Task WriteAsync(byte[] message)
@@ -460,30 +459,30 @@ namespace NIRS_brinelix_HAL.Android
         public virtual void Write(byte[] message)
         {
             _bluetoothGattCharacteristicWrite.SetValue(message);
-            bool flag = false;
-            int num = 0;
-            while (!flag && num < 150)
+            bool written = false;
+            int attempts = 0;
+            while (!written && attempts < 150)
             {
                 // Stops quietly on disconnect without raising CommunicationError.
                 if (_disconnecting)
                     return;
-                ++num;
+                ++attempts;
                 try
                 {
-                    flag = _bleGatt.WriteCharacteristic(_bluetoothGattCharacteristicWrite);
+                    written = _bleGatt.WriteCharacteristic(_bluetoothGattCharacteristicWrite);
                 }
                 catch (Exception ex)
                 {
                     if (!_disconnecting)
                         Logger.BaseInstance.LogError(ex);
                 }
-                if (!flag)
+                if (!written)
                     Thread.Sleep(10);
             }
-            if (!flag)
+            if (!written)
             {
                 MessageList.AddMessage(false, message, "Sent failed:");
-                Log.Error("AndroidBle", string.Format("Write failed! WriteCharacteristic Counter: {0}", num));
+                Log.Error("AndroidBle", string.Format("Write failed! WriteCharacteristic Counter: {0}", attempts));
                 CommunicationError?.Invoke(this, EventArgs.Empty);
             }
             else
