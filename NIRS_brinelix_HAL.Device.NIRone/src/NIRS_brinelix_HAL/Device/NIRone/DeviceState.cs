@@ -47,14 +47,14 @@ namespace NIRS_brinelix_HAL.Device.NIRone
 
         private bool CheckCalibrationMeasurements()
         {
-            var maxThreshold = 3.0f;
+            var minRatio = 3.0f;
             if (OpenPortCalMeasurement != null && RefCalMeasurement != null)
             {
                 try
                 {
                     for (int i = 0; i < OpenPortCalMeasurement.Count; i++)
                     {
-                        if (((RefCalMeasurement[i] / OpenPortCalMeasurement[i]) < maxThreshold))
+                        if (((RefCalMeasurement[i] / OpenPortCalMeasurement[i]) < minRatio))
                         {
                             return false;
                         }
