@@ -27,7 +27,7 @@ namespace NIRS_brinelix_HAL.Device.TriNIRmPx
         #endregion
 
  
-        private struct MessageDiscription
+        private struct MessageDescription
         {
             public const string MeasurementNoFlags = "dft-noflags";
         }
@@ -93,7 +93,7 @@ namespace NIRS_brinelix_HAL.Device.TriNIRmPx
             // A total of 18 tokens whose first parameter is the flag word means the echo, the flag
             // and 16 values. The flag is dropped so only the numbers remain.
             if ((ParameterCount == 18) &&
-                (FirstParameter == MessageDiscription.MeasurementNoFlags))
+                (FirstParameter == MessageDescription.MeasurementNoFlags))
             {
                 // Each token that does not parse becomes NaN, so the array keeps its length and
                 // positions.
