@@ -618,8 +618,7 @@ namespace NIRS_brinelix_HAL.Devices
                                                                     new CalibrationStep(CalibrationStep.CalibrationInstructionIds.I1100_Reflectance_Reference_Default, false,"0"),
                                                                     new CalibrationStep(CalibrationStep.CalibrationInstructionIds.I3000_Generic_WaitData, true,"0"),
                 };
-                CalibrationProcess FastCalibrationProcess = new CalibrationProcess("FastCalibrationTriNIRSD01", calibrationStepList);
-                return FastCalibrationProcess;
+                return new CalibrationProcess("FastCalibrationTriNIRSD01", calibrationStepList);
             }
             else
             {
@@ -628,8 +627,7 @@ namespace NIRS_brinelix_HAL.Devices
                                                                     new CalibrationStep(CalibrationStep.CalibrationInstructionIds.I1100_Reflectance_Reference_Default, false, "0"),
                                                                     new CalibrationStep(CalibrationStep.CalibrationInstructionIds.I3000_Generic_WaitData, true, "0"),
                                                                 };
-                CalibrationProcess CalibrationProcess = new CalibrationProcess("ExtendedCalibrationTriNIRSD01", calibrationStepList);
-                return CalibrationProcess;
+                return new CalibrationProcess("ExtendedCalibrationTriNIRSD01", calibrationStepList);
             }
         }
 
@@ -1691,8 +1689,7 @@ namespace NIRS_brinelix_HAL.Devices
             {
                 var sub = new ReadOnlySpan<byte>(firmwareByteArray, i, 512);
                 // Each 512-byte block is sent as Ascii85 text appended to the write command.
-                var output = Base85.Ascii85.Encode(sub);
-                uF2Packages.Enqueue(output);
+                uF2Packages.Enqueue(Base85.Ascii85.Encode(sub));
             }
 
             return uF2Packages;
@@ -1763,8 +1760,7 @@ namespace NIRS_brinelix_HAL.Devices
 
         private async Task Reconnect(Exception e)
         {
-            DateTimeOffset ut = DateTimeOffset.UtcNow;
-            int connectionProblemOccuredTime = (int)ut.ToUnixTimeSeconds();
+            int connectionProblemOccuredTime = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 
             Logger.Instance.LogInfo($"Reconnect Started: {connectionProblemOccuredTime}");
             int counter = 0;
@@ -1869,8 +1865,7 @@ namespace NIRS_brinelix_HAL.Devices
 
         protected async Task<DeviceStatusTriNirsd> HandleStatusMessage(byte[] ba)
         {
-            string s = System.Text.Encoding.ASCII.GetString(ba);
-            return await HandleStatusMessage(s);
+            return await HandleStatusMessage(System.Text.Encoding.ASCII.GetString(ba));
         }
         protected virtual async Task<DeviceStatusTriNirsd> HandleStatusMessage(string statusString)
         {
