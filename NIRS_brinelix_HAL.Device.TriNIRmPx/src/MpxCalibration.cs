@@ -81,9 +81,8 @@ namespace NIRS_brinelix_HAL.Device.TriNIRmPx
             // layout no longer matches this calibration, so the caller is told to recalibrate.
             if (amplitudes.Count != ActivePixel.Length)
             {
-                HalException e = new("Pixel count invalid", HalError.HalErrorCode.HAL1010_DeviceNotReadyUncalibrated,
+                throw new HalException("Pixel count invalid", HalError.HalErrorCode.HAL1010_DeviceNotReadyUncalibrated,
                     ErrorHandlingInstructions.Recalibrate, null);
-                throw e;
             }
 
             // Indexed Where keeps amplitudes whose position is active. For example, wavelengths
@@ -152,9 +151,8 @@ namespace NIRS_brinelix_HAL.Device.TriNIRmPx
             // instead of being logged.
             if (Reference.Amplitudes.Count != Openport.Amplitudes.Count)
             {
-                HalException e = new("Calibration measurement data error", HalError.HalErrorCode.HAL2090_CalibrationStepError,
+                throw new HalException("Calibration measurement data error", HalError.HalErrorCode.HAL2090_CalibrationStepError,
                     ErrorHandlingInstructions.Retry, null);
-                throw e;
             }
 
             try
@@ -166,9 +164,8 @@ namespace NIRS_brinelix_HAL.Device.TriNIRmPx
                     // example, 300/200 = 1.5 passes, but 290/200 = 1.45 fails.
                     if(Reference.Amplitudes[iamp] / Openport.Amplitudes[iamp] < LeastExpectedRatio)
                     {
-                        HalException e = new("Calibration measurement ratio error", HalError.HalErrorCode.HAL2021_UnexpectedRatio,
+                        throw new HalException("Calibration measurement ratio error", HalError.HalErrorCode.HAL2021_UnexpectedRatio,
                             ErrorHandlingInstructions.Recalibrate, null);
-                        throw e;
                     }
                 }                
 
