@@ -57,9 +57,8 @@ namespace NIRS_brinelix_HAL.Device.TriNIRmPx
             // below.
             if (!calibration.IsMeasurementReady())
             {
-				HalException e = new("Calibration lost", HalError.HalErrorCode.HAL1010_DeviceNotReadyUncalibrated,
+				throw new HalException("Calibration lost", HalError.HalErrorCode.HAL1010_DeviceNotReadyUncalibrated,
                     ErrorHandlingInstructions.Recalibrate, null);
-                throw e;
             }
 
             // Raw amplitudes are filtered to active pixels so their length matches the cached
