@@ -804,7 +804,7 @@ namespace NIRS_brinelix_HAL.Devices
             }
 
             var deviceStatusMessage = await SendAndReceiveStringAsync(DeviceCommandsHelper.GetDeviceStatus);
-            var deviceStatus = await HandleStatusMessage(deviceStatusMessage);
+            await HandleStatusMessage(deviceStatusMessage);
 
             // When the device has no cooldown delay, it is put back in passive button mode after
             // each step.
@@ -1136,7 +1136,6 @@ namespace NIRS_brinelix_HAL.Devices
             // logged first.
             await ClearConnectionBufferQueue();
             string responseString = "";
-            string commandStartMeasurementWithDummy = DeviceCommandsHelper.ExecuteStartCalibrationDark.ToString();
 
             //Set different timeout for certain commands
             _sDConnection.ReadTimeout = GetResponseTimeOutForCommand(commandString);
