@@ -19,7 +19,7 @@ namespace NIRS_brineLix_App.Repositories.UserSettings
 
         bool IsGeolocatorActive(Models.User.User user, bool defaultValue);
 
-        void SetIsGeolocatorActive(bool show, Models.User.User user);
+        void SetIsGeolocatorActive(bool isActive, Models.User.User user);
 
         bool IsAutoAcquisitionEnabled(Models.User.User user, bool defaultValue);
 
@@ -62,7 +62,7 @@ namespace NIRS_brineLix_App.Repositories.UserSettings
 
         bool GetCloseAfterTimePopUp(Models.User.User user, bool defaultValue);
 
-        void SetCloseAfterTimePopUp(bool closeClickOutside, Models.User.User user);
+        void SetCloseAfterTimePopUp(bool closeAfterTime, Models.User.User user);
 
         /// <summary>
         /// Used only while closing pop-ups after a delay is turned on.
