@@ -225,7 +225,7 @@ namespace NIRS_brineLix_Mobile.Views
             });
 
             DataTemplate scoringTemplate = new DataTemplate();
-            z scoringTemplateLoader = new z();
+            ScoringTemplate scoringTemplateLoader = new ScoringTemplate();
             scoringTemplateLoader.parentValues = new object[]
             {
                 scoringTemplate,

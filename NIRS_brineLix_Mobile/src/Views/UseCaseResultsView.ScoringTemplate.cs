@@ -12,7 +12,7 @@ namespace NIRS_brineLix_Mobile.Views
         /// template's Values (the display template's list provider) go to the ScoringList, as
         /// Xamarin.Forms sets them only on the root it gets back, the SwipeView.
         /// </summary>
-        private sealed class z
+        private sealed class ScoringTemplate
         {
             public object[] parentValues;
             public UseCaseResultsView root;
