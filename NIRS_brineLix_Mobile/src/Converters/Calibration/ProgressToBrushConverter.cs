@@ -18,7 +18,7 @@ namespace NIRS_brineLix_Mobile.Converters.Calibration
         {
             if (value is int)
             {
-                var progess = (int)value;
+                var progress = (int)value;
                 // The parameter must be a boxed int. A plain XAML string like "3" is a string and
                 // throws here.
                 if (parameter is int)
@@ -26,7 +26,7 @@ namespace NIRS_brineLix_Mobile.Converters.Calibration
                     var max = (int)parameter;
                     // Reaching or passing the maximum counts as done: progress 3 with max 3 gives
                     // green, and 2 gives grey.
-                    if (progess >= max)
+                    if (progress >= max)
                     {
                         return greenBrush;
                     }
