@@ -96,7 +96,7 @@ namespace NIRS_brineLix_Mobile.Templates.ContentViews
                 return;
             }
 
-            InitAlientDetectionWarning(bundle);
+            InitAlienDetectionWarning(bundle);
 
             var scoring = bundle.NirsScoring;
             if (scoring is null)
@@ -112,7 +112,7 @@ namespace NIRS_brineLix_Mobile.Templates.ContentViews
             DisplayScoringResults(displayContent.ResultDisplayItems);
         }
 
-        private void InitAlientDetectionWarning(NirsBundle bundle)
+        private void InitAlienDetectionWarning(NirsBundle bundle)
         {
             var isAlien = bundle?.NirsScoring?.IsAlien ?? false;
             var alienDescription = bundle?.NirsScoring?.AlienDescription;
