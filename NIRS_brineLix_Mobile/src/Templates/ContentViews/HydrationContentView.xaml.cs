@@ -41,7 +41,7 @@ namespace NIRS_brineLix_Mobile.Templates.ContentViews
             // the gauge sweep.
             var maximumValue = 65f;
             ChartEntry[] chartEntries = null;
-            ChartEntry[] chartEnties2 = null;
+            ChartEntry[] chartEntriesOne = null;
             // The larger of level and reference always goes to chartViewOne and the smaller to
             // chartViewTwo, so the smaller ring stays visible on top. At 80 the reference ring
             // shows 65 and the level ring 80. At 30 the reference ring shows 65 and the level ring
@@ -49,12 +49,12 @@ namespace NIRS_brineLix_Mobile.Templates.ContentViews
             if (actualValue > maximumValue)
             {
                 chartEntries = GetEntries(maximumValue, "#D3DB7B");
-                chartEnties2 = GetEntries(actualValue, "#B0BC0C");
+                chartEntriesOne = GetEntries(actualValue, "#B0BC0C");
             }
             else
             {
                 chartEntries = GetEntries(actualValue, "#C1CA0A");
-                chartEnties2 = GetEntries(maximumValue, "#879D9A");
+                chartEntriesOne = GetEntries(maximumValue, "#879D9A");
             }
             ChartEntry[] GetEntries(float value, string color)
             {
@@ -76,7 +76,7 @@ namespace NIRS_brineLix_Mobile.Templates.ContentViews
                 },
             };
             }
-            hydrationContentView.chartViewOne.Chart = GetChart(chartEnties2,0);
+            hydrationContentView.chartViewOne.Chart = GetChart(chartEntriesOne,0);
             hydrationContentView.chartViewTwo.Chart = GetChart(chartEntries, 50);
         }
         private static RadialGaugeChart GetChart(ChartEntry[] entries, byte LineAreaAlpha)
