@@ -81,7 +81,7 @@ namespace NIRS_brineLix_Mobile.Templates.ContentViews
         }
         private static RadialGaugeChart GetChart(ChartEntry[] entries, byte LineAreaAlpha)
         {
-            var chart = new RadialGaugeChart()
+            return new RadialGaugeChart()
             {
                 Entries = entries,
                 MaxValue = 100,
@@ -90,7 +90,6 @@ namespace NIRS_brineLix_Mobile.Templates.ContentViews
                 LineAreaAlpha = LineAreaAlpha,
                 BackgroundColor = SKColor.Parse("#00FFFFFF")
             };
-            return chart;
         }
 
         private static void OnMoistureValueChanged(BindableObject bindable, object oldValue, object newValue)
