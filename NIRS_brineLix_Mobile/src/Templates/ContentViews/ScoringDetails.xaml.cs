@@ -148,8 +148,6 @@ namespace NIRS_brineLix_Mobile.Templates.ContentViews
 
         void SetResultLabel(bool isLocalScoring)
         {
-            var scoringResultsAbsoluteLayout = scoringResultsStack.Children;
-
             Label heading = new Label()
             {
                 Style = s_resultLabelStyle,
@@ -158,7 +156,7 @@ namespace NIRS_brineLix_Mobile.Templates.ContentViews
                     : NIRS_brineLix_App.Localization.AppResources.Results
             };
             
-            scoringResultsAbsoluteLayout.Add(heading);
+            scoringResultsStack.Children.Add(heading);
         }
 
         void DisplayScoringResults(ResultDisplayItem[] resultDisplayItems)
