@@ -164,33 +164,33 @@ namespace NIRS_brineLix_Mobile.Plots
             ordinate.MajorStep = CalculateMajorStep(ordinate, stepCount, minStepSize);
         }
 
-        /// <param name="plotModel">Just used for its <see cref="Axis.Minimum"/> property.</param>
-        private static double CalculateMinimum(Axis plotModel, IEnumerable<float> yValues)
+        /// <param name="axis">Just used for its <see cref="Axis.Minimum"/> property.</param>
+        private static double CalculateMinimum(Axis axis, IEnumerable<float> yValues)
         {
             // The range only ever widens: the existing axis limits are kept if already wider.
             // Example: data minimum 0.234 rounds to 0.23, minus 0.01 gives 0.22, and a negative
             // result clips to 0.
             double minimum = Math.Round(yValues.Min(), 2) - 0.01;
-            double roundedMinimum = Math.Min(plotModel.Minimum, minimum);
+            double roundedMinimum = Math.Min(axis.Minimum, minimum);
             roundedMinimum = roundedMinimum < 0 ? 0 : roundedMinimum;
 
             return roundedMinimum;
         }
 
-        /// <param name="plotModel">Just used for its <see cref="Axis.Maximum"/> property.</param>
-        private static double CalculateMaximum(Axis plotModel, IEnumerable<float> yValues)
+        /// <param name="axis">Just used for its <see cref="Axis.Maximum"/> property.</param>
+        private static double CalculateMaximum(Axis axis, IEnumerable<float> yValues)
         {
             // Example: a maximum of 0.876 rounds to 0.88, plus 0.01 gives 0.89, unless the axis
             // maximum is already larger.
             double maximum = Math.Round(yValues.Max(), 2) + 0.01;
-            return Math.Max(plotModel.Maximum, maximum);
+            return Math.Max(axis.Maximum, maximum);
         }
 
-        private static double CalculateMajorStep(Axis plotModel, int stepCount, double minStepSize)
+        private static double CalculateMajorStep(Axis axis, int stepCount, double minStepSize)
         {
             // Example: range 0 to 0.89 with 5 steps gives 0.178, rounded to 0.18; a result of 0
             // falls back to minStepSize.
-            double majorStep = Math.Round((plotModel.Maximum - plotModel.Minimum) / stepCount, 2);
+            double majorStep = Math.Round((axis.Maximum - axis.Minimum) / stepCount, 2);
             majorStep = majorStep > 0 ? majorStep : minStepSize;
 
             return majorStep;
