@@ -128,7 +128,7 @@ namespace NIRS_brineLix_Mobile.ViewModels
             spectrometerConnectionProcessHandler.SpectrometerConnectionStarted += SpectrometerConnectionProcessHandler_SpectrometerConnectionStarted;
             spectrometerConnectionProcessHandler.SpectrometerConnectionFinished += SpectrometerConnectionProcessHandler_SpectrometerConnectionFinished;
             externalHardwareInfoFetcher.FirmwareUpdateRequested += FirmwareUpdateCheckHandler_FirmwareUpdateRequested;
-            userLevelExceptionHelper.ExcpetionFeedback += NavigationHandler_SendExcpetionAsFeedback;
+            userLevelExceptionHelper.ExcpetionFeedback += ExceptionHelper_ExcpetionFeedback;
             userManager.CurrentUserChanged += UserHelper_CurrentUserChanged;
         }
 
@@ -232,12 +232,12 @@ namespace NIRS_brineLix_Mobile.ViewModels
             await _navigationService.NavigateTo<FirmwareUpdateViewModel>(e.FirmwareUpdateRequest);
         }
 
-        private async void NavigationHandler_SendExcpetionAsFeedback(object sender, ExceptionEventArgs e)
+        private async void ExceptionHelper_ExcpetionFeedback(object sender, ExceptionEventArgs e)
         {
-            await SendExcpetionAsFeedback(e);
+            await SendExceptionAsFeedback(e);
         }
 
-        private async Task SendExcpetionAsFeedback(ExceptionEventArgs e)
+        private async Task SendExceptionAsFeedback(ExceptionEventArgs e)
         {
             await _navigationService.NavigateTo<ContactViewModel>(new ContactPresets(e.Exception));
         }
