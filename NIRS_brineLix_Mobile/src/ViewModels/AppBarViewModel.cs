@@ -99,7 +99,7 @@ namespace NIRS_brineLix_Mobile.ViewModels
 
             NavigateToHomeCommand = new AppCommand(async () => await ExecuteNavigateToHomeCommand());
             NavigateToSpectrometerCommand = new AppCommand<bool>(async (b) => await ExecuteNavigateToSpectrometerCommand(b));
-            OpenCustomerWebsiteCommand = new AppCommand<bool>(async (b) => await ExecuteOpenCustomerWebsiteCommandCommand(b));
+            OpenCustomerWebsiteCommand = new AppCommand<bool>(async (b) => await ExecuteOpenCustomerWebsiteCommand(b));
             CalibrateCommand = new AppCommand(async () => await ExecuteCalibrateCommand());
             CloseCalibrationRecommendationCommand = new AppCommand(ExecuteCloseCalibrationRecommendationCommand);
             NavigateToHelpCommand = new AppCommand(async () => await ExecuteNavigateToHelpCommand());
@@ -468,7 +468,7 @@ namespace NIRS_brineLix_Mobile.ViewModels
 
         public IAppCommand OpenCustomerWebsiteCommand { get; }
 
-        private async Task ExecuteOpenCustomerWebsiteCommandCommand(bool isAppBarEnabled)
+        private async Task ExecuteOpenCustomerWebsiteCommand(bool isAppBarEnabled)
         {
             if (!isAppBarEnabled)
             {
