@@ -107,7 +107,7 @@ namespace NIRS_brineLix_Mobile.ViewModels
 
         private void RegisterEventHandlers()
         {
-            _predefinedMetadataItemsSubscription = _metadataManager.CurrentPredefinedMetadataItems.Subscribe(OnNextPredefinedMetadatItems);
+            _predefinedMetadataItemsSubscription = _metadataManager.CurrentPredefinedMetadataItems.Subscribe(OnNextPredefinedMetadataItems);
             _connectedSpectrometerManager.ActiveSpectrometerChanged += ConnectedSpectrometerManager_ActiveSpectrometerChanged;
             _useCaseLoadingSubscription = _useCaseManager.UseCaseLoadingEvent.Subscribe(OnNextUseCaseLoadingEvent);
             _measurementHelper.MeasurementStarted += MeasurementHelper_MeasurementStarted;
@@ -135,7 +135,7 @@ namespace NIRS_brineLix_Mobile.ViewModels
 
 
 
-        private void OnNextPredefinedMetadatItems(IPredefinedMetadataItems predefinedMetadataItems)
+        private void OnNextPredefinedMetadataItems(IPredefinedMetadataItems predefinedMetadataItems)
         {
             // A null item set counts as valid, so the action is not blocked when no predefined
             // metadata exists.
