@@ -93,7 +93,7 @@ namespace NIRS_brineLix_Mobile.ViewModels
         {
             // Validity of the predefined metadata takes part in CanExecuteActionCommand, so the
             // command refreshes whenever the items change.
-            _predefinedMetadataItemsSubscription = _metadataManager.CurrentPredefinedMetadataItems.Subscribe(OnNextPredefinedMetadatItems);
+            _predefinedMetadataItemsSubscription = _metadataManager.CurrentPredefinedMetadataItems.Subscribe(OnNextPredefinedMetadataItems);
             _connectedSpectrometerManager.ActiveSpectrometerChanged += ConnectedSpectrometerManager_ActiveSpectrometerChanged;
             _useCaseLoadingSubscription = _useCaseManager.UseCaseLoadingEvent.Subscribe(OnNextUseCaseLoadingEvent);
             _measurementHelper.MeasurementStarted += MeasurementHelper_MeasurementStarted;
@@ -117,7 +117,7 @@ namespace NIRS_brineLix_Mobile.ViewModels
             _bundleHelper.BundleCreationFinished -= BundleHelper_BundleCreationFinished;
         }
 
-        private void OnNextPredefinedMetadatItems(NIRS_brineLix_App.UX.Models.Metadata.Predefined.IPredefinedMetadataItems predefinedMetadataItems)
+        private void OnNextPredefinedMetadataItems(NIRS_brineLix_App.UX.Models.Metadata.Predefined.IPredefinedMetadataItems predefinedMetadataItems)
         {
             // No predefined metadata counts as valid, so a use case without such fields does not
             // block the action.
