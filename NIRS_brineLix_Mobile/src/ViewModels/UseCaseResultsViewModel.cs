@@ -141,7 +141,7 @@ namespace NIRS_brineLix_Mobile.ViewModels
         private void RegisterEventHandlers()
         {
             _sampleSubscription = _metadataManager.CurrentSample.Subscribe(OnNextSample);
-            _predefinedMetadataItemsSubscription = _metadataManager.CurrentPredefinedMetadataItems.Subscribe(OnNextPredefinedMetadatItems);
+            _predefinedMetadataItemsSubscription = _metadataManager.CurrentPredefinedMetadataItems.Subscribe(OnNextPredefinedMetadataItems);
             _connectedSpectrometerManager.ActiveSpectrometerChanged += ConnectedSpectrometerManager_ActiveSpectrometerChanged;
             _useCaseLoadingSubscription = _useCaseManager.UseCaseLoadingEvent.Subscribe(OnNextUseCaseLoadingEvent);
 
@@ -175,7 +175,7 @@ namespace NIRS_brineLix_Mobile.ViewModels
             SampleIdentifier = sample?.Identifier;
         }
 
-        private void OnNextPredefinedMetadatItems(IPredefinedMetadataItems predefinedMetadataItems)
+        private void OnNextPredefinedMetadataItems(IPredefinedMetadataItems predefinedMetadataItems)
         {
             // Null items count as valid, so their absence does not block the action.
             ArePredefinedMetadataValid = predefinedMetadataItems?.AreAllValid ?? true;
