@@ -32,23 +32,23 @@ namespace NIRS_brineLix_Mobile.Views
         {
             try
             {
-                SKPoint low_really_pt = new SKPoint(0, 0);
+                SKPoint gradientStart = new SKPoint(0, 0);
                 // The gradient runs down the full pixel height, so a 400-pixel surface shades from
                 // row 0 to row 400.
-                SKPoint high_really_pt = new SKPoint(0, e.Info.Height);
+                SKPoint gradientEnd = new SKPoint(0, e.Info.Height);
 
-                SKColor green = Color.Black.MultiplyAlpha(0).ToSKColor();
-                SKColor red = Color.Black.MultiplyAlpha(0.1).ToSKColor();
+                SKColor topColor = Color.Black.MultiplyAlpha(0).ToSKColor();
+                SKColor bottomColor = Color.Black.MultiplyAlpha(0.1).ToSKColor();
 
-                SKColor[] colors = { green, red };
+                SKColor[] colors = { topColor, bottomColor };
 
                 // With null positions the two colours are spread evenly, fully clear at the top
                 // and 10% black at the bottom; Clamp holds the end colours past either point.
-                SKShader linearGradientShader = SKShader.CreateLinearGradient(low_really_pt, high_really_pt, colors, null, SKShaderTileMode.Clamp);
+                SKShader linearGradientShader = SKShader.CreateLinearGradient(gradientStart, gradientEnd, colors, null, SKShaderTileMode.Clamp);
 
 
 
-                SKPaint strokePaint = new SKPaint()
+                SKPaint fillPaint = new SKPaint()
                 {
                     Style = SKPaintStyle.Fill,
                     Shader = linearGradientShader
@@ -58,7 +58,7 @@ namespace NIRS_brineLix_Mobile.Views
 
                 // The rectangle fills the whole surface so the shading covers all the content
                 // beneath it.
-                e.Surface.Canvas.DrawRect(0, 0, e.Info.Width, e.Info.Height, strokePaint);
+                e.Surface.Canvas.DrawRect(0, 0, e.Info.Width, e.Info.Height, fillPaint);
             }
             catch (Exception)
             {
