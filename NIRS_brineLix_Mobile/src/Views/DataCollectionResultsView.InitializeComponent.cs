@@ -213,14 +213,14 @@ namespace NIRS_brineLix_Mobile.Views
             measurements.SetBinding(ItemsView.ItemsSourceProperty, new Binding("Measurements"));
             measurements.SetBinding(SelectableItemsView.SelectedItemsProperty, new Binding("SelectedMeasurements"));
 
-            Behavior communication = new EventToCommandBehavior()
+            Behavior selectionChangedBehavior = new EventToCommandBehavior()
             {
                 EventName = "SelectionChanged",
                 Converter = FindStaticResource<IValueConverter>("SelectionChangedToNotifyCollectionChangedConverter")
             };
 
-            communication.SetBinding(EventToCommandBehavior.CommandProperty, new Binding("HandleMeasurementSelectionChangeCommand"));
-            measurements.Behaviors.Add(communication);
+            selectionChangedBehavior.SetBinding(EventToCommandBehavior.CommandProperty, new Binding("HandleMeasurementSelectionChangeCommand"));
+            measurements.Behaviors.Add(selectionChangedBehavior);
 
             var measurementsGrid = new Grid
             {
