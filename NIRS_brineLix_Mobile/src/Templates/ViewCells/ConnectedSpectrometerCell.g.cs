@@ -27,14 +27,14 @@ namespace NIRS_brineLix_Mobile.Templates.ViewCells {
         public ConnectedSpectrometerCell() {
             this.InitializeComponent();
             this.BindingContextChanged += ConnectedSpectrometerCell_BindingContextChanged;
-            this.Tapped += KnownSpectrometerCell_Tapped;
+            this.Tapped += ConnectedSpectrometerCell_Tapped;
         }
         
         private void ConnectedSpectrometerCell_BindingContextChanged(object sender, System.EventArgs e) {
             SetVisibilityOfSelectedLabel((ConnectedSpectrometerCell)sender);
         }
         
-        private void KnownSpectrometerCell_Tapped(object sender, System.EventArgs e) {
+        private void ConnectedSpectrometerCell_Tapped(object sender, System.EventArgs e) {
             if (Command != null && Command.CanExecute(CommandParameter)) {
                 Command.Execute(CommandParameter);
             }
