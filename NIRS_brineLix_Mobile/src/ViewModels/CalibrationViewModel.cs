@@ -272,9 +272,7 @@ namespace NIRS_brineLix_Mobile.ViewModels
 
         private async Task ExecuteGetSupportCommand()
         {
-            // The cast assumes the connected spectrometer is also a KnownSpectrometer and throws
-            // otherwise.
-            await _navigationService.NavigateAndForget<ContactViewModel>(new ContactPresets(ContactCategory.CustomerSupport, (KnownSpectrometer) _calibrationHandler.Calibrator.ConnectedSpectrometer));
+            await _navigationService.NavigateAndForget<ContactViewModel>(new ContactPresets(ContactCategory.CustomerSupport, _calibrationHandler.Calibrator.ConnectedSpectrometer));
         }
 
         private bool CanExecuteGetSupportCommand() => CalibrationFailed;
