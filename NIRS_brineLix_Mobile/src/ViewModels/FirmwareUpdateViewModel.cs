@@ -272,7 +272,7 @@ namespace NIRS_brineLix_Mobile.ViewModels
         {
             // The contact form is prefilled with the spectrometer and the failure key and message
             // recorded in HandleFirmwareUpdateProcessFailure.
-            await _navigationService.NavigateAndForget<ContactViewModel>(new ContactPresets(ContactCategory.CustomerSupport, (KnownSpectrometer)_firmwareUpdateRequest.ConnectedSpectrometer, _failureKey, _failureMessage));
+            await _navigationService.NavigateAndForget<ContactViewModel>(new ContactPresets(ContactCategory.CustomerSupport, _firmwareUpdateRequest.ConnectedSpectrometer, _failureKey, _failureMessage));
         }
         private bool CanExecuteGetSupportCommand()
         {
@@ -302,7 +302,7 @@ namespace NIRS_brineLix_Mobile.ViewModels
         {
             // wait and show the failure result before navigating.
             await Task.Delay(1500);
-            await _navigationService.NavigateAndForget<ContactViewModel>(new ContactPresets(ContactCategory.CustomerSupport, (KnownSpectrometer)_firmwareUpdateRequest.ConnectedSpectrometer, _failureKey, _failureMessage));
+            await _navigationService.NavigateAndForget<ContactViewModel>(new ContactPresets(ContactCategory.CustomerSupport, _firmwareUpdateRequest.ConnectedSpectrometer, _failureKey, _failureMessage));
         }
     }
 }
