@@ -88,8 +88,7 @@ namespace NIRS_brineLix_Mobile.Droid.Renderers
                 {
                     // Returning an empty string drops the typed input, leaving the existing text
                     // unchanged.
-                    ICharSequence s = new Java.Lang.String();
-                    return s;
+                    return new Java.Lang.String();
                 }
             }
         }
