@@ -64,8 +64,7 @@ namespace NIRS_brineLix_Mobile.Droid.Renderers
                 }
                 else
                 {
-                    ICharSequence s = new Java.Lang.String();
-                    return s;
+                    return new Java.Lang.String();
                 }
             }
         }
