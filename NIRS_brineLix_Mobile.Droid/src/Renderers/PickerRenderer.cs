@@ -48,10 +48,9 @@ namespace NIRS_brineLix_Mobile.Droid.Renderers
 
         private BitmapDrawable GetIcon()
         {
-            var res = Resources;
             // Looks up the drawable by name at run time; if it is missing the id is 0 and no
             // drawable is returned.
-            var resourceIdChevronDownIcon = res.GetIdentifier(dropDownIcon, "drawable", Context.PackageName);
+            var resourceIdChevronDownIcon = Resources.GetIdentifier(dropDownIcon, "drawable", Context.PackageName);
             // The cast yields null for a drawable that is not a bitmap, and the next line then
             // throws.
             var drawable = AndroidX.Core.Content.ContextCompat.GetDrawable(Context, resourceIdChevronDownIcon) as BitmapDrawable;
