@@ -66,9 +66,7 @@ namespace NIRS_brineLix_Mobile.Plots
 
         private static void OnAbscissaInfoPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            BundlesSpectraView bundlesSpectrumView = (BundlesSpectraView)bindable;
-
-            UpdateAbscissaAndResetSpectra(bundlesSpectrumView);
+            UpdateAbscissaAndResetSpectra((BundlesSpectraView)bindable);
         }
 
         /// <summary>
@@ -172,9 +170,7 @@ namespace NIRS_brineLix_Mobile.Plots
 
         private static void OnColorProviderPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            BundlesSpectraView bundlesSpectrumView = (BundlesSpectraView)bindable;
-
-            UpdateColors(bundlesSpectrumView);
+            UpdateColors((BundlesSpectraView)bindable);
         }
 
         /// <summary>
