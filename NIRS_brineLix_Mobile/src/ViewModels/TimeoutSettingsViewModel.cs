@@ -6,6 +6,7 @@ using NIRS_brineLix_Mobile.Models.Validation;
 using NIRS_brineLix_Mobile.Services.Navigation;
 using NIRS_brineLix_Mobile.Services.Validation;
 using NIRS_brineLix_App.Services.Thread;
+using NIRS_brineLix_App.UX.Constants;
 using NIRS_brineLix_App.UX.Helpers.UserSettings;
 using NIRS_brineLix_Mobile.ViewModels.Base;
 
@@ -64,21 +65,21 @@ namespace NIRS_brineLix_Mobile.ViewModels
         /// constructor while the rules are built, so they must not depend on any state set later in
         /// the constructor.
         /// </summary>
-        public int GetTimeoutLowerThreshold => 10;
+        public int GetTimeoutLowerThreshold => Settings.ApiGetTimeoutLowerThresholdInSeconds;
 
-        public int GetTimeoutUpperThreshold => 60;
+        public int GetTimeoutUpperThreshold => Settings.ApiGetTimeoutUpperThresholdInSeconds;
 
         public IRuleBasedValidatableObject<int> GetTimeout { get; }
 
-        public int PostTimeoutLowerThreshold => 5;
+        public int PostTimeoutLowerThreshold => Settings.ApiPostTimeoutLowerThresholdInSeconds;
 
-        public int PostTimeoutUpperThreshold => 30;
+        public int PostTimeoutUpperThreshold => Settings.ApiPostTimeoutUpperThresholdInSeconds;
 
         public IRuleBasedValidatableObject<int> PostTimeout { get; }
 
-        public int DeleteTimeoutLowerThreshold => 5;
+        public int DeleteTimeoutLowerThreshold => Settings.ApiDeleteTimeoutLowerThresholdInSeconds;
 
-        public int DeleteTimeoutUpperThreshold => 30;
+        public int DeleteTimeoutUpperThreshold => Settings.ApiDeleteTimeoutUpperThresholdInSeconds;
 
         public IRuleBasedValidatableObject<int> DeleteTimeout { get; }
 
