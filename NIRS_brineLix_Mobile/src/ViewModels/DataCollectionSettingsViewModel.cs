@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using NIRS_brineLix_App.Localization;
 using NIRS_brineLix_App.Models.Measurement;
 using NIRS_brineLix_App.Services.Thread;
+using NIRS_brineLix_App.UX.Constants;
 using NIRS_brineLix_App.UX.Helpers.UserSettings;
 using NIRS_brineLix_Mobile.Commands;
 using NIRS_brineLix_Mobile.Models.Time;
@@ -70,7 +71,7 @@ namespace NIRS_brineLix_Mobile.ViewModels
             set => SetProperty(ref _startDelay, value);
         }
 
-        public int MeasurementIntervalLowerThreshold => 6;
+        public int MeasurementIntervalLowerThreshold => Settings.AutoAcquisitionMeasurementIntervalLowerThresholdInSeconds;
 
         public IRuleBasedValidatableObject<TimeRange> MeasurementInterval { get; }
 
