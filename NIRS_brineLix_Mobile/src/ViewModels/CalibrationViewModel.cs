@@ -3,6 +3,7 @@ using NIRS_brineLix_App.Models.Calibration;
 using NIRS_brineLix_App.Models.Spectrometer;
 using NIRS_brineLix_App.Models.Spectrometer.Calibration;
 using NIRS_brineLix_App.Services.Thread;
+using NIRS_brineLix_App.UX.Constants;
 using NIRS_brineLix_App.UX.Events.Calibration;
 using NIRS_brineLix_App.UX.Factories.Calibration;
 using NIRS_brineLix_App.UX.Helpers.Calibration;
@@ -141,7 +142,7 @@ namespace NIRS_brineLix_Mobile.ViewModels
 
         private async Task LeaveWithDelay()
         {
-            await Task.Delay(2000);
+            await Task.Delay(Settings.DelayBeforeLeavingIfCalibrationSucceededInMillis);
 
             await _navigationService.NavigateBack();
         }
