@@ -4,6 +4,7 @@ using NIRS_brineLix_App.Events.Firmware;
 using NIRS_brineLix_App.Localization;
 using NIRS_brineLix_App.Models.Spectrometer;
 using NIRS_brineLix_App.Services.Thread;
+using NIRS_brineLix_App.UX.Constants;
 using NIRS_brineLix_App.UX.Events.Firmware;
 using NIRS_brineLix_App.UX.Helpers.Firmware;
 using NIRS_brineLix_App.UX.Models.Contact;
@@ -294,14 +295,14 @@ namespace NIRS_brineLix_Mobile.ViewModels
         private async Task DelayedNavigateBackAsync()
         {
             // wait and show the success result before navigating back.
-            await Task.Delay(1500);
+            await Task.Delay(Settings.DelayBeforeLeavingIfFirmwareUpdateSucceededInMillis);
             await _navigationService.NavigateBack();
         }
 
         private async Task DelayedNavigateToContactSupportAsync()
         {
             // wait and show the failure result before navigating.
-            await Task.Delay(1500);
+            await Task.Delay(Settings.DelayBeforeLeavingIfFirmwareUpdateFailedInMillis);
             await _navigationService.NavigateAndForget<ContactViewModel>(new ContactPresets(ContactCategory.CustomerSupport, _firmwareUpdateRequest.ConnectedSpectrometer, _failureKey, _failureMessage));
         }
     }
