@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using NIRS_brineLix_App.Models.Spectrometer.Status;
+using NIRS_brineLix_App.UX.Constants;
 using Xamarin.Forms;
 
 namespace NIRS_brineLix_Mobile.Converters.Spectrometer
@@ -39,22 +40,22 @@ namespace NIRS_brineLix_Mobile.Converters.Spectrometer
         /// </summary>
         private string GetCorrespondingBatteryIcon(float battery)
         {
-            if (battery < 20f)
+            if (battery < Settings.BatteryEmptyUpperThreshold)
             {
                 return "battery_zero_quarter_charge_orange.png";
             }
 
-            if (battery < 40f)
+            if (battery < Settings.BatteryOneQuarterFullUpperThreshold)
             {
                 return "battery_one_quarter_charge_orange.png";
             }
 
-            if (battery < 60f)
+            if (battery < Settings.BatteryHalfFullUpperThreshold)
             {
                 return "battery_two_quarter_charge_green.png";
             }
 
-            if (battery < 80f)
+            if (battery < Settings.BatteryThreeQuartersFullUpperValue)
             {
                 return "battery_three_quarter_charge_green.png";
             }
