@@ -12,6 +12,7 @@ using NIRS_brineLix_App.Models.Spectrometer;
 using NIRS_brineLix_App.Models.Spectrometer.Status;
 using NIRS_brineLix_App.Models.User;
 using NIRS_brineLix_App.Services.Thread;
+using NIRS_brineLix_App.UX.Constants;
 using NIRS_brineLix_App.UX.Events.Exception;
 using NIRS_brineLix_App.UX.Events.Firmware;
 using NIRS_brineLix_App.UX.Events.Spectrometer;
@@ -330,20 +331,20 @@ namespace NIRS_brineLix_Mobile.ViewModels
             var hardwareIdentifier = ActiveSpectrometer.HardwareInfo.HardwareIdentifier;
 
             // The comparisons rely on the enum order None < CriticalOnly < All.
-            if (batteryStatus.BatteryLevel < 10 && batteryWarningsToShow > BatteryWarningsToShow.None)
+            if (batteryStatus.BatteryLevel < Settings.BatteryWarningCritical && batteryWarningsToShow > BatteryWarningsToShow.None)
             {
                 // The threshold passed to the text matches the one compared against, so both must
                 // change together.
-                await _userInteractionService.ShowMessage(new Message(AppResources.Spectrometer_ConnectionBatteryCritical_Title, string.Format(AppResources.Spectrometer_ConnectionBatteryCritical, 10)), UserOption.Continue);
+                await _userInteractionService.ShowMessage(new Message(AppResources.Spectrometer_ConnectionBatteryCritical_Title, string.Format(AppResources.Spectrometer_ConnectionBatteryCritical, Settings.BatteryWarningCritical)), UserOption.Continue);
                 // The state is updated only after the user has dismissed the message.
                 _batteryWarningsToShow[hardwareIdentifier] = BatteryWarningsToShow.None;
             }
-            else if (batteryStatus.BatteryLevel < 20 && batteryWarningsToShow > BatteryWarningsToShow.CriticalOnly)
+            else if (batteryStatus.BatteryLevel < Settings.BatteryWarningLow && batteryWarningsToShow > BatteryWarningsToShow.CriticalOnly)
             {
-                await _userInteractionService.ShowMessage(new Message(AppResources.Spectrometer_ConnectionBatteryLow_Title, string.Format(AppResources.Spectrometer_ConnectionBatteryLow, 20)), UserOption.Continue);
+                await _userInteractionService.ShowMessage(new Message(AppResources.Spectrometer_ConnectionBatteryLow_Title, string.Format(AppResources.Spectrometer_ConnectionBatteryLow, Settings.BatteryWarningLow)), UserOption.Continue);
                 _batteryWarningsToShow[hardwareIdentifier] = BatteryWarningsToShow.CriticalOnly;
             }
-            else if (batteryStatus.BatteryLevel > 25 && batteryWarningsToShow < BatteryWarningsToShow.All)
+            else if (batteryStatus.BatteryLevel > Settings.BatteryWarningRevoke && batteryWarningsToShow < BatteryWarningsToShow.All)
             {
                 _batteryWarningsToShow[hardwareIdentifier] = BatteryWarningsToShow.All;
             }
