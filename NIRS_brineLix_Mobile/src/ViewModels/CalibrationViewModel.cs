@@ -3,6 +3,7 @@ using NIRS_brineLix_App.Models.Calibration;
 using NIRS_brineLix_App.Models.Spectrometer;
 using NIRS_brineLix_App.Models.Spectrometer.Calibration;
 using NIRS_brineLix_App.Services.Thread;
+using NIRS_brineLix_App.UX.Constants;
 using NIRS_brineLix_App.UX.Events.Calibration;
 using NIRS_brineLix_App.UX.Factories.Calibration;
 using NIRS_brineLix_App.UX.Helpers.Calibration;
@@ -141,7 +142,7 @@ namespace NIRS_brineLix_Mobile.ViewModels
 
         private async Task LeaveWithDelay()
         {
-            await Task.Delay(2000);
+            await Task.Delay(Settings.DelayBeforeLeavingIfCalibrationSucceededInMillis);
 
             await _navigationService.NavigateBack();
         }
@@ -272,9 +273,7 @@ namespace NIRS_brineLix_Mobile.ViewModels
 
         private async Task ExecuteGetSupportCommand()
         {
-            // The cast assumes the connected spectrometer is also a KnownSpectrometer and throws
-            // otherwise.
-            await _navigationService.NavigateAndForget<ContactViewModel>(new ContactPresets(ContactCategory.CustomerSupport, (KnownSpectrometer) _calibrationHandler.Calibrator.ConnectedSpectrometer));
+            await _navigationService.NavigateAndForget<ContactViewModel>(new ContactPresets(ContactCategory.CustomerSupport, _calibrationHandler.Calibrator.ConnectedSpectrometer));
         }
 
         private bool CanExecuteGetSupportCommand() => CalibrationFailed;

@@ -430,10 +430,10 @@ namespace NIRS_brinelix_HAL.Devices
             await SendAndReceiveStringAsync(DeviceCommandsHelper.SetButtonModePassive);
 
             await SendAndReceiveStringAsync(DeviceCommandsHelper.SetAcknowledgementEnable);
-            string response2 = await SendAndReceiveStringAsync(DeviceCommandsHelper.GetMtu);
+            string mtuResponse = await SendAndReceiveStringAsync(DeviceCommandsHelper.GetMtu);
             // This parses the text after the first space. If the response has no space, IndexOf
             // returns -1 and Substring throws.
-            int.TryParse(response2.Substring(response2.IndexOf(" ")), out _bleReceiveMtu);
+            int.TryParse(mtuResponse.Substring(mtuResponse.IndexOf(" ")), out _bleReceiveMtu);
 
             await ResetCalibration();
 
@@ -618,8 +618,7 @@ namespace NIRS_brinelix_HAL.Devices
                                                                     new CalibrationStep(CalibrationStep.CalibrationInstructionIds.I1100_Reflectance_Reference_Default, false,"0"),
                                                                     new CalibrationStep(CalibrationStep.CalibrationInstructionIds.I3000_Generic_WaitData, true,"0"),
                 };
-                CalibrationProcess FastCalibrationProcess = new CalibrationProcess("FastCalibrationTriNIRSD01", calibrationStepList);
-                return FastCalibrationProcess;
+                return new CalibrationProcess("FastCalibrationTriNIRSD01", calibrationStepList);
             }
             else
             {
@@ -628,8 +627,7 @@ namespace NIRS_brinelix_HAL.Devices
                                                                     new CalibrationStep(CalibrationStep.CalibrationInstructionIds.I1100_Reflectance_Reference_Default, false, "0"),
                                                                     new CalibrationStep(CalibrationStep.CalibrationInstructionIds.I3000_Generic_WaitData, true, "0"),
                                                                 };
-                CalibrationProcess CalibrationProcess = new CalibrationProcess("ExtendedCalibrationTriNIRSD01", calibrationStepList);
-                return CalibrationProcess;
+                return new CalibrationProcess("ExtendedCalibrationTriNIRSD01", calibrationStepList);
             }
         }
 
@@ -806,7 +804,7 @@ namespace NIRS_brinelix_HAL.Devices
             }
 
             var deviceStatusMessage = await SendAndReceiveStringAsync(DeviceCommandsHelper.GetDeviceStatus);
-            var deviceStatus = await HandleStatusMessage(deviceStatusMessage);
+            await HandleStatusMessage(deviceStatusMessage);
 
             // When the device has no cooldown delay, it is put back in passive button mode after
             // each step.
@@ -899,12 +897,12 @@ namespace NIRS_brinelix_HAL.Devices
             {
                 // Only a "BD\n" response causes a status query. Skimming is reported only if the
                 // status confirms it, and otherwise the original mismatch is rethrown.
-                var skimmmingDetected = (rme.Response == System.Text.Encoding.ASCII.GetString(_byteArrBD));
-                if (skimmmingDetected)
+                var skimmingDetected = (rme.Response == System.Text.Encoding.ASCII.GetString(_byteArrBD));
+                if (skimmingDetected)
                 {
-                    skimmmingDetected = await CheckForSkimmingErrorInStatus();
+                    skimmingDetected = await CheckForSkimmingErrorInStatus();
                 }
-                if (skimmmingDetected)
+                if (skimmingDetected)
                 {
                     throw new SkimmingFailedException("SkimmingFailed");
                 }
@@ -1008,9 +1006,9 @@ namespace NIRS_brinelix_HAL.Devices
                             // payload.
                             while (_byteArrxbp.SequenceEqual(compareByteArray))
                             {
-                                byte[] newMessageDataRow = new byte[messageDataRaw.Length - 4];
-                                Array.Copy(messageDataRaw, 4, newMessageDataRow, 0, newMessageDataRow.Length);
-                                messageDataRaw = newMessageDataRow;
+                                byte[] newMessageDataRaw = new byte[messageDataRaw.Length - 4];
+                                Array.Copy(messageDataRaw, 4, newMessageDataRaw, 0, newMessageDataRaw.Length);
+                                messageDataRaw = newMessageDataRaw;
                                 if (messageDataRaw.Length < 4)
                                 {
                                     break;
@@ -1138,7 +1136,6 @@ namespace NIRS_brinelix_HAL.Devices
             // logged first.
             await ClearConnectionBufferQueue();
             string responseString = "";
-            string commandStartMeasurementWithDummy = DeviceCommandsHelper.ExecuteStartCalibrationDark.ToString();
 
             //Set different timeout for certain commands
             _sDConnection.ReadTimeout = GetResponseTimeOutForCommand(commandString);
@@ -1246,9 +1243,9 @@ namespace NIRS_brinelix_HAL.Devices
                 {
                     response += System.Text.Encoding.ASCII.GetString(i);
                 });
-                var x = new CommunicationException("BufferNotEmpty", HalError.HalErrorCode.HAL4030_BufferNotEmpty);
+                var exception = new CommunicationException("BufferNotEmpty", HalError.HalErrorCode.HAL4030_BufferNotEmpty);
                 var attachment = new TextErrorAttachement(_messagesList.GetMessages(false), "MessageLog.txt");
-                LogError(x, new Dictionary<string, string>()
+                LogError(exception, new Dictionary<string, string>()
                 {
                 { "Caller", $"{nameof(ClearConnectionBufferQueue)}()"}, { "Response", response }}, attachment);
             }
@@ -1691,8 +1688,7 @@ namespace NIRS_brinelix_HAL.Devices
             {
                 var sub = new ReadOnlySpan<byte>(firmwareByteArray, i, 512);
                 // Each 512-byte block is sent as Ascii85 text appended to the write command.
-                var output = Base85.Ascii85.Encode(sub);
-                uF2Packages.Enqueue(output);
+                uF2Packages.Enqueue(Base85.Ascii85.Encode(sub));
             }
 
             return uF2Packages;
@@ -1763,8 +1759,7 @@ namespace NIRS_brinelix_HAL.Devices
 
         private async Task Reconnect(Exception e)
         {
-            DateTimeOffset ut = DateTimeOffset.UtcNow;
-            int connectionProblemOccuredTime = (int)ut.ToUnixTimeSeconds();
+            int connectionProblemOccuredTime = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 
             Logger.Instance.LogInfo($"Reconnect Started: {connectionProblemOccuredTime}");
             int counter = 0;
@@ -1869,8 +1864,7 @@ namespace NIRS_brinelix_HAL.Devices
 
         protected async Task<DeviceStatusTriNirsd> HandleStatusMessage(byte[] ba)
         {
-            string s = System.Text.Encoding.ASCII.GetString(ba);
-            return await HandleStatusMessage(s);
+            return await HandleStatusMessage(System.Text.Encoding.ASCII.GetString(ba));
         }
         protected virtual async Task<DeviceStatusTriNirsd> HandleStatusMessage(string statusString)
         {

@@ -83,9 +83,8 @@ namespace DataScience_DotNet.Processors.Baseline
             }
 
             Matrix<double> NewData = spectra.X.Subtract(BaselineCorrections);
-            AlignedSpectra newSpectra = new AlignedSpectra(NewData, spectra.Freq, spectra.FreqUnit, spectra.SpecUnit);
 
-            return newSpectra;
+            return new AlignedSpectra(NewData, spectra.Freq, spectra.FreqUnit, spectra.SpecUnit);
         
 
             
@@ -118,7 +117,7 @@ namespace DataScience_DotNet.Processors.Baseline
                     yy = (y - yb).PointwiseMultiply(w.PointwiseSqrt());
                     // Median absolute residual divided by 0.6745 estimates a normal standard
                     // deviation; a zero scale would divide by zero below, so it throws instead.
-                    sigma = MathNet.Numerics.Statistics.Statistics.Median((IEnumerable<double>)yy.PointwiseAbs()) / .6745;
+                    sigma = MathNet.Numerics.Statistics.Statistics.Median(yy.PointwiseAbs()) / .6745;
                     if(sigma == 0)
                     {
                         throw new DataException("could not compute scale of residuals for iteration = i");
@@ -176,7 +175,6 @@ namespace DataScience_DotNet.Processors.Baseline
         /// </summary>
         protected static Vector<double> LwReg(Vector<double> x, Vector<double> y, int n, double f, Vector<double> ow, double d)
         {
-            Vector<double> output;
             double a = 0.0, b, c, B, k, A, P, denominat;
             int ll;
             int j1;
@@ -184,8 +182,7 @@ namespace DataScience_DotNet.Processors.Baseline
             if (n < 2)
             {
                 // With fewer than two points the fit is the single input value.
-                output = Vector<double>.Build.DenseOfArray(new double[] { y[0] });
-                return output;
+                return Vector<double>.Build.DenseOfArray(new double[] { y[0] });
             }
             else
             {

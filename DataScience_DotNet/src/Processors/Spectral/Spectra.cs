@@ -76,8 +76,7 @@ namespace DataScience_DotNet.Processors.Spectral
                 // per unit frequency.
                 rebinnedX.SetRow(i, newIntensities.PointwiseDivide(dTarget));
             }
-            var modified = (AlignedSpectra)Transformed(spectra).WithUpdatedFreq(_TargetFreq).WithUpdatedX(rebinnedX);
-            return modified;
+            return (AlignedSpectra)Transformed(spectra).WithUpdatedFreq(_TargetFreq).WithUpdatedX(rebinnedX);
         }
 
         private Vector<double> getTargetBoundaries(Vector<double> target)
@@ -273,8 +272,7 @@ namespace DataScience_DotNet.Processors.Spectral
             // 5000. A zero frequency yields infinity.
             var tmp = 1e7 / spectra.Freq;
             var unit = spectra.FreqUnit == FrequencyUnit.Wavelength ? FrequencyUnit.Wavenumber : FrequencyUnit.Wavelength;
-            var modified = (AlignedSpectra)Transformed(spectra).WithUpdatedFreq(tmp).WithUpdatedFrequencyUnit(unit);
-            return modified;
+            return (AlignedSpectra)Transformed(spectra).WithUpdatedFreq(tmp).WithUpdatedFrequencyUnit(unit);
         }
     }
 

@@ -51,10 +51,10 @@ namespace NIRS_brineLix_App.Repositories.UserSettings
             return _preferences.Load("IsGeolocatorActive", defaultValue, user);
         }
 
-        public void SetIsGeolocatorActive(bool show, User user)
+        public void SetIsGeolocatorActive(bool isActive, User user)
         {
             Preconditions.ThrowIfNull(user, nameof(user));
-            _preferences.Store("IsGeolocatorActive", show, user);
+            _preferences.Store("IsGeolocatorActive", isActive, user);
         }
 
         public bool IsAutoAcquisitionEnabled(User user, bool defaultValue)
@@ -160,12 +160,12 @@ namespace NIRS_brineLix_App.Repositories.UserSettings
             _preferences.Store("ApiTimeouts", settingsJson, user);
         }
 
-        public Hours GetCalibrationRecommendationTimeSpan(User user, Hours timeSpan)
+        public Hours GetCalibrationRecommendationTimeSpan(User user, Hours defaultValue)
         {
             Preconditions.ThrowIfNull(user, nameof(user));
             // Only the numeric value is persisted and rewrapped in Hours, so the stored number
             // must stay in the unit Hours expects.
-            return new Hours(_preferences.Load("CalibrationRecommendationTimeSpan", timeSpan.Value, user));
+            return new Hours(_preferences.Load("CalibrationRecommendationTimeSpan", defaultValue.Value, user));
         }
 
         public void SetCalibrationRecommendationTimeSpan(Hours timeSpan, User user)
@@ -192,10 +192,10 @@ namespace NIRS_brineLix_App.Repositories.UserSettings
             return _preferences.Load("ShouldCloseAfterTime", defaultValue, user);
         }
 
-        public void SetCloseAfterTimePopUp(bool closeClickOutside, User user)
+        public void SetCloseAfterTimePopUp(bool closeAfterTime, User user)
         {
             Preconditions.ThrowIfNull(user, nameof(user));
-            _preferences.Store("ShouldCloseAfterTime", closeClickOutside, user);
+            _preferences.Store("ShouldCloseAfterTime", closeAfterTime, user);
         }
 
         public TimeSpan GetTimeAfterPopUpCloses(User user, TimeSpan defaultValue)
