@@ -144,34 +144,32 @@ namespace NIRS_brineLix_App.UX.Services.Sync
                 await DeleteRemoteBundles(cancellationToken);
                 await SyncFeedback(cancellationToken);
 
-                // Shares the lock with Stop so that a cancellation requested after the last item
-                // still completes the waiting task.
-                lock (_lockSyncStop)
-                {
-                    // Only Stop creates the completion source, and it does so before cancelling,
-                    // so it is set whenever cancellation was requested.
-                    if (cancellationToken.IsCancellationRequested)
-                        _tcs.TrySetResult(new object());
-                    IsSyncRunning = false;
-                }
+                EndPass(cancellationToken);
             }
             catch (OperationCanceledException)
             {
-                lock (_lockSyncStop)
-                {
-                    _tcs.TrySetResult(new object());
-                    IsSyncRunning = false;
-                }
+                EndPass(cancellationToken);
             }
             catch (Exception ex)
             {
-                lock (_lockSyncStop)
-                {
-                    if (cancellationToken.IsCancellationRequested)
-                        _tcs.TrySetResult(new object());
-                    IsSyncRunning = false;
-                }
+                EndPass(cancellationToken);
                 _syncFailedCallback?.Invoke(ex, "Sync");
+            }
+        }
+
+        /// <summary>
+        /// Shares the lock with Stop so that a cancellation requested after the last item still
+        /// completes the waiting task.
+        /// </summary>
+        private void EndPass(CancellationToken cancellationToken)
+        {
+            lock (_lockSyncStop)
+            {
+                // Only Stop creates the completion source, and it does so before cancelling,
+                // so it is set whenever cancellation was requested.
+                if (cancellationToken.IsCancellationRequested)
+                    _tcs.TrySetResult(new object());
+                IsSyncRunning = false;
             }
         }
 
