@@ -699,7 +699,9 @@ namespace NIRS_brinelix_HAL.Devices
                     {"Exception", nameof(CommunicationException)},
                     {"CalibrationStep", calibrationStep.ToString()}
                 });
-                //logging but not throwing
+                //logging but not throwing: the step is answered as failed, with the exception's error
+                _semaphore.Release();
+                return new CalibrationStepResponse(false, false, null, ce.HalError);
             }
             catch (ResponseMismatchException rme)
             {

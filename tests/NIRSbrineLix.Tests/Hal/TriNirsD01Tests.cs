@@ -20,11 +20,12 @@ namespace NIRSbrineLix.Tests.Hal
     public class TriNirsD01Tests
     {
         private readonly SimulatedTriNirsD01 _simulator = new SimulatedTriNirsD01(new SpectrometerSettings());
+        private SimulatorConnection _connection;
 
         private async Task<DevTriNirsD01> ConnectedDevice()
         {
             var device = new DevTriNirsD01();
-            Assert.True(device.Connect(new SimulatorConnection(_simulator, ConnectionType.CDC, "COM7")));
+            Assert.True(device.Connect(_connection = new SimulatorConnection(_simulator, ConnectionType.CDC, "COM7")));
             Assert.True((await device.InitializeDeviceAsync()).Success);
             return device;
         }
@@ -91,6 +92,12 @@ namespace NIRSbrineLix.Tests.Hal
             _simulator.BatteryLevel = 2;
             var error = await Assert.ThrowsAsync<BatteryEmptyErrorException>(() => device.InitializeMeasurementAsync());
             Assert.Equal(HalError.HalErrorCode.HAL3020_DeviceBatteryEmpty, error.Code);
+
+            // A step whose commands can't reach the device fails with the communication error.
+            _connection.Disconnect();
+            response = await ((ICalibrationAsync)device).ProceedCalibrationStepAsync(process.CalibrationsSteps.Peek().CalibrationInstructionId);
+            Assert.False(response.StepSuccess);
+            Assert.Equal(HalError.HalErrorCode.HAL4000_CommunicationGenericError, response.CalibrationError.ErrorId);
         }
 
         [Fact]
