@@ -69,7 +69,15 @@ namespace NIRS_brineLix_App.Services.Automation
                     Abort();
                     return;
                 }
-            }, null, Settings.StartDelay, Settings.ExecutionInterval);
+            }, null, Timeout.InfiniteTimeSpan, Timeout.InfiniteTimeSpan);
+        }
+
+        /// <summary>
+        /// Derived constructors call this last, so that no tick runs before their callbacks are set.
+        /// </summary>
+        protected void Start()
+        {
+            _timer?.Change(Settings.StartDelay, Settings.ExecutionInterval);
         }
 
         public void Dispose()

@@ -21,6 +21,7 @@ namespace NIRS_brineLix_App.Services.Automation
 
             Callback = callback;
             OnException = onException;
+            Start();
         }
 
         protected override Task Execute()
