@@ -30,8 +30,8 @@ namespace NIRS_brineLix_App.UX.Repositories.Metadata
             try
             {
                 var campaigns = await _remoteCampaignRepository.GetCampaigns(isClosed);
-                // Each successful fetch replaces the whole local list. Read in the fallback takes
-                // no isClosed argument.
+                // Each successful fetch replaces the whole local list, whichever state it asked
+                // for, so the fallback keeps only the campaigns of the state asked now.
                 _localCampaignRepository.ReplaceList(campaigns);
                 return campaigns;
             }
@@ -39,7 +39,7 @@ namespace NIRS_brineLix_App.UX.Repositories.Metadata
             {
                 // Non-offline errors propagate.
                 _offlineProcessingChecker.ThrowIfNotHandleOffline(e);
-                return _localCampaignRepository.Read();
+                return _localCampaignRepository.Read().FindAll(campaign => campaign.IsClosed == isClosed);
             }
         }
     }
